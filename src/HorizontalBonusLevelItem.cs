@@ -1,0 +1,154 @@
+using DG.Tweening;
+using SmartLocalization;
+using SmartLocalization.Editor;
+using UnityEngine;
+
+/// <summary>
+/// Bonus-level page in rows of five; a localized unlock hint row is inserted before each border
+/// level the player has not reached yet.
+/// </summary>
+public class HorizontalBonusLevelItem : HorizontalScrollItem
+{
+	[SerializeField]
+	private LevelButtonItem[] levels;
+
+	[SerializeField]
+	private LocalizedTextPro3D[] texts;
+
+	private int textLength;
+
+	/// <summary>
+	/// borders[k] is the 1-based bonus level that starts group k; that group opens at currentLevel
+	/// unlockLvls[k]. Both arrays must keep the same length.
+	/// </summary>
+	public static int[] borders = new int[6]
+	{
+		6,
+		16,
+		26,
+		36,
+		46,
+		56
+	};
+
+	public static int[] unlockLvls = new int[6]
+	{
+		21,
+		31,
+		41,
+		51,
+		61,
+		81
+	};
+
+	private bool checkMask;
+
+	public override void Init(int numberData)
+	{
+		// Hints are culled by screen height only for Russian, where Update runs.
+		checkMask = (DataController.PlayerData.GetLanguage() == "ru");
+		scroll.Value = 0f;
+		OnScrollValueChanged();
+		int currentLevel = DataController.PlayerData.GetCurrentLevel();
+		int bonusLevel = DataController.PlayerData.GetBonusLevel(0);
+		int num = 0;
+		int num2 = 0;
+		// num3 is the y of the current row: 1.4 lower for every five buttons and 0.8 lower for
+		// each hint row.
+		float num3 = -1.4f;
+		bool flag = false;
+		for (int i = 0; i < levels.Length; i++)
+		{
+			if (i % 5 == 0 && i != 0)
+			{
+				num3 -= 1.4f;
+			}
+			if (i + 1 == borders[num])
+			{
+				if (currentLevel < unlockLvls[num])
+				{
+					// Once one border is out of reach, flag stays set so every later level shows
+					// as locked with that hint.
+					flag = true;
+					num3 -= 0.8f;
+					texts[num2].gameObject.SetActive(value: true);
+					texts[num2].transform.localPosition = new Vector3(texts[num2].transform.localPosition.x, num3 + 1.2f, texts[num2].transform.localPosition.z);
+					texts[num2].textObject.text = string.Format(LanguageManager.Instance.GetTextValue("Flags.UnlockBorder"), LevelHelper.GetFormattedLevel(unlockLvls[num]));
+					texts[num2].textObject.color = Util.SetAlphaColor(texts[num2].textObject, 0f);
+					texts[num2].textObject.DOFade(1f, 0.2f).SetDelay(0.1f + i / 5 * 0.03f);
+					num2++;
+				}
+				// num stays on the last border, so borders[num] never goes past the end of the
+				// array.
+				if (num + 1 < borders.Length)
+				{
+					num++;
+				}
+			}
+			if (flag)
+			{
+				// num - 1 points at the border that set flag, as num was moved on after it.
+				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Locked, num3, numberData, "bonus_1/", "Flags.UnlockBorder", LevelHelper.GetFormattedLevel(unlockLvls[num - 1]));
+			}
+			else if (i + 1 < bonusLevel)
+			{
+				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Completed, num3, numberData, "bonus_1/", string.Empty, string.Empty);
+			}
+			else if (i + 1 == bonusLevel)
+			{
+				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Current, num3, numberData, "bonus_1/", string.Empty, string.Empty);
+			}
+			else
+			{
+				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Locked, num3, numberData, "bonus_1/", string.Empty, string.Empty);
+			}
+
+            // Reveal delay grows by 0.03s per row of five, e.g. button 12 waits 0.1 + 2 * 0.03 =
+            // 0.16s.
+            levels[i].Show(0.1f + i / 5 * 0.03f);
+        }
+		textLength = num2;
+		for (int j = num2; j < texts.Length; j++)
+		{
+			texts[j].gameObject.SetActive(value: false);
+		}
+		// Content length is the distance from the lowest row back up to y = 1.
+		scroll.ContentLength = Mathf.Abs(num3 - 1f);
+	}
+
+	private void Update()
+	{
+		if (!checkMask)
+		{
+			return;
+		}
+		int num = 0;
+		while (num < textLength)
+		{
+			// Hides hint texts outside the band from y -4.1 to 4 in world space and shows them
+			// again inside it.
+			if (texts[num].transform.position.y >= 4f || texts[num].transform.position.y <= -4.1f)
+			{
+				texts[num].gameObject.SetActive(value: false);
+			}
+			else if (!texts[num].gameObject.activeSelf)
+			{
+				texts[num].gameObject.SetActive(value: true);
+			}
+			num++;
+		}
+	}
+
+	public override void HideAnim()
+	{
+		base.HideAnim();
+		for (int num = levels.Length - 1; num >= 0; num--)
+		{
+			levels[num].Hide(0f);
+		}
+		for (int num2 = texts.Length - 1; num2 >= 0; num2--)
+		{
+			texts[num2].gameObject.SetActive(value: false);
+		}
+	}
+}

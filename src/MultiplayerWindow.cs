@@ -1,0 +1,163 @@
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// The multiplayer tile, which stays locked until the unlock level and shows the player's trophy
+/// score once it opens.
+/// </summary>
+public class MultiplayerWindow : WindowController
+{
+    [SerializeField] private TMPro.TextMeshPro textScore = null;
+    [SerializeField] private TabController tabs = null;
+
+    [SerializeField] private tk2dBaseSprite sprButtonBg = null;
+
+    [SerializeField] private TMPro.TextMeshPro textBig = null;
+    [SerializeField] private tk2dBaseSprite spriteTrophies = null;
+    [SerializeField] private TMPro.TextMeshPro textUnlockedAnim = null;
+
+    [SerializeField] private SmartLocalization.Editor.LocalizedTextPro3D textSmall = null;
+
+    private bool locked = false;
+
+    protected override void InitStateData(State currState)
+    {
+        if (currState == State.Hidden)
+        {
+            // The score is reread from prefs whenever the window enters the hidden state.
+            textScore.text = ZPlayerPrefs.GetInt(Keys.KEY_PLAYER_ELO).ToString();
+        }
+        else
+        {
+            tabs.Init(0);
+        }
+    }
+
+    protected override void HideStateData(State currState)
+    {
+        if (currState == State.Opened)
+        {
+            tabs.HideDataAnim();
+        }
+    }
+
+    /// <summary>
+    /// When locked, the big text shows and the score and trophy icon are hidden; otherwise the
+    /// reverse.
+    /// </summary>
+    public void InitState(bool locked)
+    {
+        this.locked = locked;
+
+        textBig.gameObject.SetActive(locked);
+        textScore.gameObject.SetActive(!locked);
+        spriteTrophies.gameObject.SetActive(!locked);
+
+        if (locked)
+        {
+            window.SetSprite("dialog_header/5");
+            sprButtonBg.SetSprite("play_icon_bg/2");
+
+            // 25 is the unlock level here and in the click dialog, so both places need to change
+            // together.
+            textSmall.textObject.text = string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("Game.UnlockAt"), 
+                LevelHelper.GetFormattedLevel(25));
+        }
+        else
+        {
+            window.SetSprite("dialog_header/0");
+            sprButtonBg.SetSprite("play_icon_bg/3");
+
+            textSmall.LocalizedKey = "Multiplayer.Trophies";
+        }
+    }
+
+    /// <summary>
+    /// The tile crossfades to its unlocked look: it fades out after 0.5 s over 0.4 s, swaps sprites
+    /// and text on completion, then fades back in from 1 s over 0.4 s.
+    /// </summary>
+    public void AnimateUnlock()
+    {
+        // The score and trophy icon start transparent so that the fade-in at 1 s reveals them.
+        textScore.color = textScore.SetAlphaColor(0f);
+
+        spriteTrophies.color = spriteTrophies.color.SetAlphaColor(0f);
+
+        textUnlockedAnim.gameObject.SetActive(true);
+        textUnlockedAnim.transform.localScale = Vector3.one * 3f;
+        textUnlockedAnim.transform.localRotation = Quaternion.Euler(Vector3.zero);
+        textUnlockedAnim.color = textUnlockedAnim.SetAlphaColor(0f);
+
+        textUnlockedAnim.DOFade(1f, 0.4f);
+        textUnlockedAnim.transform.DORotate(new Vector3(0, 0, 20f), 0.4f).SetEase(Ease.OutBack);
+        textUnlockedAnim.transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.OutBack);
+
+        // The names are misleading: delay is the tween length, duration is the fade-out start and
+        // delay2 is the fade-in start.
+        float delay = 0.4f;
+        float duration = 0.5f;
+        float delay2 = 1f;
+
+        window.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        {
+            window.SetSprite("dialog_header/0");
+        });
+
+        sprButtonBg.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        {
+            sprButtonBg.SetSprite("play_icon_bg/3");
+        });
+
+        textSmall.textObject.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        {
+            textSmall.LocalizedKey = "Multiplayer.Trophies";
+        });
+
+        textBig.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        {
+            textBig.gameObject.SetActive(false);
+            textScore.gameObject.SetActive(true);
+            spriteTrophies.gameObject.SetActive(true);
+        });
+
+        // This fade-out starts at 0.5 s, just after the 0.4 s fade-in finishes, so there is no
+        // overlap between the two tweens.
+        textUnlockedAnim.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        {
+            textUnlockedAnim.gameObject.SetActive(false);
+        });
+
+        window.DOFade(1f, delay).SetDelay(delay2);
+        sprButtonBg.DOFade(1f, delay).SetDelay(delay2);
+
+        textSmall.textObject.DOFade(1f, delay).SetDelay(delay2);
+
+        spriteTrophies.DOFade(1f, delay).SetDelay(delay2);
+
+        // locked stays true until the last fade-in ends at 1.4 s, so taps during the animation
+        // still show the locked dialog.
+        textScore.DOFade(1f, delay).SetDelay(delay2).OnComplete(() => 
+        {
+            locked = false;
+        });
+    }
+
+    public override void OnButtonClicked()
+    {
+        if (locked)
+        {
+            // While the menu is scrolling, a tap on the locked tile is ignored so that no dialog
+            // opens.
+            if (SubScreenController.IsScrolling)
+                return;
+
+            ScreenManager.Instance.dialogController.ShowText(null, BaseDialog.ResultState.Negative,
+                SmartLocalization.LanguageManager.Instance.GetTextValue("Dialog.Endless.Title"),
+                string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("Dialog.Endless.Message"), 25.ToString()));
+        }
+        else
+        {
+            base.OnButtonClicked();
+        }
+    }
+}
