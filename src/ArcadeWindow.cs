@@ -17,7 +17,7 @@ public class ArcadeWindow : WindowController
 	/// </summary>
 	protected override void InitStateData(State currState)
 	{
-		if (currState == State.Init)
+		if (currState == State.Closed)
 		{
 			textStage.textObject.text = SmartLocalization.LanguageManager.Instance.GetTextValue("Map.Stage") + " " + LevelHelper.GetLevelEpisode(DataController.PlayerData.GetCurrentLevel());
 			// Progress is shown out of a fixed 60 levels per episode.

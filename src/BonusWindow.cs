@@ -18,7 +18,7 @@ public class BonusWindow : WindowController
 	/// </summary>
 	protected override void InitStateData(State currState)
 	{
-		if (currState == State.Init)
+		if (currState == State.Closed)
 		{
 			Level level = DataController.Load(DataController.PlayerData.GetBonusLevel(0), "bonus_1/");
 			textLabel.LocalizedKey = level.lvlNameKey;

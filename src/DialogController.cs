@@ -92,7 +92,7 @@ public class DialogController : MonoBehaviour
         currDialog = DialogType.None;
     }
 
-    public void ShowPause(DialogAction onDialogClose, BaseDialog.ResultState resultBackground)
+    public void ShowPause(DialogAction onDialogClose, BaseDialog.ResultState resultBackground = BaseDialog.ResultState.Continue)
     {
         Init(onDialogClose, resultBackground, DialogType.Pause, dialogPause, () =>
         {
@@ -100,7 +100,7 @@ public class DialogController : MonoBehaviour
         });
     }
 
-    public void ShowSettings(DialogAction onDialogClose, BaseDialog.ResultState resultBackground)
+    public void ShowSettings(DialogAction onDialogClose, BaseDialog.ResultState resultBackground = BaseDialog.ResultState.Negative)
     {
         Init(onDialogClose, resultBackground, DialogType.Settings, dialogSettings, () =>
         {
@@ -108,7 +108,7 @@ public class DialogController : MonoBehaviour
         });
     }
 
-    public void ShowLuckyWheel(DialogAction onDialogClose, BaseDialog.ResultState resultBackground)
+    public void ShowLuckyWheel(DialogAction onDialogClose, BaseDialog.ResultState resultBackground = BaseDialog.ResultState.Negative)
     {
         Init(onDialogClose, resultBackground, DialogType.LuckyWheel, dialogLuckyWheel, () =>
         {
@@ -189,7 +189,7 @@ public class DialogController : MonoBehaviour
         });
     }
 
-    public void ShowRate(DialogAction onDialogClose, BaseDialog.ResultState resultBackground)
+    public void ShowRate(DialogAction onDialogClose, BaseDialog.ResultState resultBackground = BaseDialog.ResultState.Negative)
     {
 
         Init(onDialogClose, resultBackground, DialogType.Rate, dialogRate, () =>

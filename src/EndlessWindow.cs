@@ -35,7 +35,7 @@ public class EndlessWindow : WindowController
 		textUnlockedAnim.gameObject.SetActive(value: false);
 		// While hidden it only refreshes the top score; tabs are built only once the window is
 		// opening.
-		if (currState == State.HIDDEN)
+		if (currState == State.Closed)
 		{
 			textScore.text = DataController.PlayerData.GetTopScore().ToString();
 		}

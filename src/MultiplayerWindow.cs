@@ -22,7 +22,7 @@ public class MultiplayerWindow : WindowController
 
     protected override void InitStateData(State currState)
     {
-        if (currState == State.Hidden)
+        if (currState == State.Closed)
         {
             // The score is reread from prefs whenever the window enters the hidden state.
             textScore.text = ZPlayerPrefs.GetInt(Keys.KEY_PLAYER_ELO).ToString();

@@ -44,7 +44,7 @@ public class ScenesManager : MonoBehaviour
         Instance = this;
         DontDestroyOnLoad(gameObject);
         Application.targetFrameRate = 60;
-        Screen.orientation = ScreenOrientation.Portrait;
+        UnityEngine.Screen.orientation = ScreenOrientation.Portrait;
         DOTween.Init(true, true, LogBehaviour.Default).SetCapacity(200, 10);
 
         LoadData();
@@ -345,11 +345,11 @@ public class ScenesManager : MonoBehaviour
 	{
         if (name == SceneName.Main)
         {
-            Screen.sleepTimeout = SleepTimeout.SystemSetting;
+            UnityEngine.Screen.sleepTimeout = SleepTimeout.SystemSetting;
         }
         else
         {
-            Screen.sleepTimeout = SleepTimeout.NeverSleep;
+            UnityEngine.Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
 
         SceneManager.LoadScene((int)name);

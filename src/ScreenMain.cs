@@ -476,7 +476,7 @@ public class ScreenMain
                 manager.dialogController.ShowSettings(onSettingsChangeState, BaseDialog.ResultState.Negative);
             }, BaseDialog.ResultState.Negative,
             LanguageManager.Instance.GetTextValue("Dialog.Error"),
-            LanguageManager.Instance.GetTextValue("Dialog.Login.Error"), extraPressContinue: false);
+            LanguageManager.Instance.GetTextValue("Dialog.Login.Error"));
         }
         else if (result == BaseDialog.ResultState.Instructions)
         {
@@ -485,7 +485,7 @@ public class ScreenMain
                 manager.dialogController.ShowSettings(onSettingsChangeState, BaseDialog.ResultState.Negative);
             }, BaseDialog.ResultState.Negative,
             LanguageManager.Instance.GetTextValue("Menu.Instructions"),
-            LanguageManager.Instance.GetTextValue("Text.Instructions"), extraPressContinue: false);
+            LanguageManager.Instance.GetTextValue("Text.Instructions"));
         }
         else if (result == BaseDialog.ResultState.About)
         {
@@ -494,7 +494,7 @@ public class ScreenMain
                 manager.dialogController.ShowSettings(onSettingsChangeState, BaseDialog.ResultState.Negative);
             }, BaseDialog.ResultState.Negative,
             LanguageManager.Instance.GetTextValue("Menu.About"),
-            Util.GetCreditsText(), extraPressContinue: false);
+            Util.GetCreditsText());
         }
         else
         {

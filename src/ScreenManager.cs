@@ -118,7 +118,7 @@ public class ScreenManager
         currentScrType = ScreenType.Game;
     }
 
-    public void InitLevelData(int number, bool bonus, string path)
+    public void InitLevelData(int number, bool bonus = false, string path = "")
     {
         extras.AddInt(Keys.KEY_PLAYING_LEVEL, number);
         extras.AddString(Keys.KEY_LEVEL_PATH, path);

@@ -18,7 +18,7 @@ public class SubScreenController : MonoBehaviour {
 	public Item nextScreen;
 	public ControlsPanel GetControlPanel { get{ return controlsPanel;} }
 	public SubScreen GetActiveScreen { get{ return activeScreen;} }
-	public SubScreen GetScreenShop { get{ return scrShop;} }
+	public SubScreenShop GetScreenShop { get{ return (SubScreenShop)scrShop;} }
 	public enum Item{ Arcade, Endless, Bonus, Pins, Shop }
 
 	#region SCROLLING
@@ -35,7 +35,7 @@ public class SubScreenController : MonoBehaviour {
 	void Awake(){
 		// The world x of the top-right screen corner is half the visible width with the camera
 		// centred on zero, so doubling it gives one full screen width.
-		Vector3 temp = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0f));
+		Vector3 temp = Camera.main.ScreenToWorldPoint(new Vector3(UnityEngine.Screen.width, UnityEngine.Screen.height, 0f));
 		float orthsize = temp.x;
 		subscrOffX = orthsize * 2f;
 	}

@@ -2,6 +2,8 @@ using UnityEngine;
 
 public class SubScreenShop : SubScreen
 {
+    public new ShopWindow GetWindow { get { return (ShopWindow)window; } }
+
     #region SubScreen functions
     public override void Init(Vector2 startPosition, ScreenManager manager)
     {

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// Endless: dots never run out, each one stuck scores a point and speeds the circle up a little,
+/// and the first lost dot ends the run (the result screen keeps the top score).
+/// </summary>
+public class EndlessController : GameplayController
+{
+	private int score;
+
+	public override int GetDotCount
+	{
+		get { return levelData.dots; }
+	}
+
+	public override void Init(int level, Level data)
+	{
+		base.Init(level, data);
+		score = 0;
+		ScreenManager.Instance.GetGameScreen.SetScoreText(score);
+		DataController.PlayerData.EndlessPlayIncreaseCount();
+	}
+
+	protected override void OnDotThrown()
+	{
+	}
+
+	protected override void OnDotStuck()
+	{
+		score++;
+		ThrowDotController.currentThrow++;
+		speedFactor = Mathf.Min(1f + score * DataController.GameSettings.endlessSpeedStep, DataController.GameSettings.endlessSpeedMax);
+		ScreenManager.Instance.GetGameScreen.SetScoreText(score);
+	}
+
+	protected override void ReportLoss()
+	{
+		ScreenManager.Instance.GetGameScreen.SetEndlessOver(score, timePlayed);
+	}
+
+	protected override void OnDotReturned()
+	{
+	}
+}
