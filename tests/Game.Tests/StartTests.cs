@@ -1,18 +1,136 @@
+using System.Reflection;
 using Xunit;
 
-/// <summary>J1: the loading scene loads the main scene; the first session goes straight into level 1.</summary>
+/// <summary>J1 start, J2 progress kept between runs, J3 the menu: the built player, as a person plays it.</summary>
 public class StartTests
 {
+	private static readonly string[] WinLevelOne =
+	{
+		"wait 2", "tap DialogTutorialOkButton", "wait 1",
+		"key UpArrow", "wait 0.5", "key UpArrow", "wait 0.5", "key UpArrow", "wait 0.5", "key UpArrow", "wait 3",
+	};
+
 	[Fact]
-	public void FirstSessionPlaysLevelOneLaterOnesOpenTheMenu()
+	public void FirstSessionPlaysLevelOneLaterOnesOpenTheArcadeMenuThenStartTheSdks()
 	{
 		GameRun game = new GameRun();
-		string first = game.Play("wait 1", "show");
+		string first = game.Play("wait 5", "show");
 		Assert.Contains("Analytics: screen Gameplay - Arcade", first);
 		Assert.Contains("GameLevelText \"1-1\"", GameRun.Part(first, "show"));
+		// The delayed start waits while a level is played.
+		Assert.DoesNotContain("Heyzap: started", first);
 
-		string second = game.Play("wait 1", "show");
+		string second = game.Play("wait 1", "show", "wait 4");
 		Assert.DoesNotContain("Gameplay - Arcade", second);
-		Assert.Contains("ScreenMain/", GameRun.Part(second, "show"));
+		string menu = GameRun.Part(second, "show");
+		Assert.Contains("ArcadeClosed/ArcadeProgressText \"1/60\"", menu);
+		Assert.Contains("TabArcade/TabArcadeLabel \"ARCADE\"", menu);
+		Assert.DoesNotContain("Heyzap: started", second.Substring(0, second.IndexOf("> done wait 1")));
+		string sdks = GameRun.Part(second, "wait 4");
+		int ads = sdks.IndexOf("Heyzap: started"), store = sdks.IndexOf("IAP: store initialized"),
+			flyer = sdks.IndexOf("AppsFlyer: init"), fb = sdks.IndexOf("Facebook: SDK initialized");
+		Assert.True(ads >= 0 && ads < store && store < flyer && flyer < fb, sdks);
+		Assert.Equal("1.0", (string)game.Prefs["SaveVersion"]);
+	}
+
+	[Fact]
+	public void CoinsLevelLivesAndSettingsAreKeptAndAnOlderSaveIsUpgraded()
+	{
+		GameRun game = new GameRun();
+		string first = game.Play(Join(WinLevelOne, "tap MenuButton", "wait 2", "tap SettingsButton", "wait 1",
+			"tap SettingsSoundsButton", "tap SettingsNotificationsButton", "tap SettingsCloseButton", "wait 1"));
+		Assert.Contains("Session_1", first);
+		Assert.Equal(2, game.Saved.GetCurrentLevel());
+		Assert.Equal(15, game.Pref("Player.Coins"));
+		Assert.Equal(20, game.Pref("keverzin"));
+
+		string second = game.Play("wait 1", "show", "tap SettingsButton", "wait 1", "show");
+		Assert.Contains("Session_2", second);
+		string menu = GameRun.Part(second, "show");
+		Assert.Contains("MainCoinsText \"15\"", menu);
+		Assert.Contains("ArcadeProgressText \"2/60\"", menu);
+		string settings = ShowAfter(second, "tap SettingsButton");
+		Assert.Contains("SettingsSoundsOff [icons/off]", settings);
+		Assert.Contains("SettingsNotificationsOff [icons/off]", settings);
+		Assert.DoesNotContain("SettingsMusicOff", settings);
+
+		// As a run of an older version would have left it: level 12, flag 5, 3 lives, save format 18.
+		PlayerData old = game.Saved;
+		Set(old, "currentLevel", 12);
+		Set(old, "bonusLevelProgress", new System.Collections.Generic.List<int> { 5 });
+		game.Save(old);
+		game.EditPrefs(p =>
+		{
+			p["keverzin"] = 18;
+			p["Player.CurrentLivesCount"] = 3;
+			p["Player.CurrentLivesStartTime"] = GameRun.Now.ToString();
+		});
+		string third = game.Play("wait 1", "show", "tap TabBonus", "wait 1", "show");
+		Assert.Contains("Session_3", third);
+		Assert.Contains("ArcadeProgressText \"12/60\"", GameRun.Part(third, "show"));
+		Assert.Contains("MainLivesCount \"3\"", GameRun.Part(third, "show"));
+		Assert.Contains("BonusProgress \"1/70\"", ShowAfter(third, "tap TabBonus"));
+		Assert.Equal(20, game.Pref("keverzin"));
+		Assert.Equal(1, game.Saved.GetBonusLevel(0));
+		Assert.Equal(12, game.Saved.GetCurrentLevel());
+	}
+
+	[Fact]
+	public void SectionsByTabAndSwipeTheirWindowsOpenAndCloseAndBackOnAClosedOneQuits()
+	{
+		GameRun game = new GameRun();
+		game.Play();
+		PlayerData saved = game.Saved;
+		Set(saved, "currentLevel", 17);
+		Set(saved, "endlessUnlocked", true);
+		Set(saved, "endlessTopScore", 42);
+		game.Save(saved);
+
+		string output = game.Play(
+			"wait 1", "tap ArcadeWindowButton", "wait 1", "show", "key Escape", "wait 1", "show",
+			"tap TabBonus", "wait 0.5", "tap BonusWindowButton", "wait 1", "show", "tap BonusWindowButton", "wait 1",
+			"press 100 1000", "move 500 1000", "move 900 1000", "release", "wait 0.5", "show",
+			// A finger's tap starts with a press, which ends the swipe; the player's tap sends only the click.
+			"press 540 960", "release", "tap EndlessWindowButton", "wait 1", "show", "tap TabShop", "wait 1", "show", "tap TabPins", "wait 1", "show",
+			"press 900 1000", "move 100 1000", "release", "wait 0.5", "show",
+			"tap TabArcade", "wait 0.5", "key Escape", "wait 0.1");
+		string arcade = ShowAfter(output, "tap ArcadeWindowButton");
+		Assert.Contains("WheelPanel/WheelItem0/Number \"1\"", arcade);
+		Assert.Contains("LevelPageA/Level17/Bg [level_buttons/2]", arcade);
+		Assert.Contains("ArcadeClosed/ArcadeProgressText \"17/60\"", ShowAfter(output, "key Escape"));
+		Assert.Contains("FlagsPage/Flag1/Number \"SVK\"", ShowAfter(output, "tap BonusWindowButton"));
+		// A swipe to the right from Bonus reaches Endless; its summary shows the top score.
+		Assert.Contains("EndlessClosed/EndlessBigText \"42\"", ShowAfter(output, "move 900 1000"));
+		Assert.Contains("EndlessOpened/EndlessTopScore \"42\"", ShowAfter(output, "tap EndlessWindowButton"));
+		Assert.Contains("ShopContent/Coins1Item", ShowAfter(output, "tap TabShop"));
+		string pins = ShowAfter(output, "tap TabPins");
+		Assert.Contains("PinsGrid/Pin0/PinSprite [pins/0]", pins);
+		// A swipe to the left from Pins reaches Shop.
+		Assert.Contains("ShopContent/Coins1Item", ShowAfter(output, "move 100 1000"));
+		// Back on the closed Arcade section quits: nothing after it runs.
+		Assert.Contains("> done key Escape", output.Substring(output.IndexOf("> done tap TabArcade")));
+		Assert.DoesNotContain("> done wait 0.1", output);
+	}
+
+	/// <summary>The output of the first show after the (first) command.</summary>
+	private static string ShowAfter(string output, string command)
+	{
+		int begin = output.IndexOf("> done " + command + "\n");
+		int end = output.IndexOf("> done show", begin + 1);
+		Assert.True(begin >= 0 && end > begin, "no show after " + command);
+		return output.Substring(begin, end - begin);
+	}
+
+	private static string[] Join(string[] first, params string[] more)
+	{
+		string[] all = new string[first.Length + more.Length];
+		first.CopyTo(all, 0);
+		more.CopyTo(all, first.Length);
+		return all;
+	}
+
+	private static void Set(PlayerData data, string field, object value)
+	{
+		typeof(PlayerData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, value);
 	}
 }
