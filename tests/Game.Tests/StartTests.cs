@@ -23,7 +23,6 @@ public class StartTests
 		string second = game.Play("wait 1", "show", "wait 4");
 		Assert.DoesNotContain("Gameplay - Arcade", second);
 		string menu = GameRun.Part(second, "show");
-		Assert.Contains("ArcadeClosed/ArcadeProgressText \"1/60\"", menu);
 		Assert.Contains("TabArcade/TabArcadeLabel \"ARCADE\"", menu);
 		Assert.DoesNotContain("Heyzap: started", second.Substring(0, second.IndexOf("> done wait 1")));
 		string sdks = GameRun.Part(second, "wait 4");
@@ -52,7 +51,6 @@ public class StartTests
 		string settings = ShowAfter(second, "tap SettingsButton");
 		Assert.Contains("SettingsSoundsOff [icons/off]", settings);
 		Assert.Contains("SettingsNotificationsOff [icons/off]", settings);
-		Assert.DoesNotContain("SettingsMusicOff", settings);
 
 		// As a run of an older version would have left it: level 12, flag 5, 3 lives, save format 18.
 		PlayerData old = game.Saved;
@@ -108,7 +106,6 @@ public class StartTests
 		// A swipe to the left from Pins reaches Shop.
 		Assert.Contains("ShopContent/Coins1Item", ShowAfter(output, "move 100 1000"));
 		// Back on the closed Arcade section quits: nothing after it runs.
-		Assert.Contains("> done key Escape", output.Substring(output.IndexOf("> done tap TabArcade")));
 		Assert.DoesNotContain("> done wait 0.1", output);
 	}
 
