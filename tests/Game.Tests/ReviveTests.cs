@@ -77,6 +77,30 @@ public class ReviveTests
 		Assert.Equal(50, game.Pref("Player.Coins"));
 	}
 
+	[Fact]
+	public void InEndlessPastTwentyDotsTheLostDotComesBack()
+	{
+		GameRun game = At(16, 1000);
+		PlayerData data = game.Saved;
+		typeof(PlayerData).GetField("endlessUnlocked", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, true);
+		game.Save(data);
+		List<string> c = new List<string> { "wait 4", "tap TabEndless", "wait 3", "tap EndlessPlayButton", "wait 2" };
+		// At this pace the 22nd dot comes round onto the first one.
+		for (int i = 0; i < 22; i++)
+		{
+			c.Add("key UpArrow");
+			c.Add("wait 0.18");
+		}
+		c.AddRange(new[] { "wait 1", "show offer", "tap ReviveCoinsButton", "wait 2", "show back" });
+		string output = game.Play(c.ToArray());
+
+		Assert.Contains("ReviveCoinsValue \"100\"", GameRun.Part(output, "show offer"));
+		string back = GameRun.Part(output, "show back");
+		Assert.Contains("GameScoreText \"21\"", back);
+		Assert.Contains("EndlessThrower/EndlessDot21 ", back);
+		Assert.DoesNotContain("DialogRevive", back);
+	}
+
 	/// <summary>Level 6 as current level, or a loss within the first half of the dots: no offer.</summary>
 	[Theory]
 	[InlineData(6, 2, false)]
