@@ -100,7 +100,7 @@ public class SubScreenPins : SubScreen
     {
         base.OnSetActive();
         manager.mainScreenItem = SubScreenController.Item.Pins;
-        window.SetState(WindowController.State.Opened);
+        window.SetState(WindowController.State.Opened, true);
     }
 
     public override void InitNotification()
