@@ -486,7 +486,9 @@ namespace Player
 			MeshRenderer lockMesh = lk.gameObject.Add<MeshRenderer>();
 			GameObject frame = Sprite(p, "Selected", "pin_selected").gameObject;
 			frame.SetActive(false);
-			return p.Add<PinItem>("pinSprite", sprite, "itemLockMesh", lockMesh, "pinSpriteMesh", spriteMesh, "selectedFrame", frame);
+			PinItem item = p.Add<PinItem>("pinSprite", sprite, "itemLockMesh", lockMesh, "pinSpriteMesh", spriteMesh, "selectedFrame", frame);
+			Click(p, item, "OnPinClicked");
+			return item;
 		}
 
 		/// <summary>A ParticleAttractor with its coins (inactive while idle).</summary>

@@ -29,6 +29,19 @@ public class PinItem : MonoBehaviour
 	private bool scaleKnown;
 	private Vector3 shownScale = Vector3.one;
 
+	/// <summary>
+	/// The pin's button: the pins section takes the tapped pin by this object's name.
+	/// </summary>
+	public void OnPinClicked()
+	{
+		if (SubScreenController.IsScrolling)
+		{
+			return;
+		}
+		SoundManager.Instance.PlaySound(SoundManager.Instance.soundButton);
+		ScreenManager.Instance.GetMainScreen.subScreens.GetScreenPins.SelectedPin(name);
+	}
+
 	public void SetGraphics(bool selected)
 	{
 		selectedFrame.SetActive(selected);
