@@ -51,7 +51,7 @@ public abstract class Screen : MonoBehaviour
     {
     }
 
-    private void Update()
+    protected virtual void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
