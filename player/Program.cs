@@ -282,6 +282,13 @@ namespace Player
 				Console.Out.WriteLine("ERROR: tap: '" + objectName + "' is not a button; use tap <object> <method>");
 				return;
 			}
+			// A button whose collider is switched off (greyed out) takes no touch.
+			BoxCollider box = target.GetComponent<BoxCollider>();
+			if (box != null && !box.enabled)
+			{
+				Console.Out.WriteLine("tap: '" + objectName + "' is disabled");
+				return;
+			}
 			Guard("tap " + objectName, item.Click);
 		}
 
