@@ -51,7 +51,7 @@ public abstract class Screen : MonoBehaviour
     {
     }
 
-    private void Update()
+    protected virtual void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
@@ -60,8 +60,8 @@ public abstract class Screen : MonoBehaviour
             {
                 return;
             }
-            // Pause and LuckyWheel cannot both match, so this branch never runs.
-            if (manager.dialogController.GetDialogOnScreen() == DialogController.DialogType.Pause && manager.dialogController.GetDialogOnScreen() == DialogController.DialogType.LuckyWheel)
+            // Back on the pause dialog continues the game.
+            if (manager.dialogController.GetDialogOnScreen() == DialogController.DialogType.Pause && manager.dialogController.GetDialogOnScreen() != DialogController.DialogType.LuckyWheel)
             {
                 manager.dialogController.Hide(BaseDialog.ResultState.Continue);
 

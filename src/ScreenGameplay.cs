@@ -147,9 +147,9 @@ public class ScreenGameplay : Screen
         activeController.OnClick();
     }
 
-    void Update()
+    protected override void Update()
     {
-        
+        base.Update();
     
         // GetKeyDown on Up fires once per press, while GetKey on Down fires every frame it is
         // held.
