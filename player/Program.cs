@@ -9,7 +9,7 @@
 //   press <x> <y> | move <x> <y> | release   the pointer in screen pixels (1080x1920); one frame each
 //   type <text>                         text into the on-screen keyboard a text field opened; one frame
 //   wait <seconds>                      game time in frames of 1/60 s (real pace on a terminal)
-//   show                                visible texts and sprites of the active screen, open dialog, popup
+//   show                                visible texts and sprites of the active screen, open dialog, popup; music playing
 //   pause | resume                      the app is left / comes back
 //   quit                                (also at the end of input) PlayerPrefs saved, exit 0
 using System;
@@ -399,6 +399,18 @@ namespace Player
 					if (line != null)
 					{
 						Console.Out.WriteLine(Kit.PathOf(t) + " " + line);
+					}
+				}
+			}
+			// What is heard: the looping sources (music) that play.
+			if (SoundManager.Instance != null)
+			{
+				foreach (Transform t in Kit.Walk(SoundManager.Instance.transform))
+				{
+					AudioSource source = t.GetComponent<AudioSource>();
+					if (source != null && source.loop && source.isPlaying)
+					{
+						Console.Out.WriteLine(Kit.PathOf(t) + " (playing " + source.clip.name + ")");
 					}
 				}
 			}

@@ -1,9 +1,13 @@
+using System.Collections.Generic;
 using Xunit;
 
 /// <summary>J6 pause, J18 settings, J11 rate prompt, J21 player info; the text dialogs and the dialog queue.</summary>
 public class DialogsTests
 {
 	private static readonly string[] IntoLevelOne = { "wait 2", "tap DialogTutorialOkButton", "wait 1" };
+
+	private static readonly string[] WinLevelOne = Then(IntoLevelOne,
+		"key UpArrow", "wait 1", "key UpArrow", "wait 1", "key UpArrow", "wait 1", "key UpArrow", "wait 4");
 
 	private static string[] Then(string[] first, params string[] more)
 	{
@@ -35,5 +39,53 @@ public class DialogsTests
 		string menu = GameRun.Part(output, "show #menu");
 		Assert.Contains("ScreenMain/", menu);
 		Assert.DoesNotContain("ScreenGameplay/", menu);
+	}
+
+	/// <summary>J18: settings from the result screen and from the menu; the choices outlive a restart.</summary>
+	[Fact]
+	public void SettingsToggleAndKeepSoundsMusicNotificationsAndLanguage()
+	{
+		GameRun game = new GameRun();
+		string first = game.Play(Then(WinLevelOne,
+			"tap ResultSettingsButton", "wait 1", "show #before",
+			"tap SettingsNotificationsButton", "tap SettingsSoundsButton", "tap SettingsMusicButton", "show #off",
+			"tap AboutButton", "wait 1", "show #about", "tap DialogTutorialOkButton", "wait 1", "show #back"));
+		Assert.Contains("(playing music_menu)", GameRun.Part(first, "show #before"));
+		Assert.Contains("Notifications cancelled: 4", GameRun.Part(first, "tap SettingsNotificationsButton"));
+		string off = GameRun.Part(first, "show #off");
+		Assert.DoesNotContain("(playing", off);
+		Assert.Contains("SettingsSoundsOff [icons/off]", off);
+		Assert.Contains("SettingsMusicOff [icons/off]", off);
+		Assert.Contains("SettingsNotificationsOff [icons/off]", off);
+		Assert.Contains("DialogTutorialTitle \"About\"", GameRun.Part(first, "show #about"));
+		Assert.Contains("DialogSettingsTitle \"SETTINGS\"", GameRun.Part(first, "show #back"));
+		Assert.Equal(0, game.Pref("Player.NotificationsEnabled"));
+
+		List<string> commands = new List<string> { "wait 2", "show #menu", "tap SettingsButton", "wait 1", "show #settings" };
+		for (int i = 1; i <= 10; i++)
+		{
+			commands.AddRange(new[] { "tap LanguageRightButton", "wait 0.3", "show #right" + i });
+		}
+		commands.AddRange(new[] { "tap LanguageLeftButton", "wait 0.3", "show #left",
+			"tap InstructionsButton", "wait 1", "show #instructions", "tap DialogTutorialOkButton", "wait 1",
+			"tap SettingsMusicButton", "show #music" });
+		string second = game.Play(commands.ToArray());
+		Assert.DoesNotContain("(playing", GameRun.Part(second, "show #menu"));
+		string settings = GameRun.Part(second, "show #settings");
+		Assert.Contains("SettingsSoundsOff [icons/off]", settings);
+		Assert.Contains("SettingsMusicOff [icons/off]", settings);
+		Assert.Contains("SettingsNotificationsOff [icons/off]", settings);
+		string[] flags = { "language/de", "language/pt", "language/fr", "language/es", "language/it", "language/sk", "language/ru", "language/cz", "china", "language/en" };
+		for (int i = 0; i < flags.Length; i++)
+		{
+			Assert.Contains("SettingsLanguageFlag [" + flags[i] + "]", GameRun.Part(second, "show #right" + (i + 1)));
+		}
+		Assert.Contains("SettingsLanguageFlag [china]", GameRun.Part(second, "show #left"));
+		Assert.Contains("DialogTutorialTitle \"Instructions\"", GameRun.Part(second, "show #instructions"));
+		Assert.Contains("(playing music_menu)", GameRun.Part(second, "show #music"));
+		PlayerData saved = game.Saved;
+		Assert.Equal("zh-CN", saved.GetLanguage());
+		Assert.False(saved.IsSounds());
+		Assert.True(saved.IsMusic());
 	}
 }
