@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using Xunit;
 
 /// <summary>J6 pause, J18 settings, J11 rate prompt, J21 player info; the text dialogs and the dialog queue.</summary>
@@ -87,5 +88,54 @@ public class DialogsTests
 		Assert.Equal("zh-CN", saved.GetLanguage());
 		Assert.False(saved.IsSounds());
 		Assert.True(saved.IsMusic());
+	}
+
+	/// <summary>Level 15 from the menu's Play and won: throws timed for its circle (two speeds, one dot on it).</summary>
+	private static readonly string[] WinLevelFifteen =
+	{
+		"wait 2", "tap ArcadePlayButton", "wait 2.5", "key UpArrow", "wait 1", "key UpArrow", "wait 1.5", "key UpArrow", "wait 1.5",
+		"key UpArrow", "wait 1.5", "key UpArrow", "wait 0.9", "key UpArrow", "wait 4", "show #rate"
+	};
+
+	private static void SetCurrentLevel(GameRun game, int level)
+	{
+		PlayerData data = game.Saved;
+		typeof(PlayerData).GetField("currentLevel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(data, level);
+		game.Save(data);
+	}
+
+	/// <summary>J11: the rate prompt after a 15th level win: 1-3 stars thank, back does nothing more, 4 stars rate; then never again.</summary>
+	[Fact]
+	public void RatePromptThanksIgnoresBackAndOpensTheStoreOnce()
+	{
+		GameRun game = new GameRun();
+		game.Play("wait 1");
+
+		SetCurrentLevel(game, 15);
+		string thanks = game.Play(Then(WinLevelFifteen, "tap RateStar3", "tap RateOkButton", "wait 1", "show #after"));
+		Assert.Contains("ResultBigText \"WELL DONE!\"", GameRun.Part(thanks, "show #rate"));
+		Assert.Contains("DialogRateTitle", GameRun.Part(thanks, "show #rate"));
+		Assert.Contains("DialogTutorialTitle \"Thank you!\"", GameRun.Part(thanks, "show #after"));
+		Assert.DoesNotContain("OpenURL", thanks);
+		Assert.False(game.Saved.IsRated);
+
+		SetCurrentLevel(game, 15);
+		string back = game.Play(Then(WinLevelFifteen, "tap RateBackButton", "wait 1", "show #after"));
+		Assert.Contains("DialogRateTitle", GameRun.Part(back, "show #rate"));
+		Assert.DoesNotContain("Dialogs/", GameRun.Part(back, "show #after"));
+		Assert.DoesNotContain("OpenURL", back);
+		Assert.False(game.Saved.IsRated);
+
+		SetCurrentLevel(game, 15);
+		string rate = game.Play(Then(WinLevelFifteen, "tap RateStar4", "tap RateOkButton", "wait 1", "show #after"));
+		Assert.Contains("DialogRateTitle", GameRun.Part(rate, "show #rate"));
+		Assert.Contains("OpenURL: http://play.google.com/store/apps/details?id=", rate);
+		Assert.DoesNotContain("Dialogs/", GameRun.Part(rate, "show #after"));
+		Assert.True(game.Saved.IsRated);
+
+		SetCurrentLevel(game, 15);
+		string rated = game.Play(WinLevelFifteen);
+		Assert.Contains("ResultBigText \"WELL DONE!\"", GameRun.Part(rated, "show #rate"));
+		Assert.DoesNotContain("DialogRate", rated);
 	}
 }
