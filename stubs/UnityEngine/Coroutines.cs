@@ -2,8 +2,9 @@
 // CustomYieldInstruction, WaitUntil/WaitWhile, WaitForSecondsRealtime, Coroutine) and the runner the
 // frame loop drives. Keeps: StartCoroutine runs to the first yield at once; null or any other value
 // waits a frame; WaitForSeconds waits scaled time; WaitForEndOfFrame resumes after the tweens;
-// a Coroutine, an AsyncOperation or a nested IEnumerator is waited for until it ends; a custom
-// instruction while keepWaiting. Inactive objects can't start one; deactivation and destruction stop them.
+// a Coroutine, an AsyncOperation or a nested IEnumerator is waited for until it ends (the waiter of a
+// Coroutine goes on in the frame it ends); a custom instruction while keepWaiting. Inactive objects
+// can't start one; deactivation and destruction stop them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -133,6 +134,7 @@ namespace UnityEngine
 					if (c.stack.Count == 0)
 					{
 						Finish(c);
+						ResumeWaiters(c);
 						return;
 					}
 					continue;
@@ -169,6 +171,15 @@ namespace UnityEngine
 						c.wait = Coroutine.Wait.NextFrame;
 						return;
 				}
+			}
+		}
+
+		// As in Unity, a coroutine that yielded this one goes on in the same frame as it ends.
+		private static void ResumeWaiters(Coroutine ended)
+		{
+			foreach (Coroutine w in all.ToArray())
+			{
+				if (!w.done && w.wait == Coroutine.Wait.Routine && w.waitOn == ended) Step(w);
 			}
 		}
 

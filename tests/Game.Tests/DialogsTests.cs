@@ -1,5 +1,11 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
+using System.Text.Json.Nodes;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>J6 pause, J18 settings, J11 rate prompt, J21 player info; the text dialogs and the dialog queue.</summary>
@@ -137,5 +143,122 @@ public class DialogsTests
 		string rated = game.Play(WinLevelFifteen);
 		Assert.Contains("ResultBigText \"WELL DONE!\"", GameRun.Part(rated, "show #rate"));
 		Assert.DoesNotContain("DialogRate", rated);
+	}
+
+	/// <summary>
+	/// Nothing in the game opens some dialogs (ShowPlayerInfo; the two-button text only after a night
+	/// theme trial): the player's scenes are built in this process, a first session (level 1 with its hint
+	/// open), and the test calls DialogController as the game would; taps go through the buttons.
+	/// </summary>
+	private static void InProcess(string dataDir, Action<DialogController> body)
+	{
+		Host.Reset();
+		// The game's statics as a fresh process has them (an earlier in-process game may have set them).
+		DialogController.IS_THERE_DIALOG = false;
+		DataController.PlayerData = null;
+		DataController.AnalyticsData = null;
+		typeof(DataController).GetField("dataPath", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, string.Empty);
+		Host.DataPath = dataDir;
+		Host.RegisterScene(0, Player.LoadingScene.Build);
+		Host.RegisterScene(1, Player.MainScene.Build);
+		try
+		{
+			SceneManager.LoadScene(0);
+			Frames(3f);
+			body(ScreenManager.Instance.dialogController);
+		}
+		finally
+		{
+			Host.Reset();
+		}
+	}
+
+	private static void Frames(float seconds)
+	{
+		for (int i = 0; i < seconds * 60f; i++)
+		{
+			Host.RunFrame();
+		}
+	}
+
+	private static void Tap(string button)
+	{
+		GameObject.Find(button).GetComponent<tk2dUIItem>().Click();
+		Frames(1f);
+	}
+
+	private static string Text(string name)
+	{
+		return GameObject.Find(name).GetComponent<TextMeshPro>().text;
+	}
+
+	/// <summary>J21: the player info dialog waits for the open hint, wraps the avatars, refuses a short name, saves and closes Positive.</summary>
+	[Fact]
+	public void PlayerInfoWaitsItsTurnWrapsAvatarsRefusesAShortNameAndSaves()
+	{
+		string dir = Directory.CreateTempSubdirectory("game-test-").FullName;
+		List<BaseDialog.ResultState> results = new List<BaseDialog.ResultState>();
+		InProcess(dir, dialogs =>
+		{
+			Assert.IsType<TutorialDialog>(dialogs.GetCurrentDialog);
+			dialogs.ShowPlayerInfo(results.Add, BaseDialog.ResultState.Negative);
+			Frames(1f);
+			Assert.IsType<TutorialDialog>(dialogs.GetCurrentDialog);
+			Tap("DialogTutorialOkButton");
+			PlayerInfoDialog info = Assert.IsType<PlayerInfoDialog>(dialogs.GetCurrentDialog);
+			Assert.Equal(0, info.CurrentAvatar);
+
+			Tap("AvatarLeftButton");
+			Assert.Equal("avatars/9", GameObject.Find("PlayerAvatar").GetComponent<tk2dSprite>().CurrentSpriteName);
+			Tap("AvatarRightButton");
+			Tap("AvatarRightButton");
+			Assert.Equal(1, info.CurrentAvatar);
+
+			Tap("PlayerNameInput");
+			Assert.True(Host.TypeOnKeyboard("a!b"));
+			Frames(0.1f);
+			Assert.Equal("ab", Text("PlayerNameText"));
+			Tap("PlayerInfoOkButton");
+			Assert.Same(info, dialogs.GetCurrentDialog);
+			Assert.Empty(results);
+			Assert.False(ZPlayerPrefs.HasKey(Keys.KEY_PLAYER_NAME));
+
+			Tap("PlayerNameInput");
+			Host.TypeOnKeyboard("Dot Master");
+			Frames(0.1f);
+			Tap("PlayerInfoOkButton");
+			Assert.Equal(new[] { BaseDialog.ResultState.Positive }, results);
+			Assert.Null(dialogs.GetCurrentDialog);
+			PlayerPrefs.Save();
+		});
+		JsonObject prefs = (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "PlayerPrefs.json")));
+		Assert.Equal("DotMaster", (string)prefs[Keys.KEY_PLAYER_NAME]);
+		Assert.Equal(1, (int)prefs[Keys.KEY_PLAYER_AVATAR]);
+	}
+
+	/// <summary>ShowText: the one-button and the two-button dialog show their title and message and close with their result.</summary>
+	[Fact]
+	public void TextDialogsShowTheirTextsAndCloseWithTheirResult()
+	{
+		List<BaseDialog.ResultState> results = new List<BaseDialog.ResultState>();
+		InProcess(Directory.CreateTempSubdirectory("game-test-").FullName, dialogs =>
+		{
+			Tap("DialogTutorialOkButton");
+			dialogs.ShowText(results.Add, BaseDialog.ResultState.Negative, "Night", "Keep it?", true);
+			dialogs.ShowText(results.Add, BaseDialog.ResultState.Positive, "Note", "Read me");
+			Frames(1f);
+			Assert.IsType<TwoButtonDialog>(dialogs.GetCurrentDialog);
+			Assert.Equal("Night", Text("DialogTwoButtonTitle"));
+			Assert.Equal("Keep it?", Text("DialogTwoButtonMessage"));
+			Tap("TwoButtonYes");
+			Assert.Equal("Note", Text("DialogTutorialTitle"));
+			Assert.Equal("Read me", Text("DialogTutorialMessage"));
+			Tap("DialogBackground");
+			dialogs.ShowText(results.Add, BaseDialog.ResultState.Positive, "Night", "Keep it?", true);
+			Frames(1f);
+			Tap("TwoButtonNo");
+			Assert.Null(dialogs.GetCurrentDialog);
+		});
+		Assert.Equal(new[] { BaseDialog.ResultState.Positive, BaseDialog.ResultState.Positive, BaseDialog.ResultState.Negative }, results);
 	}
 }
