@@ -144,7 +144,7 @@ public class SubScreenShop : SubScreen
     {
         base.OnSetActive();
         manager.mainScreenItem = SubScreenController.Item.Shop;
-        window.SetState(WindowController.State.Opened);
+        window.SetState(WindowController.State.Opened, true);
     }
 
     public override void OnPurchaseSuccess(string product)
