@@ -85,7 +85,7 @@ public class SubScreenController : MonoBehaviour {
 			if(target != previousTarget){
 				Debug.Log("Close window Shop || Pins");
 				if(previousTarget == Item.Shop){
-					scrShop.GetWindow.SetState(WindowController.State.Closed);
+					scrShop.GetWindow.SetState(WindowController.State.Closed, true);
 				}
 				if(previousTarget == Item.Pins){
 					scrPins.GetWindow.SetState(WindowController.State.Closed);
