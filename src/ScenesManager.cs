@@ -602,12 +602,13 @@ public class ScenesManager : MonoBehaviour
     public static Coroutine tryNightThemeCoroutine = null;
     public void StartNightThemeCoroutine()
     {
-        StartCoroutine(TryNightThemeCoroutine());
+        StopNightThemeCoroutine();
+        tryNightThemeCoroutine = StartCoroutine(TryNightThemeCoroutine());
     }
 
     public void StopNightThemeCoroutine()
     {
-        StopCoroutine(TryNightThemeCoroutine());
+        if (tryNightThemeCoroutine != null) StopCoroutine(tryNightThemeCoroutine);
     }
 
     public static bool startSpecialOfferNight = false;
