@@ -47,7 +47,10 @@ namespace Player
 			Theme.menuSwitchDay = switchDay;
 			Theme.menuSwitchNight = switchNight;
 
-			GameObject offer = Button(go, "SpecialOfferButton", screenMain, "OnSpecialOfferClicked", 1.3f, 1.35f);
+			// The offer button slides up and down (local y 4.05 shown, 1.35 and 1.32 hidden): its holder puts the
+			// hidden places below the screen edge.
+			GameObject offerHolder = Kit.Go("OfferHolder", go, 0f, -7.5f);
+			GameObject offer = Button(offerHolder, "SpecialOfferButton", screenMain, "OnSpecialOfferClicked", 1.3f, 1.35f);
 			Sprite(offer, "SpecialOfferIcon", "crazy_offer");
 			Loc(offer, "SpecialOfferLabel", "Shop.SpecialOffer", 0f, 0.45f, 3f);
 			TextMeshPro offerTimer = Text(offer, "SpecialOfferTimer", string.Empty, 0f, -0.45f, 3f);
@@ -537,22 +540,22 @@ namespace Player
 			noInternet.SetActive(false);
 
 			// The items.
-			GameObject free = Button(content, "FreeCoinsItem", ss, "OnItem0Clicked", 0f, -1.8f);
+			GameObject free = Button(content, "FreeCoinsItem", ss, "OnItem0Clicked", 0f, -1.7f);
 			Sliced(free, "FreeCoinsBg", "shop_item", 500f, 100f);
 			Loc(free, "FreeCoinsText", "Shop.FreeCoins", -0.8f, 0f);
 			TextMeshPro freeValue = Text(free, "FreeCoinsValue", "+150", 1.4f, 0f);
 
-			GameObject noAds = Button(content, "RemoveAdsItem", ss, "OnItem1Clicked", 0f, -2.9f);
+			GameObject noAds = Button(content, "RemoveAdsItem", ss, "OnItem1Clicked", 0f, -2.7f);
 			tk2dSlicedSprite noAdsBg = Sliced(noAds, "RemoveAdsBg", "shop_item", 500f, 100f);
 			tk2dSprite noAdsIcon = Sprite(noAds, "RemoveAdsIcon", "no_ads", -1.8f, 0f);
 			TextMeshPro noAdsText = Loc(noAds, "RemoveAdsText", "Button.RemoveAds", -0.4f, 0f).textObject;
 			TextMeshPro noAdsPrice = Text(noAds, "RemoveAdsPrice", string.Empty, 1.4f, 0f);
 
-			TextMeshPro coins1 = CoinPack(content, "Coins1Item", ss, "OnItem2Clicked", "1 500", -4.0f);
-			TextMeshPro coins2 = CoinPack(content, "Coins2Item", ss, "OnItem3Clicked", "8 500", -5.1f);
-			TextMeshPro coins3 = CoinPack(content, "Coins3Item", ss, "OnItem4Clicked", "25 000", -6.2f);
+			TextMeshPro coins1 = CoinPack(content, "Coins1Item", ss, "OnItem2Clicked", "1 500", -3.7f);
+			TextMeshPro coins2 = CoinPack(content, "Coins2Item", ss, "OnItem3Clicked", "8 500", -4.7f);
+			TextMeshPro coins3 = CoinPack(content, "Coins3Item", ss, "OnItem4Clicked", "25 000", -5.7f);
 
-			GameObject night = Button(content, "NightThemeItem", ss, "OnDarkThemeClicked", 0f, -7.3f);
+			GameObject night = Button(content, "NightThemeItem", ss, "OnDarkThemeClicked", 0f, -6.7f);
 			tk2dSlicedSprite nightBg = Sliced(night, "NightThemeBg", "shop_item", 500f, 100f);
 			TextMeshPro nightText = Loc(night, "NightThemeText", "Menu.NightTheme", -0.4f, 0f).textObject;
 			TextMeshPro nightPrice = Text(night, "NightThemePrice", string.Empty, 1.4f, 0f);

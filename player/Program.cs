@@ -282,6 +282,13 @@ namespace Player
 				Console.Out.WriteLine("ERROR: tap: '" + objectName + "' is not a button; use tap <object> <method>");
 				return;
 			}
+			// A touch reaches a button through its collider: with the collider off the tap hits nothing.
+			BoxCollider box = target.GetComponent<BoxCollider>();
+			if (box != null && !box.enabled)
+			{
+				Console.Out.WriteLine("tap: '" + objectName + "' is switched off (its collider is disabled)");
+				return;
+			}
 			Guard("tap " + objectName, item.Click);
 		}
 
