@@ -89,6 +89,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<int, Action> scenes = new Dictionary<int, Action>();
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		private static readonly List<MonoBehaviour> startPause = new List<MonoBehaviour>();
 		private static readonly List<KeyValuePair<Object, double>> pendingDestroy = new List<KeyValuePair<Object, double>>();
 		private static readonly List<KeyValuePair<AsyncOperation, int>> pendingLoads = new List<KeyValuePair<AsyncOperation, int>>();
 		private static readonly Dictionary<Type, Messages> messageCache = new Dictionary<Type, Messages>();
@@ -102,6 +103,16 @@ namespace UnityEngine
 
 		// ---- frame loop ----
 
+		private static void SendStartPause()
+		{
+			MonoBehaviour[] waiting = startPause.ToArray();
+			startPause.Clear();
+			foreach (MonoBehaviour mb in waiting)
+			{
+				if (!mb.destroyed && mb.live) Call(MessagesOf(mb.GetType()).OnApplicationPause, mb, new object[] { false });
+			}
+		}
+
 		internal static void RunFrame()
 		{
 			if (inFrame)
@@ -114,6 +125,7 @@ namespace UnityEngine
 			{
 				Time.Advance();
 				Input.BeginFrame();
+				SendStartPause();
 
 				foreach (MonoBehaviour mb in behaviours.ToArray())
 				{
@@ -294,6 +306,9 @@ namespace UnityEngine
 			{
 				mb.live = true;
 				Send(mb, MessagesOf(mb.GetType()).OnEnable);
+				// As it starts, a behaviour hears OnApplicationPause(false), once the objects woken with it are awake.
+				if (!mb.pauseHeard && MessagesOf(mb.GetType()).OnApplicationPause != null) startPause.Add(mb);
+				mb.pauseHeard = true;
 			}
 			else if (!should && mb.live)
 			{
@@ -477,6 +492,7 @@ namespace UnityEngine
 			if (building > 0) return;
 			// Awake then OnEnable for each component of every active object, in creation order.
 			foreach (MonoBehaviour mb in behaviours.ToArray()) Refresh(mb);
+			SendStartPause();
 		}
 
 		internal static AsyncOperation LoadSceneLater(int index, LoadSceneMode mode)
@@ -505,6 +521,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray()) DestroyNow(go);
 			objects.Clear();
 			behaviours.Clear();
+			startPause.Clear();
 			pendingDestroy.Clear();
 			pendingLoads.Clear();
 			CoroutineRunner.Clear();

@@ -343,6 +343,7 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool awoken;   // Awake sent
+		internal bool pauseHeard;   // OnApplicationPause(false) of the start sent
 		internal bool live;     // OnEnable sent, OnDisable not yet
 		internal bool started;  // Start sent
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();

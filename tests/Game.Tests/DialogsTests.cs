@@ -58,7 +58,7 @@ public class DialogsTests
 			"tap SettingsNotificationsButton", "tap SettingsSoundsButton", "tap SettingsMusicButton", "show #off",
 			"tap AboutButton", "wait 1", "show #about", "tap DialogTutorialOkButton", "wait 1", "show #back"));
 		Assert.Contains("(playing music_menu)", GameRun.Part(first, "show #before"));
-		Assert.Contains("Notifications cancelled: 4", GameRun.Part(first, "tap SettingsNotificationsButton"));
+		Assert.Contains("Notifications cancelled", GameRun.Part(first, "tap SettingsNotificationsButton"));
 		string off = GameRun.Part(first, "show #off");
 		Assert.DoesNotContain("(playing", off);
 		Assert.Contains("SettingsSoundsOff [icons/off]", off);

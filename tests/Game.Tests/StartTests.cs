@@ -27,7 +27,7 @@ public class StartTests
 		Assert.DoesNotContain("Heyzap: started", second.Substring(0, second.IndexOf("> done wait 1")));
 		string sdks = GameRun.Part(second, "wait 4");
 		int ads = sdks.IndexOf("Heyzap: started"), store = sdks.IndexOf("IAP: store initialized"),
-			flyer = sdks.IndexOf("AppsFlyer: init"), fb = sdks.IndexOf("Facebook: SDK initialized");
+			flyer = sdks.IndexOf("AppsFlyer: init"), fb = sdks.IndexOf("Facebook: app activated");
 		Assert.True(ads >= 0 && ads < store && store < flyer && flyer < fb, sdks);
 		Assert.Equal("1.0", (string)game.Prefs["SaveVersion"]);
 	}
