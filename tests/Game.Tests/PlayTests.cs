@@ -84,26 +84,25 @@ public class PlayTests
 	}
 
 	[Fact]
-	public void BonusFlagPlaysWithItsNameAndTheNextOneWaitsForItsArcadeLevel()
+	public void BonusFlagPlaysWithItsNameAndFlagsPastABorderWaitForTheirArcadeLevel()
 	{
 		GameRun game = new GameRun { Online = false };
-		game.Play("wait 1");
-		Arrange(game, "currentLevel", 3);
-		Arrange(game, "bonusLevelProgress", new List<int> { 5 });
-		string output = game.Play([
-			"tap TabBonus", "wait 1", "tap BonusPlayButton", "wait 2", "show flag",
-			.. Throws(0.6, 0.6, 0.6, 0.6, 0.6, 0.6), "show win",
-			"tap MenuButton", "wait 2", "tap BonusPlayButton", "wait 2", "tap Flag6", "wait 1", "show locked"]);
-		Assert.Contains("GameLevelText \"NIGERIA\"", GameRun.Part(output, "show flag"));
-		string win = GameRun.Part(output, "show win");
-		Assert.Contains("ResultLevelText \"Nigeria\"", win);
+		game.Play(["wait 2", "tap DialogTutorialOkButton", .. Throws(1, 1, 1, 1)]);
+		string first = game.Play([
+			"tap TabBonus", "wait 1", "tap BonusPlayButton", "wait 2", "show flag", .. Throws(1, 1, 1, 1), "show win"]);
+		Assert.Contains("GameLevelText \"SLOVAKIA\"", GameRun.Part(first, "show flag"));
+		string win = GameRun.Part(first, "show win");
+		Assert.Contains("ResultLevelText \"Slovakia\"", win);
 		Assert.Contains("ResultBigText \"WELL DONE!\"", win);
-		Assert.Equal(6, game.Saved.GetBonusLevel(0));
-		// Flag 6 is past the first border: Play opens the flags instead, and the flag tells its level.
-		string locked = GameRun.Part(output, "show locked");
+		Assert.Equal(2, game.Saved.GetBonusLevel(0));
+
+		// Flag 6 is past the first border (arcade level 21): Play opens the flags, and the flag tells its level.
+		Arrange(game, "bonusLevelProgress", new List<int> { 6 });
+		string second = game.Play("tap TabBonus", "wait 1", "tap BonusPlayButton", "wait 2", "tap Flag6", "wait 1", "show");
+		string locked = GameRun.Part(second, "show");
 		Assert.Contains("BonusPlayIconBg [play_icon_bg/2]", locked);
 		Assert.Contains("DialogTutorialMessage \"Unlocks at level 1-21\"", locked);
-		Assert.DoesNotContain("Gameplay - Bonus", output.Substring(output.IndexOf("> done tap MenuButton")));
+		Assert.DoesNotContain("Gameplay - Bonus", second);
 	}
 
 	[Fact]
@@ -137,9 +136,10 @@ public class PlayTests
 		GameRun game = new GameRun { Online = false };
 		game.Play("wait 1");
 		Arrange(game, "currentLevel", 360);
-		// Level 360 (8 dots on the circle, 11 to throw, speeds 138 and -83): throws timed into its gaps.
+		// Level 360 (8 dots on the circle, 11 to throw, speeds 138 and -83): throws timed into its gaps
+		// from the start of play, with room for play to start up to 3 frames earlier or later.
 		string output = game.Play([
-			"tap ArcadePlayButton", "wait 1", .. Throws(0.1, 0.5, 0.4, 0.1, 0.3, 0.1, 0.3, 0.1, 5, 2.7, 2.5), "show end",
+			"tap ArcadePlayButton", "wait 1", .. Throws(0.1, 1.9, 1, 9.9, 5.5, 0.2, 9.5, 4.6, 1.4, 3.7, 6.3), "show end",
 			"tap NextButton", "wait 2", "show menu"]);
 		string end = GameRun.Part(output, "show end");
 		Assert.Contains("ResultLevelText \"Congratulations!\"", end);
