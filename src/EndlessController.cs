@@ -6,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class EndlessController : GameplayController
 {
+	/// <summary>
+	/// Past this many dots on the circle the oldest one leaves it, so a run can go on.
+	/// </summary>
+	const int DOTS_ON_CIRCLE = 16;
+
 	private int score;
 
 	public override int GetDotCount
@@ -29,6 +34,8 @@ public class EndlessController : GameplayController
 	{
 		score++;
 		ThrowDotController.currentThrow++;
+		if (thrower.StuckAngles.Count > DOTS_ON_CIRCLE)
+			thrower.DropOldest();
 		speedFactor = Mathf.Min(1f + score * DataController.GameSettings.endlessSpeedStep, DataController.GameSettings.endlessSpeedMax);
 		ScreenManager.Instance.GetGameScreen.SetScoreText(score);
 	}

@@ -12,6 +12,6 @@ public class InlGameSettings : ScriptableObject
     // seconds a thrown dot takes to reach the circle
     public float flightTime = 0.1f;
     // endless: the circle's speed grows by this share of its level speed per dot stuck, up to endlessSpeedMax times
-    public float endlessSpeedStep = 0.02f;
+    public float endlessSpeedStep = 0.01f;
     public float endlessSpeedMax = 2f;
 }

@@ -27,7 +27,7 @@ public class ThrowDotController : MonoBehaviour
 	private GameDot[] dots;
 
 	private Transform circle;
-	private int nextFree;
+	private readonly List<GameDot> free = new List<GameDot>();
 	private int queuedCount;
 	private readonly List<GameDot> queue = new List<GameDot>();
 	private readonly List<GameDot> stuck = new List<GameDot>();
@@ -63,15 +63,13 @@ public class ThrowDotController : MonoBehaviour
 		stuckAngles.Clear();
 		flyingDot = null;
 		lostDot = null;
-		nextFree = 0;
+		free.Clear();
+		free.AddRange(dots);
 		queuedCount = 0;
 
 		foreach (GameDot dot in dots)
 		{
 			dot.transform.DOKill();
-			dot.transform.SetParent(transform, false);
-			dot.transform.localRotation = Quaternion.identity;
-			dot.transform.localScale = Vector3.one;
 			dot.gameObject.SetActive(false);
 		}
 
@@ -154,6 +152,18 @@ public class ThrowDotController : MonoBehaviour
 		MoveQueue();
 	}
 
+	/// <summary>
+	/// The oldest dot on the circle leaves it and goes back to the pool.
+	/// </summary>
+	public void DropOldest()
+	{
+		GameDot dot = stuck[0];
+		stuck.RemoveAt(0);
+		stuckAngles.RemoveAt(0);
+		free.Add(dot);
+		dot.transform.DOScale(Vector3.zero, QUEUE_MOVE_TIME).OnComplete(() => dot.gameObject.SetActive(false));
+	}
+
 	public void ColorStuck(int colorId)
 	{
 		foreach (GameDot dot in stuck)
@@ -190,9 +200,14 @@ public class ThrowDotController : MonoBehaviour
 
 	GameDot TakeDot()
 	{
-		if (nextFree >= dots.Length)
+		if (free.Count == 0)
 			return null;
-		GameDot dot = dots[nextFree++];
+		GameDot dot = free[0];
+		free.RemoveAt(0);
+		dot.transform.DOKill();
+		dot.transform.SetParent(transform, false);
+		dot.transform.localRotation = Quaternion.identity;
+		dot.transform.localScale = Vector3.one;
 		dot.gameObject.SetActive(true);
 		return dot;
 	}

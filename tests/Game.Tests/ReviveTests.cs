@@ -85,13 +85,13 @@ public class ReviveTests
 		typeof(PlayerData).GetField("endlessUnlocked", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, true);
 		game.Save(data);
 		List<string> c = new List<string> { "wait 4", "tap TabEndless", "wait 3", "tap EndlessPlayButton", "wait 2" };
-		// At this pace the 22nd dot comes round onto the first one.
-		for (int i = 0; i < 22; i++)
+		// 20 dots stick at a steady pace, then two in quick succession: the 21st sticks, the 22nd is lost.
+		for (int i = 0; i < 20; i++)
 		{
 			c.Add("key UpArrow");
 			c.Add("wait 0.18");
 		}
-		c.AddRange(new[] { "wait 1", "show offer", "tap ReviveCoinsButton", "wait 2", "show back" });
+		c.AddRange(new[] { "key UpArrow", "wait 0.1", "key UpArrow", "wait 1", "show offer", "tap ReviveCoinsButton", "wait 2", "show back" });
 		string output = game.Play(c.ToArray());
 
 		Assert.Contains("ReviveCoinsValue \"100\"", GameRun.Part(output, "show offer"));
