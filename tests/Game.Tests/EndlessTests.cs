@@ -35,8 +35,8 @@ public class EndlessTests
 		SetPlayer(game, "currentLevel", 15);
 
 		List<string> c = new List<string> { "wait 4", "tap TabEndless", "wait 1", "tap EndlessPlayButton", "wait 1", "show locked",
-			"tap DialogTutorialOkButton", "wait 1", "tap TabArcade", "wait 1", "tap ArcadePlayButton", "wait 2" };
-		// Level 15 (one dot already on the circle) is won with this pace.
+			"tap DialogTutorialOkButton", "wait 1", "tap TabArcade", "wait 1", "tap ArcadePlayButton", "wait 3.6" };
+		// Level 15 (one dot already on the circle) is won with this pace, started up to 8 frames sooner or later.
 		c.AddRange(Throws(6, "0.3"));
 		c.AddRange(new[] { "wait 4", "show won", "tap RateBackButton", "wait 1", "tap MenuButton", "wait 2", "tap TabEndless",
 			"wait 0.5", "show unlocking", "wait 2", "show unlocked" });

@@ -139,7 +139,7 @@ public class PlayTests
 		// Level 360 (8 dots on the circle, 11 to throw, speeds 138 and -83): throws timed into its gaps
 		// from the start of play, with room for play to start up to 3 frames earlier or later.
 		string output = game.Play([
-			"tap ArcadePlayButton", "wait 1", .. Throws(0.1, 1.9, 1, 9.9, 5.5, 0.2, 9.5, 4.6, 1.4, 3.7, 6.3), "show end",
+			"tap ArcadePlayButton", "wait 0.93", .. Throws(0.1, 1.9, 1, 9.9, 5.5, 0.2, 9.5, 4.6, 1.4, 3.7, 6.3), "show end",
 			"tap NextButton", "wait 2", "show menu"]);
 		string end = GameRun.Part(output, "show end");
 		Assert.Contains("ResultLevelText \"Congratulations!\"", end);
