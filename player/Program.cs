@@ -222,6 +222,10 @@ namespace Player
 				Console.Out.WriteLine("ERROR: tap: no active object '" + objectName + "'");
 				return;
 			}
+			if (Covered(target))
+			{
+				return;
+			}
 			GameObject argObject = target;
 			if (argName != null)
 			{
@@ -282,6 +286,10 @@ namespace Player
 				Console.Out.WriteLine("ERROR: tap: '" + objectName + "' is not a button; use tap <object> <method>");
 				return;
 			}
+			if (Covered(target))
+			{
+				return;
+			}
 			// A button whose collider is switched off (greyed out) takes no touch.
 			BoxCollider box = target.GetComponent<BoxCollider>();
 			if (box != null && !box.enabled)
@@ -290,6 +298,18 @@ namespace Player
 				return;
 			}
 			Guard("tap " + objectName, item.Click);
+		}
+
+		/// <summary>An open dialog covers the screen: a touch reaches only the dialogs and their background.</summary>
+		private static bool Covered(GameObject target)
+		{
+			DialogController dialogs = ScreenManager.Instance == null ? null : ScreenManager.Instance.dialogController;
+			if (dialogs == null || dialogs.GetCurrentDialog == null || target.transform.IsChildOf(dialogs.transform))
+			{
+				return false;
+			}
+			Console.Out.WriteLine("tap: '" + target.name + "' is covered by the open dialog");
+			return true;
 		}
 
 		/// <summary>The parameter type of the object's one-parameter method called so, or null.</summary>
