@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -15,26 +14,9 @@ public class AdsTests
 	{
 		GameRun game = new GameRun();
 		game.Play("wait 1");
-		PlayerData data = game.Saved;
-		SetField(data, "currentLevel", level);
-		SetField(data, "removeAds", adsRemoved);
-		game.Save(data);
+		game.SetSaved("currentLevel", level);
+		game.SetSaved("removeAds", adsRemoved);
 		return game;
-	}
-
-	private static void SetField(object o, string name, object value)
-	{
-		o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(o, value);
-	}
-
-	private static string[] Concat(params object[] parts)
-	{
-		var all = new System.Collections.Generic.List<string>();
-		foreach (object p in parts)
-		{
-			if (p is string s) all.Add(s); else all.AddRange((string[])p);
-		}
-		return all.ToArray();
 	}
 
 	[Theory]
@@ -43,7 +25,7 @@ public class AdsTests
 	public void ResultVideoPaysOncePerResult(bool win, string button, int coins)
 	{
 		GameRun game = new GameRun();
-		string o = game.Play(Concat(win ? WinLevel1 : LoseLevel1, "tap " + button, "wait 8", "show", "tap " + button, "wait 8", "pause"));
+		string o = game.Play(GameRun.Join(win ? WinLevel1 : LoseLevel1, "tap " + button, "wait 8", "show", "tap " + button, "wait 8", "pause"));
 		Assert.Contains("Heyzap: incentivized incentivized_result_complete", o);
 		Assert.Contains("ResultCoinsText \"" + coins + "\"", GameRun.Part(o, "show"));
 		Assert.Contains("ERROR: tap: no active object '" + button + "'", o);
@@ -54,7 +36,7 @@ public class AdsTests
 	public void ResultVideoOfflineWithNoVideoShowsTheNoInternetPopup()
 	{
 		GameRun game = new GameRun { Online = false };
-		string o = game.Play(Concat(LoseLevel1, "tap VideoRewardLost", "wait 0.6", "show"));
+		string o = game.Play(GameRun.Join(LoseLevel1, "tap VideoRewardLost", "wait 0.6", "show"));
 		Assert.DoesNotContain("incentivized show", o);
 		Assert.Contains("ResultNoInternetText \"No internet connection\"", GameRun.Part(o, "show"));
 	}
@@ -66,7 +48,7 @@ public class AdsTests
 	public void ReviveVideoGoesOnWhenFinishedEndsTheRunWhenCutShort()
 	{
 		GameRun game = AtLevel(7);
-		string watched = game.Play(Concat(LoseLevel7Late, "wait 6", "show", "key UpArrow", "wait 0.05", "show"));
+		string watched = game.Play(GameRun.Join(LoseLevel7Late, "wait 6", "show", "key UpArrow", "wait 0.05", "show"));
 		Assert.Contains("Heyzap: incentivized incentivized_result_complete", watched);
 		string after = GameRun.Part(watched, "show");
 		Assert.Contains("GamePinsCountText \"2\"", after);
@@ -74,7 +56,7 @@ public class AdsTests
 		Assert.Contains("GamePinsCountText \"1\"", watched.Substring(watched.LastIndexOf("> done key UpArrow")));
 
 		// The back key while the video shows closes it: cut short, the run ends.
-		string cut = game.Play(Concat(LoseLevel7Late, "wait 1", "key Escape", "wait 2", "show"));
+		string cut = game.Play(GameRun.Join(LoseLevel7Late, "wait 1", "key Escape", "wait 2", "show"));
 		Assert.Contains("Heyzap: incentivized incentivized_result_incomplete", GameRun.Part(cut, "key Escape"));
 		Assert.Contains("ScreenResult/ResultCard/ResultSmallText \"Try again\"", GameRun.Part(cut, "show"));
 	}
@@ -167,18 +149,18 @@ public class AdsTests
 			net.onInternetEnabled += () => heard += "+";
 			net.onInternetDisabled += () => heard += "-";
 			net.StartNetworkAndTimeCheck();
-			Frames(70);
+			InProcessGame.Frames(70 * Host.FrameTime);
 			Assert.Equal("", heard);
 
 			Host.Online = false;
-			Frames(70);
+			InProcessGame.Frames(70 * Host.FrameTime);
 			Assert.Equal("-", heard);
 			Assert.False(net.INTERNET);
 
 			// Paused (during play): a change is not seen until the watching resumes.
 			net.PauseNetworkTools();
 			Host.Online = true;
-			Frames(70);
+			InProcessGame.Frames(70 * Host.FrameTime);
 			Assert.Equal("-", heard);
 			net.ResumeNetworkTools();
 			Assert.Equal("-+", heard);
@@ -189,10 +171,5 @@ public class AdsTests
 			Host.Online = true;
 			Host.Reset();
 		}
-	}
-
-	private static void Frames(int n)
-	{
-		for (int i = 0; i < n; i++) Host.RunFrame();
 	}
 }

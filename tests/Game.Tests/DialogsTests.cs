@@ -1,34 +1,25 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static InProcessGame;
 
 /// <summary>J6 pause, J18 settings, J11 rate prompt, J21 player info; the text dialogs and the dialog queue.</summary>
 public class DialogsTests
 {
 	private static readonly string[] IntoLevelOne = { "wait 2", "tap DialogTutorialOkButton", "wait 1" };
 
-	private static readonly string[] WinLevelOne = Then(IntoLevelOne,
+	private static readonly string[] WinLevelOne = GameRun.Join(IntoLevelOne,
 		"key UpArrow", "wait 1", "key UpArrow", "wait 1", "key UpArrow", "wait 1", "key UpArrow", "wait 4");
-
-	private static string[] Then(string[] first, params string[] more)
-	{
-		string[] all = new string[first.Length + more.Length];
-		first.CopyTo(all, 0);
-		more.CopyTo(all, first.Length);
-		return all;
-	}
 
 	/// <summary>J6: the back key and the pause button stop the play; back or Continue resumes it, Menu leaves.</summary>
 	[Fact]
 	public void PauseStopsThePlayContinueResumesAndMenuLeaves()
 	{
-		string output = new GameRun().Play(Then(IntoLevelOne,
+		string output = new GameRun().Play(GameRun.Join(IntoLevelOne,
 			"key Escape", "wait 1", "show",
 			"key UpArrow", "wait 1", "show #paused",
 			"key Escape", "wait 1", "key UpArrow", "wait 1", "show #resumed",
@@ -53,7 +44,7 @@ public class DialogsTests
 	public void SettingsToggleAndKeepSoundsMusicNotificationsAndLanguage()
 	{
 		GameRun game = new GameRun();
-		string first = game.Play(Then(WinLevelOne,
+		string first = game.Play(GameRun.Join(WinLevelOne,
 			"tap ResultSettingsButton", "wait 1", "show #before",
 			"tap SettingsNotificationsButton", "tap SettingsSoundsButton", "tap SettingsMusicButton", "show #off",
 			"tap AboutButton", "wait 1", "show #about", "tap DialogTutorialOkButton", "wait 1", "show #back"));
@@ -103,13 +94,6 @@ public class DialogsTests
 		"key UpArrow", "wait 1.5", "key UpArrow", "wait 0.9", "key UpArrow", "wait 4", "show #rate"
 	};
 
-	private static void SetCurrentLevel(GameRun game, int level)
-	{
-		PlayerData data = game.Saved;
-		typeof(PlayerData).GetField("currentLevel", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(data, level);
-		game.Save(data);
-	}
-
 	/// <summary>J11: the rate prompt after a 15th level win: 1-3 stars thank, back does nothing more, 4 stars rate; then never again.</summary>
 	[Fact]
 	public void RatePromptThanksIgnoresBackAndOpensTheStoreOnce()
@@ -117,29 +101,29 @@ public class DialogsTests
 		GameRun game = new GameRun();
 		game.Play("wait 1");
 
-		SetCurrentLevel(game, 15);
-		string thanks = game.Play(Then(WinLevelFifteen, "tap RateStar3", "tap RateOkButton", "wait 1", "show #after"));
+		game.SetSaved("currentLevel", 15);
+		string thanks = game.Play(GameRun.Join(WinLevelFifteen, "tap RateStar3", "tap RateOkButton", "wait 1", "show #after"));
 		Assert.Contains("ResultBigText \"WELL DONE!\"", GameRun.Part(thanks, "show #rate"));
 		Assert.Contains("DialogRateTitle", GameRun.Part(thanks, "show #rate"));
 		Assert.Contains("DialogTutorialTitle \"Thank you!\"", GameRun.Part(thanks, "show #after"));
 		Assert.DoesNotContain("OpenURL", thanks);
 		Assert.False(game.Saved.IsRated);
 
-		SetCurrentLevel(game, 15);
-		string back = game.Play(Then(WinLevelFifteen, "tap RateBackButton", "wait 1", "show #after"));
+		game.SetSaved("currentLevel", 15);
+		string back = game.Play(GameRun.Join(WinLevelFifteen, "tap RateBackButton", "wait 1", "show #after"));
 		Assert.Contains("DialogRateTitle", GameRun.Part(back, "show #rate"));
 		Assert.DoesNotContain("Dialogs/", GameRun.Part(back, "show #after"));
 		Assert.DoesNotContain("OpenURL", back);
 		Assert.False(game.Saved.IsRated);
 
-		SetCurrentLevel(game, 15);
-		string rate = game.Play(Then(WinLevelFifteen, "tap RateStar4", "tap RateOkButton", "wait 1", "show #after"));
+		game.SetSaved("currentLevel", 15);
+		string rate = game.Play(GameRun.Join(WinLevelFifteen, "tap RateStar4", "tap RateOkButton", "wait 1", "show #after"));
 		Assert.Contains("DialogRateTitle", GameRun.Part(rate, "show #rate"));
 		Assert.Contains("OpenURL: http://play.google.com/store/apps/details?id=", rate);
 		Assert.DoesNotContain("Dialogs/", GameRun.Part(rate, "show #after"));
 		Assert.True(game.Saved.IsRated);
 
-		SetCurrentLevel(game, 15);
+		game.SetSaved("currentLevel", 15);
 		string rated = game.Play(WinLevelFifteen);
 		Assert.Contains("ResultBigText \"WELL DONE!\"", GameRun.Part(rated, "show #rate"));
 		Assert.DoesNotContain("DialogRate", rated);
@@ -147,44 +131,21 @@ public class DialogsTests
 
 	/// <summary>
 	/// Nothing in the game opens some dialogs (ShowPlayerInfo; the two-button text only after a night
-	/// theme trial): the player's scenes are built in this process, a first session (level 1 with its hint
-	/// open), and the test calls DialogController as the game would; taps go through the buttons.
+	/// theme trial): the game in this process, a first session (level 1 with its hint open), and the test
+	/// calls DialogController as the game would.
 	/// </summary>
 	private static void InProcess(string dataDir, Action<DialogController> body)
 	{
-		Host.Reset();
-		// The game's statics as a fresh process has them (an earlier in-process game may have set them).
-		DialogController.IS_THERE_DIALOG = false;
-		DataController.PlayerData = null;
-		DataController.AnalyticsData = null;
-		typeof(DataController).GetField("dataPath", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, string.Empty);
-		Host.DataPath = dataDir;
-		Host.RegisterScene(0, Player.LoadingScene.Build);
-		Host.RegisterScene(1, Player.MainScene.Build);
 		try
 		{
-			SceneManager.LoadScene(0);
+			Start(dataDir);
 			Frames(3f);
 			body(ScreenManager.Instance.dialogController);
 		}
 		finally
 		{
-			Host.Reset();
+			Stop();
 		}
-	}
-
-	private static void Frames(float seconds)
-	{
-		for (int i = 0; i < seconds * 60f; i++)
-		{
-			Host.RunFrame();
-		}
-	}
-
-	private static void Tap(string button)
-	{
-		GameObject.Find(button).GetComponent<tk2dUIItem>().Click();
-		Frames(1f);
 	}
 
 	private static string Text(string name)

@@ -1,22 +1,9 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Xunit;
 
 /// <summary>J9: endless mode, locked until level 16; a run scores, keeps the top score and pays score/10 coins.</summary>
 public class EndlessTests
 {
-	private static void SetPlayer(GameRun game, string field, object value)
-	{
-		PlayerData data = game.Saved;
-		typeof(PlayerData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, value);
-		game.Save(data);
-	}
-
-	private static T GetPlayer<T>(GameRun game, string field)
-	{
-		return (T)typeof(PlayerData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Saved);
-	}
-
 	/// <summary>Throws every pause seconds, count times.</summary>
 	private static IEnumerable<string> Throws(int count, string pause)
 	{
@@ -32,7 +19,7 @@ public class EndlessTests
 	{
 		GameRun game = new GameRun();
 		game.Play("wait 1");
-		SetPlayer(game, "currentLevel", 15);
+		game.SetSaved("currentLevel", 15);
 
 		List<string> c = new List<string> { "wait 4", "tap TabEndless", "wait 1", "tap EndlessPlayButton", "wait 1", "show locked",
 			"tap DialogTutorialOkButton", "wait 1", "tap TabArcade", "wait 1", "tap ArcadePlayButton", "wait 3.6" };
@@ -48,7 +35,7 @@ public class EndlessTests
 		string unlocked = GameRun.Part(output, "show unlocked");
 		Assert.Contains("EndlessSmallText \"Top score\"", unlocked);
 		Assert.Contains("EndlessPlayIcon [icons/17]", unlocked);
-		Assert.True(GetPlayer<bool>(game, "endlessUnlocked"));
+		Assert.True(game.GetSaved<bool>("endlessUnlocked"));
 
 		// The next session shows the unlocked section at once, without the animation.
 		string next = GameRun.Part(game.Play("wait 4", "tap TabEndless", "wait 0.5", "show"), "show");
@@ -61,8 +48,8 @@ public class EndlessTests
 	{
 		GameRun game = new GameRun();
 		game.Play("wait 1");
-		SetPlayer(game, "currentLevel", 16);
-		SetPlayer(game, "endlessUnlocked", true);
+		game.SetSaved("currentLevel", 16);
+		game.SetSaved("endlessUnlocked", true);
 		game.EditPrefs(p => p["Player.Coins"] = 1000);
 
 		List<string> c = new List<string> { "wait 4", "tap TabEndless", "wait 3", "tap EndlessPlayButton", "wait 2" };
@@ -80,7 +67,7 @@ public class EndlessTests
 		string second = GameRun.Part(output, "show second");
 		Assert.Contains("ResultSmallText \"Top score\\n13\"", second);
 		Assert.Equal(1001, game.Pref("Player.Coins"));
-		Assert.Equal(13, GetPlayer<int>(game, "endlessTopScore"));
-		Assert.Equal(2, GetPlayer<int>(game, "endlessNumOfPlays"));
+		Assert.Equal(13, game.GetSaved<int>("endlessTopScore"));
+		Assert.Equal(2, game.GetSaved<int>("endlessNumOfPlays"));
 	}
 }

@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
 using Xunit;
 
 // The engine is one static world: tests run one at a time.
@@ -16,6 +18,14 @@ public sealed class GameRun
 {
 	public readonly string DataDir = Directory.CreateTempSubdirectory("game-test-").FullName;
 	public bool Online = true;
+
+	/// <summary>A game past its first session (which starts in level 1), on the menu next time.</summary>
+	public static GameRun Started()
+	{
+		GameRun game = new GameRun();
+		game.Play("wait 1");
+		return game;
+	}
 
 	/// <summary>Runs one session with these commands (then quit) and returns what it printed.</summary>
 	public string Play(params string[] commands)
@@ -54,6 +64,21 @@ public sealed class GameRun
 		return output.Substring(begin < 0 ? 0 : begin, end - (begin < 0 ? 0 : begin));
 	}
 
+	/// <summary>The output of each command, in order (the first one also holds the start-up).</summary>
+	public static string[] Steps(string output)
+	{
+		return Regex.Split(output, @"^> done .*$", RegexOptions.Multiline);
+	}
+
+	/// <summary>These commands, then more.</summary>
+	public static string[] Join(string[] first, params string[] more)
+	{
+		string[] all = new string[first.Length + more.Length];
+		first.CopyTo(all, 0);
+		more.CopyTo(all, first.Length);
+		return all;
+	}
+
 	public JsonObject Prefs => (JsonObject)JsonNode.Parse(File.ReadAllText(Path.Combine(DataDir, "PlayerPrefs.json")));
 
 	public int Pref(string key) => (int)Prefs[key];
@@ -82,6 +107,20 @@ public sealed class GameRun
 		new BinaryFormatter().Serialize(f, data);
 	}
 #pragma warning restore SYSLIB0011
+
+	/// <summary>Sets a private field of the saved player.gd, as an earlier session would have left it.</summary>
+	public void SetSaved(string field, object value)
+	{
+		PlayerData data = Saved;
+		typeof(PlayerData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, value);
+		Save(data);
+	}
+
+	/// <summary>A private field of the saved player.gd.</summary>
+	public T GetSaved<T>(string field)
+	{
+		return (T)typeof(PlayerData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Saved);
+	}
 
 	public static long Now => DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
 }

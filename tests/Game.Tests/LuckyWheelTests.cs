@@ -6,12 +6,6 @@ using Xunit;
 /// <summary>J15: the daily lucky wheel, from the shop.</summary>
 public class LuckyWheelTests
 {
-	/// <summary>The output of each command, in order (the first one also holds the start-up).</summary>
-	private static string[] Steps(string output)
-	{
-		return Regex.Split(output, @"^> done .*$", RegexOptions.Multiline);
-	}
-
 	private static int Prize(string step)
 	{
 		Match m = Regex.Match(step, @"Lucky wheel prize: (\d+) coins");
@@ -19,19 +13,11 @@ public class LuckyWheelTests
 		return int.Parse(m.Groups[1].Value);
 	}
 
-	/// <summary>A game past its first session (which starts in level 1), on the menu next time.</summary>
-	private static GameRun Started()
-	{
-		GameRun game = new GameRun();
-		game.Play("wait 1");
-		return game;
-	}
-
 	[Fact]
 	public void SpinPaysVideoGivesSecondSpinAndTheWheelWaitsUntilTheNextDay()
 	{
-		GameRun game = Started();
-		string[] s = Steps(game.Play(
+		GameRun game = GameRun.Started();
+		string[] s = GameRun.Steps(game.Play(
 			"tap TabShop", "wait 2", "show",                       // 0-2
 			"tap ShopSpins", "wait 1",                             // 3-4
 			"press 300 1000", "move 900 1000", "release",          // 5-7: a swipe while the wheel shows
@@ -57,18 +43,18 @@ public class LuckyWheelTests
 		Assert.InRange(GameRun.Now - saved, 0, 120000);
 
 		// Later the same day: the countdown; a day after the spin: a free spin again.
-		string later = Steps(game.Play("tap TabShop", "wait 2", "show"))[2];
+		string later = GameRun.Steps(game.Play("tap TabShop", "wait 2", "show"))[2];
 		Assert.Contains("ShopNextSpinTimer", later);
 		Assert.DoesNotContain("ShopSpinsText", later);
 		game.EditPrefs(p => p["Player.LastLuckyWheelRotation"] = (saved - 86400000L).ToString());
-		Assert.Contains("ShopSpinsText \"Free spin!\"", Steps(game.Play("tap TabShop", "wait 2", "show"))[2]);
+		Assert.Contains("ShopSpinsText \"Free spin!\"", GameRun.Steps(game.Play("tap TabShop", "wait 2", "show"))[2]);
 	}
 
 	[Fact]
 	public void VideoCutShortClosesTheWheel()
 	{
-		GameRun game = Started();
-		string[] s = Steps(game.Play(
+		GameRun game = GameRun.Started();
+		string[] s = GameRun.Steps(game.Play(
 			"tap TabShop", "wait 2", "tap ShopSpins", "wait 1", "tap LuckyWheelSpinButton", "wait 1",
 			"tap LuckyWheelSecondTryButton", "wait 1", "key Escape", "wait 2", "show"));
 		Assert.Contains("incentivized_result_incomplete", s[8]);
@@ -81,9 +67,9 @@ public class LuckyWheelTests
 	[Fact]
 	public void OfflineTheShopShowsTheNoInternetPanel()
 	{
-		GameRun game = Started();
+		GameRun game = GameRun.Started();
 		game.Online = false;
-		string show = Steps(game.Play("tap TabShop", "wait 2", "show"))[2];
+		string show = GameRun.Steps(game.Play("tap TabShop", "wait 2", "show"))[2];
 		Assert.Contains("ShopNoInternetText", show);
 		Assert.DoesNotContain("ShopSpinsText", show);
 	}

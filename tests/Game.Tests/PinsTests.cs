@@ -1,34 +1,19 @@
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>J13: the pins section; J22: the achievements page.</summary>
 public class PinsTests
 {
-	/// <summary>The output of each command, in order (the first one also holds the start-up).</summary>
-	private static string[] Steps(string output)
-	{
-		return Regex.Split(output, @"^> done .*$", RegexOptions.Multiline);
-	}
-
-	/// <summary>A game past its first session (which starts in level 1), on the menu next time.</summary>
-	private static GameRun Started()
-	{
-		GameRun game = new GameRun();
-		game.Play("wait 1");
-		return game;
-	}
-
 	/// <summary>Level 1 from the menu, past its hint.</summary>
 	private static readonly string[] PlayLevel = { "tap TabArcade", "wait 1", "tap ArcadePlayButton", "wait 2", "tap DialogTutorialOkButton", "wait 1", "show" };
 
 	[Fact]
 	public void BuyingAPinTakesItsPriceAndTheSelectedPinDressesTheDots()
 	{
-		GameRun game = Started();
+		GameRun game = GameRun.Started();
 		game.EditPrefs(p => p["Player.Coins"] = 300);
-		string[] s = Steps(game.Play(new[] {
+		string[] s = GameRun.Steps(game.Play(new[] {
 			"tap TabPins", "wait 2", "tap Pin1", "wait 1", "show",  // 0-4
 			"tap PinBuyButton", "wait 2", "show" }.Concat(PlayLevel).ToArray()));
 		Assert.Contains("PinBuyPanel/PinPrice \"250\"", s[4]);
@@ -43,7 +28,7 @@ public class PinsTests
 		Assert.StartsWith("1|1|0|", (string)game.Prefs["Player.NormalPinsUnlockState"]);
 
 		// An unlocked pin: a tap selects it, it is saved, and the next level's dots wear it.
-		s = Steps(game.Play(new[] { "tap TabPins", "wait 2", "tap Pin0", "wait 1", "show" }.Concat(PlayLevel).ToArray()));
+		s = GameRun.Steps(game.Play(new[] { "tap TabPins", "wait 2", "tap Pin0", "wait 1", "show" }.Concat(PlayLevel).ToArray()));
 		Assert.Contains("SelectedPin [pins/0]", s[4]);
 		Assert.Contains("ArcadeDot0 [pins/0]", s[11]);
 		Assert.Equal(0, game.Pref("Player.SelectedPinID"));
@@ -52,9 +37,9 @@ public class PinsTests
 	[Fact]
 	public void TooFewCoinsBuyNothing()
 	{
-		GameRun game = Started();
+		GameRun game = GameRun.Started();
 		game.EditPrefs(p => p["Player.Coins"] = 249);
-		string[] s = Steps(game.Play("tap TabPins", "wait 2", "tap Pin1", "wait 1", "tap PinBuyButton", "wait 2", "show"));
+		string[] s = GameRun.Steps(game.Play("tap TabPins", "wait 2", "tap Pin1", "wait 1", "tap PinBuyButton", "wait 2", "show"));
 		Assert.Contains("/Pin1/Lock [lock]", s[6]);
 		Assert.Contains("PinBuyPanel/PinPrice \"250\"", s[6]);
 		Assert.Equal(249, game.Pref("Player.Coins"));
@@ -65,13 +50,13 @@ public class PinsTests
 	[Fact]
 	public void ASpecialPinShowsItsTaskUnlocksInPlayOnceAndBadgesTheSectionUntilSeen()
 	{
-		GameRun game = Started();
+		GameRun game = GameRun.Started();
 		game.EditPrefs(p => p["Player.SpecialPinsThrow"] = 99);
 		string output = game.Play(
 			"tap TabPins", "wait 2", "tap SpecialPin1", "wait 1", "show",
 			"tap TabArcade", "wait 1", "tap ArcadePlayButton", "wait 2", "tap DialogTutorialOkButton", "wait 1",
 			"key UpArrow", "wait 1", "show", "key UpArrow", "wait 1", "key UpArrow", "wait 1", "key UpArrow", "wait 3");
-		string[] s = Steps(output);
+		string[] s = GameRun.Steps(output);
 		Assert.Contains("PinTask \"THROW 100 PINS\"", s[4]);
 		Assert.Contains("PinProgress \"99/100\"", s[4]);
 		Assert.Contains("AchievementPopupTitle \"New pin unlocked!\"", s[13]);
@@ -80,27 +65,25 @@ public class PinsTests
 		Assert.StartsWith("0|1|0|", (string)game.Prefs["Player.SpecialPinsUnlockState"]);
 
 		// Unseen: the badge; the pin pulses (locked look) until a tap reveals it.
-		s = Steps(game.Play("wait 1", "show", "tap TabPins", "wait 2", "tap SpecialPin1", "wait 1", "show"));
+		s = GameRun.Steps(game.Play("wait 1", "show", "tap TabPins", "wait 2", "tap SpecialPin1", "wait 1", "show"));
 		Assert.Contains("TabPinsBadge [notification]", s[1]);
 		Assert.Contains("SpecialPin1/PinSprite [pins/21]", s[6]);
 		Assert.StartsWith("0|2|0|", (string)game.Prefs["Player.SpecialPinsUnlockState"]);
-		Assert.DoesNotContain("TabPinsBadge", Steps(game.Play("wait 1", "show"))[1]);
+		Assert.DoesNotContain("TabPinsBadge", GameRun.Steps(game.Play("wait 1", "show"))[1]);
 	}
 
 	[Fact]
 	public void TheAchievementsPageStarsEachEarnedAchievement()
 	{
-		GameRun game = Started();
-		PlayerData data = game.Saved;
-		typeof(PlayerData).GetField("endlessUnlocked", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, true);
-		game.Save(data);
+		GameRun game = GameRun.Started();
+		game.SetSaved("endlessUnlocked", true);
 		game.EditPrefs(p =>
 		{
 			p[nameof(Achievement.ArcadeLevel10)] = 1;
 			p[nameof(Achievement.ArcadeLevel240)] = 2;
 			p[nameof(Achievement.ArcadeLevel360)] = 1;
 		});
-		string show = Steps(game.Play("tap TabEndless", "wait 1", "tap EndlessWindowButton", "wait 2", "show"))[4];
+		string show = GameRun.Steps(game.Play("tap TabEndless", "wait 1", "tap EndlessWindowButton", "wait 2", "show"))[4];
 		Assert.Contains("AchievementArcadeLevel10/Star [stars/1]", show);
 		Assert.Contains("AchievementArcadeLevel60/Star [stars/0]", show);
 		Assert.Contains("AchievementArcadeLevel240/Star [stars/0]", show);

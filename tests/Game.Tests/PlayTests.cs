@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 /// <summary>J4 arcade, J7 tutorial, J8 bonus, J10 result from the player; the collision rule.</summary>
@@ -20,14 +19,6 @@ public class PlayTests
 	static string[] Repeat(int times, params string[] commands)
 	{
 		return Enumerable.Repeat(commands, times).SelectMany(c => c).ToArray();
-	}
-
-	/// <summary>Sets a field of the saved player.gd, as an earlier session would have left it.</summary>
-	static void Arrange(GameRun game, string field, object value)
-	{
-		PlayerData data = game.Saved;
-		typeof(PlayerData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, value);
-		game.Save(data);
 	}
 
 	[Fact]
@@ -55,7 +46,7 @@ public class PlayTests
 		Assert.Equal(16, game.Pref("Player.Coins"));
 		Assert.Equal(15, game.Pref("Player.CurrentLivesCount"));
 
-		Arrange(game, "currentLevel", 10);
+		game.SetSaved("currentLevel", 10);
 		string second = game.Play(["tap ArcadePlayButton", "wait 2", .. Collide, "show"]);
 		Assert.Contains("LifeLostText \"-1\"", GameRun.Part(second, "show"));
 		Assert.Equal(14, game.Pref("Player.CurrentLivesCount"));
@@ -78,7 +69,7 @@ public class PlayTests
 		Assert.DoesNotContain("HOW TO PLAY", retry);
 		Assert.True(game.Saved.WasTutorialSeen(1));
 
-		Arrange(game, "currentLevel", 8);
+		game.SetSaved("currentLevel", 8);
 		string second = game.Play("tap ArcadePlayButton", "wait 2", "show");
 		Assert.Contains("DialogTutorialTitle \"WATCH OUT\"", GameRun.Part(second, "show"));
 	}
@@ -97,7 +88,7 @@ public class PlayTests
 		Assert.Equal(2, game.Saved.GetBonusLevel(0));
 
 		// Flag 6 is past the first border (arcade level 21): Play opens the flags, and the flag tells its level.
-		Arrange(game, "bonusLevelProgress", new List<int> { 6 });
+		game.SetSaved("bonusLevelProgress", new List<int> { 6 });
 		string second = game.Play("tap TabBonus", "wait 1", "tap BonusPlayButton", "wait 2", "tap Flag6", "wait 1", "show");
 		string locked = GameRun.Part(second, "show");
 		Assert.Contains("BonusPlayIconBg [play_icon_bg/2]", locked);
@@ -110,7 +101,7 @@ public class PlayTests
 	{
 		GameRun game = new GameRun { Online = false };
 		game.Play("wait 1");
-		Arrange(game, "currentLevel", 2);
+		game.SetSaved("currentLevel", 2);
 		game.EditPrefs(p => p["Player.Coins"] = 400);
 		string output = game.Play([
 			"tap ArcadePlayButton", "wait 2", .. Collide, "tap SkipLevelButton", "wait 2", "show short",
@@ -135,7 +126,7 @@ public class PlayTests
 	{
 		GameRun game = new GameRun { Online = false };
 		game.Play("wait 1");
-		Arrange(game, "currentLevel", 360);
+		game.SetSaved("currentLevel", 360);
 		// Level 360 (8 dots on the circle, 11 to throw, speeds 138 and -83): throws timed into its gaps
 		// from the start of play, with room for play to start up to 3 frames earlier or later.
 		string output = game.Play([

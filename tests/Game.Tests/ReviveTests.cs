@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Xunit;
 
 /// <summary>J5: the revive offered after a loss past half the dots, from current level 7 on.</summary>
@@ -10,9 +9,7 @@ public class ReviveTests
 	{
 		GameRun game = new GameRun();
 		game.Play("wait 1");
-		PlayerData data = game.Saved;
-		typeof(PlayerData).GetField("currentLevel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, level);
-		game.Save(data);
+		game.SetSaved("currentLevel", level);
 		game.EditPrefs(p => p["Player.Coins"] = coins);
 		return game;
 	}
@@ -81,9 +78,7 @@ public class ReviveTests
 	public void InEndlessPastTwentyDotsTheLostDotComesBack()
 	{
 		GameRun game = At(16, 1000);
-		PlayerData data = game.Saved;
-		typeof(PlayerData).GetField("endlessUnlocked", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, true);
-		game.Save(data);
+		game.SetSaved("endlessUnlocked", true);
 		List<string> c = new List<string> { "wait 4", "tap TabEndless", "wait 3", "tap EndlessPlayButton", "wait 2" };
 		// 20 dots stick at a steady pace, then two in quick succession: the 21st sticks, the 22nd is lost.
 		for (int i = 0; i < 20; i++)

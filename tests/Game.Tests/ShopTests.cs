@@ -5,8 +5,8 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static InProcessGame;
 
 /// <summary>J12 lives, J14 shop, J16 night theme, J17 special offers, J19 notifications, J20 analytics.</summary>
 public class ShopTests
@@ -18,7 +18,7 @@ public class ShopTests
 	{
 		GameRun game = new GameRun();
 		game.Play("wait 1");
-		SetLevel(game, 12);
+		game.SetSaved("currentLevel", 12);
 		game.EditPrefs(p => { p["Player.CurrentLivesCount"] = 10; p["Player.CurrentLivesStartTime"] = Ago(40); });
 		string away = GameRun.Part(game.Play("wait 2", "show"), "show");
 		Assert.Contains("MainLivesCount \"12\"", away);
@@ -63,7 +63,7 @@ public class ShopTests
 	{
 		GameRun game = new GameRun();
 		game.Play("wait 1");
-		SetLevel(game, 7);
+		game.SetSaved("currentLevel", 7);
 		List<string> c = IntoLevel(7, "wait 0.8");
 		c.AddRange(new[] { "wait 4", "tap MenuButton", "wait 3", "show", "tap DarkSwitchButton", "wait 1", "show" });
 		List<string> trial = Shows(game.Play(c.ToArray()));
@@ -109,7 +109,7 @@ public class ShopTests
 	{
 		GameRun game = new GameRun();
 		game.Play("wait 1");
-		SetLevel(game, 12);
+		game.SetSaved("currentLevel", 12);
 		game.EditPrefs(p => { p["Player.CurrentLivesCount"] = 13; p["Player.CurrentLivesStartTime"] = Ago(0); });
 		string on = game.Play("wait 3", "pause", "resume");
 		Assert.Contains("OneSignal: registered", on);
@@ -130,7 +130,7 @@ public class ShopTests
 	{
 		GameRun game = new GameRun();
 		game.Play("wait 1");
-		SetLevel(game, 7);
+		game.SetSaved("currentLevel", 7);
 		game.EditPrefs(p => p["Player.Coins"] = 200);
 		List<string> c = IntoLevel(7, "wait 0.95");
 		c.AddRange(new[] { "wait 1", "tap ReviveCoinsButton", "wait 2" });
@@ -158,14 +158,14 @@ public class ShopTests
 			ShopWindow window = ShowOffer(2);
 			Assert.Equal(ShopWindow.SpecialItem.BONUS_1, window.selectedSpecialItem);
 			DataController.shopData.specialOfferCurrentStartTime -= Day;
-			Tap("TabArcade");
-			Tap("TabShop");
+			Tap("TabArcade", 1.5f);
+			Tap("TabShop", 1.5f);
 			Assert.Equal(1, DataController.shopData.specialOffer1Passed);
 			Assert.Equal(ShopWindow.SpecialItem.FREE_SPINS, window.selectedSpecialItem);
 			Assert.Equal(-1, DataController.SpecialOfferToShowInGame());
 
 			UnityPurchasing.ApprovePurchasesForTests = true;
-			foreach (string item in new[] { "Coins1Item", "Coins2Item", "Coins3Item", "RemoveAdsItem", "NightThemeItem" }) Tap(item);
+			foreach (string item in new[] { "Coins1Item", "Coins2Item", "Coins3Item", "RemoveAdsItem", "NightThemeItem" }) Tap(item, 1.5f);
 			Assert.Equal(1500 + 8500 + 25000, DataController.shopData.coins);
 			Assert.True(DataController.PlayerData.IsAdsRemoved());
 			Assert.Equal(1, DataController.shopData.darkThemePurchased);
@@ -173,14 +173,14 @@ public class ShopTests
 
 			// An offer bought (the night theme's now comes before the third day's).
 			ShowOffer(4);
-			Tap("ShopSpecialOffer");
+			Tap("ShopSpecialOffer", 1.5f);
 			Assert.Equal(35000 + 13000, DataController.shopData.coins);
 			Assert.Equal(1, DataController.shopData.specialOfferPurchased);
 			Assert.Equal(-1, DataController.SpecialOfferToShowInGame());
 
 			ScenesManager.Instance.ShowBuyLivesDialog(true);
 			Frames(1);
-			Tap("BuyLivesInappButton");
+			Tap("BuyLivesInappButton", 1.5f);
 			Assert.InRange(DataController.shopData.unlimitedLivesStartTime, GameRun.Now - 60000, GameRun.Now);
 		}
 		finally
@@ -280,13 +280,6 @@ public class ShopTests
 		typeof(PlayerData).GetField("currentLevel", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, level);
 	}
 
-	private static void SetLevel(GameRun game, int level)
-	{
-		PlayerData data = game.Saved;
-		Level(data, level);
-		game.Save(data);
-	}
-
 	private static List<string> Shows(string output)
 	{
 		List<string> shows = new List<string>();
@@ -302,10 +295,10 @@ public class ShopTests
 	private static ShopWindow ShowOffer(int daysAfterFirstRun)
 	{
 		DataController.shopData.specialOfferNotificationsInitTime = GameRun.Now - daysAfterFirstRun * Day;
-		Tap("TabArcade");
+		Tap("TabArcade", 1.5f);
 		Host.ApplicationPause(true);
 		Host.ApplicationPause(false);
-		Tap("SpecialOfferButton");
+		Tap("SpecialOfferButton", 1.5f);
 		return ScreenManager.Instance.GetMainScreen.subScreens.GetScreenShop.GetWindow;
 	}
 
@@ -315,32 +308,8 @@ public class ShopTests
 		string dir = Directory.CreateTempSubdirectory("shop-test-").FullName;
 		for (int run = 0; run < 2; run++)
 		{
-			Host.Reset();
-			Host.DataPath = dir;
-			// The game's statics as a new process has them.
-			DataController.PlayerData = null;
-			DataController.AnalyticsData = null;
-			typeof(DataController).GetField("dataPath", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, string.Empty);
-			IAPurchaser.storeController = null;
-			IAPurchaser.m_StoreExtensionProvider = null;
-			DialogController.IS_THERE_DIALOG = false;
-			ShopWindow.specialOffer = false;
-			ScenesManager.tryNightThemeCoroutine = null;
-			Host.RegisterScene(0, Player.LoadingScene.Build);
-			Host.RegisterScene(1, Player.MainScene.Build);
-			SceneManager.LoadScene(0);
+			Start(dir);
 			Frames(6);
 		}
-	}
-
-	private static void Frames(float seconds)
-	{
-		for (int i = 0; i < seconds / Host.FrameTime; i++) Host.RunFrame();
-	}
-
-	private static void Tap(string button)
-	{
-		GameObject.Find(button).GetComponent<tk2dUIItem>().Click();
-		Frames(1.5f);
 	}
 }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using Xunit;
 
 /// <summary>J1 start, J2 progress kept between runs, J3 the menu: the built player, as a person plays it.</summary>
@@ -36,7 +35,7 @@ public class StartTests
 	public void CoinsLevelLivesAndSettingsAreKeptAndAnOlderSaveIsUpgraded()
 	{
 		GameRun game = new GameRun();
-		string first = game.Play(Join(WinLevelOne, "tap MenuButton", "wait 2", "tap SettingsButton", "wait 1",
+		string first = game.Play(GameRun.Join(WinLevelOne, "tap MenuButton", "wait 2", "tap SettingsButton", "wait 1",
 			"tap SettingsSoundsButton", "tap SettingsNotificationsButton", "tap SettingsCloseButton", "wait 1"));
 		Assert.Contains("Session_1", first);
 		Assert.Equal(2, game.Saved.GetCurrentLevel());
@@ -53,10 +52,8 @@ public class StartTests
 		Assert.Contains("SettingsNotificationsOff [icons/off]", settings);
 
 		// As a run of an older version would have left it: level 12, flag 5, 3 lives, save format 18.
-		PlayerData old = game.Saved;
-		Set(old, "currentLevel", 12);
-		Set(old, "bonusLevelProgress", new System.Collections.Generic.List<int> { 5 });
-		game.Save(old);
+		game.SetSaved("currentLevel", 12);
+		game.SetSaved("bonusLevelProgress", new System.Collections.Generic.List<int> { 5 });
 		game.EditPrefs(p =>
 		{
 			p["keverzin"] = 18;
@@ -78,11 +75,9 @@ public class StartTests
 	{
 		GameRun game = new GameRun();
 		game.Play();
-		PlayerData saved = game.Saved;
-		Set(saved, "currentLevel", 17);
-		Set(saved, "endlessUnlocked", true);
-		Set(saved, "endlessTopScore", 42);
-		game.Save(saved);
+		game.SetSaved("currentLevel", 17);
+		game.SetSaved("endlessUnlocked", true);
+		game.SetSaved("endlessTopScore", 42);
 
 		string output = game.Play(
 			"wait 1", "tap ArcadeWindowButton", "wait 1", "show", "key Escape", "wait 1", "show",
@@ -116,18 +111,5 @@ public class StartTests
 		int end = output.IndexOf("> done show", begin + 1);
 		Assert.True(begin >= 0 && end > begin, "no show after " + command);
 		return output.Substring(begin, end - begin);
-	}
-
-	private static string[] Join(string[] first, params string[] more)
-	{
-		string[] all = new string[first.Length + more.Length];
-		first.CopyTo(all, 0);
-		more.CopyTo(all, first.Length);
-		return all;
-	}
-
-	private static void Set(PlayerData data, string field, object value)
-	{
-		typeof(PlayerData).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(data, value);
 	}
 }
