@@ -88,7 +88,7 @@ public class SubScreenController : MonoBehaviour {
 					scrShop.GetWindow.SetState(WindowController.State.Closed, true);
 				}
 				if(previousTarget == Item.Pins){
-					scrPins.GetWindow.SetState(WindowController.State.Closed);
+					scrPins.GetWindow.SetState(WindowController.State.Closed, true);
 				}
 			}
 		}

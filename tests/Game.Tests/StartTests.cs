@@ -86,7 +86,7 @@ public class StartTests
 			// A finger's tap starts with a press, which ends the swipe; the player's tap sends only the click.
 			"press 540 960", "release", "tap EndlessWindowButton", "wait 1", "show", "tap TabShop", "wait 1", "show", "tap TabPins", "wait 1", "show",
 			"press 900 1000", "move 100 1000", "release", "wait 0.5", "show",
-			"tap TabArcade", "wait 0.5", "key Escape", "wait 0.1");
+			"tap TabPins", "wait 1", "tap TabArcade", "wait 2", "show", "key Escape", "wait 0.1");
 		string arcade = ShowAfter(output, "tap ArcadeWindowButton");
 		Assert.Contains("WheelPanel/WheelItem0/Number \"1\"", arcade);
 		Assert.Contains("LevelPageA/Level17/Bg [level_buttons/2]", arcade);
@@ -100,6 +100,8 @@ public class StartTests
 		Assert.Contains("PinsGrid/Pin0/PinSprite [pins/0]", pins);
 		// A swipe to the left from Pins reaches Shop.
 		Assert.Contains("ShopContent/Coins1Item", ShowAfter(output, "move 100 1000"));
+		// Leaving Pins closes its window, which brings the menu's settings button back.
+		Assert.Contains("SettingsButton/SettingsIcon", ShowAfter(output, "tap TabArcade"));
 		// Back on the closed Arcade section quits: nothing after it runs.
 		Assert.DoesNotContain("> done wait 0.1", output);
 	}
