@@ -97,11 +97,6 @@ namespace DG.Tweening
 			return n;
 		}
 
-		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-		{
-			return Add(new ValueTweener<float>(getter, setter, endValue, duration, Lerp.F), null);
-		}
-
 		public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
 		{
 			return Add(new ValueTweener<Vector2>(getter, setter, endValue, duration, Lerp.V2), null);
@@ -115,11 +110,6 @@ namespace DG.Tweening
 		public static Tweener To(DOGetter<Rect> getter, DOSetter<Rect> setter, Rect endValue, float duration)
 		{
 			return Add(new ValueTweener<Rect>(getter, setter, endValue, duration, Lerp.R), null);
-		}
-
-		public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration)
-		{
-			return Add(new ValueTweener<Color>(getter, setter, endValue, duration, Lerp.C), null);
 		}
 	}
 }

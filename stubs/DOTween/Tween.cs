@@ -25,7 +25,7 @@ namespace DG.Tweening
 
 	public enum LoopType { Restart, Yoyo }
 
-	public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+	public enum LogBehaviour { Default }
 
 	public abstract class Tween
 	{

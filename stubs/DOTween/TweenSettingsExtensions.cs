@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the chained settings of a tween (TweenSettingsExtensions)
-// and what can be done with a running one (TweenExtensions: WaitForCompletion, Kill, Complete).
+// and what can be done with a running one (TweenExtensions: WaitForCompletion).
 using UnityEngine;
 
 namespace DG.Tweening
@@ -57,19 +57,6 @@ namespace DG.Tweening
 		public static YieldInstruction WaitForCompletion(this Tween t)
 		{
 			return new TweenCompletionWait(t);
-		}
-
-		public static void Kill(this Tween t, bool complete = false)
-		{
-			if (!t.active) return;
-			if (complete) t.CompleteNow(true);
-			DOTween.Remove(t);
-		}
-
-		/// <summary>Jumps to the end value, as if the tween had run out (OnComplete fires unless told not to).</summary>
-		public static void Complete(this Tween t, bool withCallbacks = true)
-		{
-			t.CompleteNow(withCallbacks);
 		}
 	}
 

@@ -13,15 +13,11 @@ namespace Facebook.Unity
 		public static int InitCount;
 		public static int ActivateAppCount;
 
-		/// <summary>The onHideUnity handler given to the last Init (never called: no Facebook UI here).</summary>
-		public static HideUnityDelegate OnHideUnity;
-
 		public static bool IsInitialized { get; private set; }
 
 		public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
 		{
 			InitCount++;
-			OnHideUnity = onHideUnity;
 			IsInitialized = true;
 			UnityEngine.Debug.Log("Facebook: SDK initialized");
 			if (onInitComplete != null)

@@ -22,14 +22,12 @@ namespace Heyzap
 		public static float FetchSeconds = 0.5f;
 
 		public static bool IsStarted { get; private set; }
-		public static string PublisherId { get; private set; }
 		public static bool IsExpensiveWorkPaused { get; private set; }
 
 		internal static bool AutomaticFetching = true;
 
 		public static void Start(string publisherId, int options)
 		{
-			PublisherId = publisherId;
 			IsStarted = true;
 			AutomaticFetching = (options & FLAG_DISABLE_AUTOMATIC_FETCHING) == 0;
 			Debug.Log("Heyzap: started (" + publisherId + ")");

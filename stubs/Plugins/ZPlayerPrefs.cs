@@ -5,11 +5,8 @@ using UnityEngine;
 
 public static class ZPlayerPrefs
 {
-	public static bool Initialized;
-
 	public static void Initialize(string newPassword, string newSalt)
 	{
-		Initialized = true;
 	}
 
 	public static bool HasKey(string key)

@@ -24,12 +24,6 @@ namespace TMPro
 			set { m_color = value; }
 		}
 
-		public float alpha
-		{
-			get { return m_color.a; }
-			set { m_color = new Color(m_color.r, m_color.g, m_color.b, value); }
-		}
-
 		/// <summary>Setting a font also takes that font's material, as a new font brings its own.</summary>
 		public TextMeshProFont font
 		{

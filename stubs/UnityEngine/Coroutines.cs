@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: coroutines (YieldInstruction, WaitForSeconds, WaitForEndOfFrame,
-// CustomYieldInstruction, WaitUntil/WaitWhile, WaitForSecondsRealtime, Coroutine) and the runner the
+// CustomYieldInstruction, Coroutine) and the runner the
 // frame loop drives. Keeps: StartCoroutine runs to the first yield at once; null or any other value
 // waits a frame; WaitForSeconds waits scaled time; WaitForEndOfFrame resumes after the tweens;
 // a Coroutine, an AsyncOperation or a nested IEnumerator is waited for until it ends (the waiter of a
@@ -27,33 +27,11 @@ namespace UnityEngine
 		public abstract bool keepWaiting { get; }
 	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		private readonly Func<bool> predicate;
-		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => !predicate();
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		private readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => predicate();
-	}
-
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		private readonly double until;
-		public WaitForSecondsRealtime(float time) { until = Time.unscaledTimeD + time; }
-		public override bool keepWaiting => Time.unscaledTimeD + 1e-6 < until;
-	}
-
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal enum Wait { NextFrame, Seconds, EndOfFrame, Routine, Custom, Async }
 
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator routine;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal Wait wait;
@@ -64,7 +42,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			this.owner = owner;
-			this.routine = routine;
 			stack.Push(routine);
 		}
 	}

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: stored and loaded data (PlayerPrefs, Resources, JsonUtility,
-// TextAsset). Keeps: PlayerPrefs in Host.DataPath/PlayerPrefs.json (a flat JSON object: ints as
+// Stand-in for the Unity engine: stored and loaded data (PlayerPrefs, Resources, JsonUtility).
+// Keeps: PlayerPrefs in Host.DataPath/PlayerPrefs.json (a flat JSON object: ints as
 // integers, floats with a decimal point, strings), read on first use and written by Save() (and as
 // the app pauses or quits); Resources.Load<T>(path) filling a new T from
 // AppContext.BaseDirectory/Resources/<path>.json the way JsonUtility fills public and
@@ -11,7 +11,6 @@ using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
@@ -74,32 +73,16 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) { Data[key] = value; dirty = true; }
-		public static void SetFloat(string key, float value) { Data[key] = value; dirty = true; }
 		public static void SetString(string key, string value) { Data[key] = value ?? ""; dirty = true; }
 
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) =>
 			Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 
-		public static float GetFloat(string key) => GetFloat(key, 0f);
-		public static float GetFloat(string key, float defaultValue)
-		{
-			if (!Data.TryGetValue(key, out object v)) return defaultValue;
-			if (v is float f) return f;
-			if (v is int i) return i;
-			return defaultValue;
-		}
-
-		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) =>
 			Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 
 		public static bool HasKey(string key) => Data.ContainsKey(key);
-
-		public static void DeleteKey(string key)
-		{
-			if (Data.Remove(key)) dirty = true;
-		}
 
 		public static void DeleteAll()
 		{
@@ -165,45 +148,17 @@ namespace UnityEngine
 		}
 	}
 
-	public class TextAsset : Object
-	{
-		private readonly string content;
-		private readonly byte[] raw;
-
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { content = text ?? ""; raw = Encoding.UTF8.GetBytes(content); }
-		internal TextAsset(byte[] bytes) { raw = bytes; content = Encoding.UTF8.GetString(bytes); }
-
-		public string text => content;
-		public byte[] bytes => raw;
-		public override string ToString() => content;
-	}
-
 	public static class Resources
 	{
 		private static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
-		public static Object Load(string path) => Load(path, typeof(Object));
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (string.IsNullOrEmpty(path)) return null;
 			string basePath = Path.Combine(Root, path.Replace('\\', '/'));
 			string leaf = Path.GetFileName(path);
-			if (systemTypeInstance == typeof(TextAsset) || systemTypeInstance == typeof(Object))
-			{
-				foreach (string ext in new[] { ".json", ".txt", ".bytes", ".xml", ".csv" })
-				{
-					string file = basePath + ext;
-					if (!File.Exists(file)) continue;
-					var asset = new TextAsset(File.ReadAllBytes(file));
-					asset.name = leaf;
-					return asset;
-				}
-				return null;
-			}
 			string json = basePath + ".json";
 			if (!File.Exists(json)) return null;
 			try
@@ -218,13 +173,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			var op = new AsyncOperation(-1, SceneManagement.LoadSceneMode.Additive);
-			op.Complete();
-			return op;
-		}
 	}
 
 	// Fills public and [SerializeField] fields (base classes too): numbers, bools, strings, enums
@@ -234,8 +182,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-		public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-
 		public static object FromJson(string json, Type type)
 		{
 			if (string.IsNullOrEmpty(json)) return null;
@@ -243,23 +189,6 @@ namespace UnityEngine
 			using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
 				Fill(target, doc.RootElement);
 			return target;
-		}
-
-		public static void FromJsonOverwrite(string json, object objectToOverwrite)
-		{
-			using (JsonDocument doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
-				Fill(objectToOverwrite, doc.RootElement);
-		}
-
-		public static string ToJson(object obj) => ToJson(obj, false);
-
-		public static string ToJson(object obj, bool prettyPrint)
-		{
-			if (obj == null) return "";
-			var ms = new MemoryStream();
-			using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
-				WriteObject(w, obj);
-			return Encoding.UTF8.GetString(ms.ToArray());
 		}
 
 		internal static object NewInstance(Type type)
@@ -363,42 +292,5 @@ namespace UnityEngine
 		}
 
 		private static object DefaultOf(Type t) => t.IsValueType ? Activator.CreateInstance(t) : null;
-
-		private static void WriteObject(Utf8JsonWriter w, object obj)
-		{
-			w.WriteStartObject();
-			foreach (FieldInfo f in SerializedFields(obj.GetType()))
-			{
-				w.WritePropertyName(f.Name);
-				WriteValue(w, f.FieldType, f.GetValue(obj));
-			}
-			w.WriteEndObject();
-		}
-
-		private static void WriteValue(Utf8JsonWriter w, Type t, object value)
-		{
-			if (typeof(Object).IsAssignableFrom(t))
-			{
-				w.WriteStartObject();
-				w.WriteNumber("instanceID", value is Object o && o ? o.GetInstanceID() : 0);
-				w.WriteEndObject();
-			}
-			else if (t == typeof(string)) w.WriteStringValue((string)value ?? "");
-			else if (t == typeof(bool)) w.WriteBooleanValue((bool)value);
-			else if (t.IsEnum) w.WriteNumberValue(Convert.ToInt64(value, CultureInfo.InvariantCulture));
-			else if (t == typeof(float)) w.WriteNumberValue((float)value);
-			else if (t == typeof(double)) w.WriteNumberValue((double)value);
-			else if (t.IsPrimitive || t == typeof(decimal)) w.WriteNumberValue(Convert.ToDecimal(value, CultureInfo.InvariantCulture));
-			else if (t.IsArray || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)))
-			{
-				Type et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-				w.WriteStartArray();
-				if (value != null)
-					foreach (object item in (IEnumerable)value) WriteValue(w, et, item);
-				w.WriteEndArray();
-			}
-			else if (value == null) WriteObject(w, NewInstance(t));
-			else WriteObject(w, value);
-		}
 	}
 }

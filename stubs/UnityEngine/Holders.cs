@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: plain holders of the state the scripts set and read, for things that
 // have no real counterpart here (sound, particles, rendering, colliders, the on-screen keyboard, the
 // network loader, GUI styles, assets): AudioClip, AudioSource, ParticleSystem, Renderer, MeshRenderer,
-// Material, Collider, BoxCollider, Collider2D, CircleCollider2D, BoxCollider2D, TouchScreenKeyboard,
+// Material, Collider, BoxCollider, Collider2D, CircleCollider2D, TouchScreenKeyboard,
 // WWW, GUIStyle, ScriptableObject, UnityEngine.UI.InputField's enums, UnityEngine.Events.
 // BoxCollider.Raycast really tests its box (center and size in the local space of its transform).
 using System;
@@ -23,9 +23,7 @@ namespace UnityEngine
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 
 		public bool isPlaying
@@ -45,80 +43,26 @@ namespace UnityEngine
 			startedAt = Time.unscaledTimeD;
 		}
 
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void UnPause() { if (!(clip is null)) playing = true; }
 	}
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public bool isStopped => !isPlaying;
-		public int particleCount { get; private set; }
-
-		public void Play() { isPlaying = true; }
-		public void Play(bool withChildren) { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void Stop(bool withChildren) { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
-		public void Clear() { particleCount = 0; }
-		public void Emit(int count) { particleCount += count; }
+		public void Play() { }
 	}
 
 	public class Material : Object
 	{
 		private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-		private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 
 		public Material() { }
 
-		public Material(Material source)
-		{
-			if (source is null) return;
-			foreach (KeyValuePair<string, Color> kv in source.colors) colors[kv.Key] = kv.Value;
-			foreach (KeyValuePair<string, float> kv in source.floats) floats[kv.Key] = kv.Value;
-			name = source.name;
-		}
-
-		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-
 		public void SetColor(string name, Color value) { colors[name] = value; }
-		public Color GetColor(string name) => colors.TryGetValue(name, out Color c) ? c : Color.white;
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) => floats.TryGetValue(name, out float f) ? f : 0f;
-		public bool HasProperty(string name) => colors.ContainsKey(name) || floats.ContainsKey(name);
 	}
 
 	public class Renderer : Component
 	{
-		private Material instanceMaterial;
-
 		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get; set; }
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public bool isVisible => enabled && gameObject.activeInHierarchy;
-
-		// Its own copy of the shared material, made on first use.
-		public Material material
-		{
-			get
-			{
-				if (instanceMaterial is null)
-				{
-					instanceMaterial = new Material(sharedMaterial);
-					sharedMaterial = instanceMaterial;
-				}
-				return instanceMaterial;
-			}
-			set
-			{
-				instanceMaterial = value;
-				sharedMaterial = value;
-			}
-		}
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -126,7 +70,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool isTrigger { get; set; }
 
 		// Hits only when enabled, on an active object, within maxDistance along the ray.
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -134,13 +77,6 @@ namespace UnityEngine
 			hitInfo = default(RaycastHit);
 			if (!enabled || destroyed || !gameObject.activeInHierarchy) return false;
 			if (!Intersect(ray, maxDistance, out float distance)) return false;
-			hitInfo = new RaycastHit
-			{
-				point = ray.GetPoint(distance),
-				normal = -ray.direction,
-				distance = distance,
-				collider = this,
-			};
 			return true;
 		}
 
@@ -193,25 +129,13 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider2D : Behaviour
-	{
-		public bool isTrigger { get; set; }
-		public Vector2 offset { get; set; }
-	}
+	public class Collider2D : Behaviour { }
 
-	public class CircleCollider2D : Collider2D
-	{
-		public float radius { get; set; } = 0.5f;
-	}
-
-	public class BoxCollider2D : Collider2D
-	{
-		public Vector2 size { get; set; } = Vector2.one;
-	}
+	public class CircleCollider2D : Collider2D { }
 
 	public enum TouchScreenKeyboardType
 	{
-		Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress, Social, Search
+		Default
 	}
 
 	// The on-screen keyboard: opened by the scripts, typed into and closed by the host (Host.TypeOnKeyboard).
@@ -221,27 +145,17 @@ namespace UnityEngine
 
 		public string text { get; set; }
 		public bool done { get; private set; }
-		public bool wasCanceled { get; private set; }
-		public bool active { get => open == this && !done; set { if (!value) Close(); } }
-		public TouchScreenKeyboardType type { get; private set; }
-		public string placeholder { get; private set; }
 
-		public static bool isSupported => true;
-		public static bool visible => !(open is null) && !open.done;
-		public static bool hideInput { get; set; }
-
-		private TouchScreenKeyboard(string text, TouchScreenKeyboardType type, string placeholder)
+		private TouchScreenKeyboard(string text)
 		{
 			this.text = text ?? "";
-			this.type = type;
-			this.placeholder = placeholder ?? "";
 		}
 
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default,
 			bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
 		{
 			if (!(open is null) && !open.done) open.Close();
-			open = new TouchScreenKeyboard(text, keyboardType, textPlaceholder);
+			open = new TouchScreenKeyboard(text);
 			return open;
 		}
 
@@ -249,7 +163,6 @@ namespace UnityEngine
 		{
 			if (done) return;
 			done = true;
-			wasCanceled = true;
 		}
 
 		internal static bool TypeAndClose(string typed)
@@ -263,40 +176,12 @@ namespace UnityEngine
 		internal static void Forget() { open = null; }
 	}
 
-	// Web loader; there is no network here, so every request ends at once with an error.
-	public class WWW : IDisposable
-	{
-		public WWW(string url) { this.url = url; }
+	// Web loader; the scripts only declare one (there is no network here).
+	public class WWW { }
 
-		public string url { get; }
-		public bool isDone => true;
-		public float progress => 1f;
-		public string error => Host.Online ? "WWW: no web access in this build" : "WWW: not reachable";
-		public string text => "";
-		public byte[] bytes => new byte[0];
+	public class GUIStyle { }
 
-		public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
-		public void Dispose() { }
-	}
-
-	public class GUIStyleState
-	{
-		public Color textColor = Color.black;
-	}
-
-	public class GUIStyle
-	{
-		public int fontSize;
-		public GUIStyleState normal = new GUIStyleState();
-		public bool wordWrap;
-		public bool richText = true;
-	}
-
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-		public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)JsonUtility.NewInstance(type);
-	}
+	public class ScriptableObject : Object { }
 }
 
 namespace UnityEngine.UI
@@ -306,21 +191,12 @@ namespace UnityEngine.UI
 	{
 		public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
 		public enum InputType { Standard, AutoCorrect, Password }
-		public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+		public enum LineType { SingleLine }
 	}
 }
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
-
-	public class UnityEvent
-	{
-		private UnityAction listeners;
-		public void AddListener(UnityAction call) { listeners += call; }
-		public void RemoveListener(UnityAction call) { listeners -= call; }
-		public void RemoveAllListeners() { listeners = null; }
-		public void Invoke() { listeners?.Invoke(); }
-	}
+	// Imported by a script but unused; an anchor type makes the namespace exist in the assembly.
+	internal static class NamespaceAnchor { }
 }

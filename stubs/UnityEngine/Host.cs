@@ -97,7 +97,6 @@ namespace UnityEngine
 		internal static int building;
 		private static bool inFrame;
 		private static int instanceIds;
-		internal static int activeScene = -1;
 
 		internal static int NextInstanceId() => ++instanceIds;
 
@@ -356,8 +355,6 @@ namespace UnityEngine
 			return list;
 		}
 
-		internal static int RootIndex(Transform t) => Roots().IndexOf(t.owner);
-
 		// ---- destruction ----
 
 		internal static void DestroyLater(Object obj, float delay)
@@ -474,8 +471,6 @@ namespace UnityEngine
 				foreach (GameObject root in Roots())
 					if (!root.keepOnLoad) DestroyNow(root);
 			}
-			activeScene = index;
-			Time.MarkLevelLoad();
 			building++;
 			try
 			{
@@ -526,7 +521,6 @@ namespace UnityEngine
 			pendingLoads.Clear();
 			CoroutineRunner.Clear();
 			building = 0;
-			activeScene = -1;
 			Time.Reset();
 			Input.Reset();
 			Camera.ClearCache();

@@ -24,8 +24,6 @@ namespace UnityEngine
 		internal virtual string GetObjectName() => objectName;
 		internal virtual void SetObjectName(string value) { objectName = value; }
 
-		public int GetInstanceID() => instanceId;
-
 		// A destroyed object (or a real null) counts as null.
 		public static bool operator ==(Object a, Object b)
 		{
@@ -51,9 +49,7 @@ namespace UnityEngine
 
 		// Goes at the end of the frame.
 		public static void Destroy(Object obj) { Engine.DestroyLater(obj, 0f); }
-		public static void Destroy(Object obj, float t) { Engine.DestroyLater(obj, t); }
 		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Engine.DestroyNow(obj); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -66,21 +62,6 @@ namespace UnityEngine
 			}
 			go.keepOnLoad = true;
 		}
-
-		public static T FindObjectOfType<T>() where T : Object
-		{
-			foreach (Component c in Engine.ActiveComponents())
-				if (c is T t) return t;
-			return null;
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			var list = new List<T>();
-			foreach (Component c in Engine.ActiveComponents())
-				if (c is T t) list.Add(t);
-			return list.ToArray();
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -92,9 +73,6 @@ namespace UnityEngine
 		internal bool dying;
 		private string tagValue = "Untagged";
 
-		public int layer;
-
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, null) { }
 
 		public GameObject(string name, params Type[] components)
@@ -203,57 +181,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			var list = new List<Component>();
-			foreach (Component c in components)
-				if (type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
-
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			if (!includeInactive && !activeInHierarchy) return default(T);
-			T own = GetComponent<T>();
-			if (own != null) return own;
-			foreach (Transform ch in transformRef.children)
-			{
-				T found = ch.owner.GetComponentInChildren<T>(includeInactive);
-				if (found != null) return found;
-			}
-			return default(T);
-		}
-
-		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			var list = new List<T>();
-			CollectInChildren(list, includeInactive);
-			return list.ToArray();
-		}
-
-		private void CollectInChildren<T>(List<T> list, bool includeInactive)
-		{
-			if (!includeInactive && !activeInHierarchy) return;
-			foreach (Component c in components)
-				if (c is T t) list.Add(t);
-			foreach (Transform ch in transformRef.children)
-				ch.owner.CollectInChildren(list, includeInactive);
-		}
-
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transformRef; !(t is null); t = t.parentT)
-			{
-				T found = t.owner.GetComponent<T>();
-				if (found != null) return found;
-			}
-			return default(T);
-		}
-
 		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, false); }
 		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, true); }
 
@@ -278,13 +205,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			foreach (GameObject go in Engine.objects.ToArray())
-				if (go.activeInHierarchy && go.tagValue == tag) return go;
-			return null;
-		}
 	}
 
 	public class Component : Object
@@ -305,21 +225,7 @@ namespace UnityEngine
 		internal override string GetObjectName() => owner?.name;
 		internal override void SetObjectName(string value) { if (!(owner is null)) owner.name = value; }
 
-		public string tag { get => owner.tag; set => owner.tag = value; }
-		public bool CompareTag(string tag) => owner.CompareTag(tag);
-
 		public T GetComponent<T>() => owner.GetComponent<T>();
-		public Component GetComponent(Type type) => owner.GetComponent(type);
-		public T[] GetComponents<T>() => owner.GetComponents<T>();
-		public Component[] GetComponents(Type type) => owner.GetComponents(type);
-		public T GetComponentInChildren<T>() => owner.GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => owner.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>() => owner.GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => owner.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => owner.GetComponentInParent<T>();
-
-		public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
 	}
 
 	public class Behaviour : Component
@@ -352,16 +258,7 @@ namespace UnityEngine
 
 		public void StopCoroutine(Coroutine routine) { CoroutineRunner.Stop(routine); }
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			if (routine == null) return;
-			foreach (Coroutine c in coroutines.ToArray())
-				if (ReferenceEquals(c.routine, routine)) CoroutineRunner.Stop(c);
-		}
-
 		public void StopAllCoroutines() { CoroutineRunner.StopAll(this); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -375,7 +272,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get => localPos; set => localPos = value; }
 		public Quaternion localRotation { get => localRot; set => localRot = value.normalized; }
 		public Vector3 localScale { get => localScl; set => localScl = value; }
-		public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
 		public Vector3 position
 		{
@@ -389,14 +285,8 @@ namespace UnityEngine
 			set => localRot = (parentT is null ? value : Quaternion.Inverse(parentT.rotation) * value).normalized;
 		}
 
-		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-
 		// Product of the scales up the hierarchy (exact when the rotations keep the axes).
 		public Vector3 lossyScale => parentT is null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
-
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -411,17 +301,6 @@ namespace UnityEngine
 			return new Vector3(v.x / localScl.x, v.y / localScl.y, v.z / localScl.z);
 		}
 
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
-		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
-
-		public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
@@ -435,18 +314,6 @@ namespace UnityEngine
 			get => parentT;
 			set => SetParent(value, true);
 		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (!(t.parentT is null)) t = t.parentT;
-				return t;
-			}
-		}
-
-		public void SetParent(Transform p) { SetParent(p, true); }
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -494,23 +361,6 @@ namespace UnityEngine
 			return children[index];
 		}
 
-		// By name among the direct children (inactive ones too), or by a relative path "a/b".
-		public Transform Find(string n)
-		{
-			if (n == null) return null;
-			Transform t = this;
-			foreach (string part in n.Split('/'))
-			{
-				if (part.Length == 0) continue;
-				Transform next = null;
-				foreach (Transform ch in t.children)
-					if (ch.name == part) { next = ch; break; }
-				if (next is null) return null;
-				t = next;
-			}
-			return t;
-		}
-
 		public bool IsChildOf(Transform p)
 		{
 			for (Transform t = this; !(t is null); t = t.parentT)
@@ -518,42 +368,16 @@ namespace UnityEngine
 			return false;
 		}
 
-		public int GetSiblingIndex() => parentT is null ? Engine.RootIndex(this) : parentT.children.IndexOf(this);
-
-		public void SetSiblingIndex(int index)
-		{
-			if (parentT is null) return;
-			List<Transform> list = parentT.children;
-			list.Remove(this);
-			list.Insert(Mathf.Clamp(index, 0, list.Count), this);
-		}
-
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
 		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
 	public sealed class RectTransform : Transform
 	{
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-
-		// Anchors are kept but not laid out: the anchored position is the local x and y.
-		public Vector2 anchoredPosition
-		{
-			get => new Vector2(localPos.x, localPos.y);
-			set => localPos = new Vector3(value.x, value.y, localPos.z);
-		}
-
-		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
 	}
 
 	public class UnityException : Exception
 	{
-		public UnityException() { }
 		public UnityException(string message) : base(message) { }
 	}
 }

@@ -5,17 +5,15 @@ using System.Collections.Generic;
 
 public class tk2dSpriteCollectionData
 {
-	public string spriteCollectionName;
 	public List<string> spriteNames = new List<string>();
 
 	/// <summary>The collection a sprite uses when none was given.</summary>
-	internal static readonly tk2dSpriteCollectionData Default = new tk2dSpriteCollectionData { spriteCollectionName = "(default)" };
+	internal static readonly tk2dSpriteCollectionData Default = new tk2dSpriteCollectionData();
 
 	public tk2dSpriteCollectionData() { }
 
 	public tk2dSpriteCollectionData(string name, params string[] names)
 	{
-		spriteCollectionName = name;
 		spriteNames.AddRange(names);
 	}
 
