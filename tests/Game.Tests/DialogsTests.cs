@@ -78,8 +78,10 @@ public class DialogsTests
 		{
 			Assert.Contains("SettingsLanguageFlag [" + flags[i] + "]", GameRun.Part(second, "show #right" + (i + 1)));
 		}
+		// Each language's texts come in at once: German after one step, Chinese back at the last code.
+		Assert.Contains("DialogSettingsTitle \"EINSTELLUNGEN\"", GameRun.Part(second, "show #right1"));
 		Assert.Contains("SettingsLanguageFlag [china]", GameRun.Part(second, "show #left"));
-		Assert.Contains("DialogTutorialTitle \"Instructions\"", GameRun.Part(second, "show #instructions"));
+		Assert.Contains("DialogTutorialTitle \"玩法说明\"", GameRun.Part(second, "show #instructions"));
 		Assert.Contains("(playing music_menu)", GameRun.Part(second, "show #music"));
 		PlayerData saved = game.Saved;
 		Assert.Equal("zh-CN", saved.GetLanguage());
