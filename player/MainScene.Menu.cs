@@ -57,7 +57,9 @@ namespace Player
 			CountdownAnimation offerCountdown = offer.Add<CountdownAnimation>(
 				"type", CountdownAnimation.Type.SpecialOfferMenu, "timerText", offerTimer);
 
-			GameObject wheel = Button(go, "LuckyWheelButton", screenMain, "OnLuckyWheelMenuClicked", -1.3f, 1.35f);
+			// The lucky wheel button slides the same way, in a holder of its own.
+			GameObject wheelHolder = Kit.Go("LuckyWheelHolder", go, 0f, -7.5f);
+			GameObject wheel = Button(wheelHolder, "LuckyWheelButton", screenMain, "OnLuckyWheelMenuClicked", -1.3f, 1.35f);
 			Sprite(wheel, "LuckyWheelIcon", "lucky_wheel_icon");
 			Loc(wheel, "LuckyWheelLabel", "Shop.FreeSpin", 0f, -0.45f, 3f);
 
@@ -73,8 +75,6 @@ namespace Player
 			// The five sections and the panel of tabs under them.
 			GameObject subs = Kit.Go("SubScreens", go);
 			SubScreenController controller = subs.AddComponent<SubScreenController>();
-			GameObject blocker = Kit.Go("SwipeBlocker", subs);
-			blocker.SetActive(false);
 
 			GameObject panelGo = Kit.Go("ControlsPanel", go, 0f, -4.35f);
 			ControlsPanel panel = panelGo.AddComponent<ControlsPanel>();
@@ -95,7 +95,7 @@ namespace Player
 				"itemPins", tabPins, "itemShop", tabShop, "subscrController", controller);
 			Kit.Fill(controller,
 				"scrArcade", arcade, "scrEndless", endless, "scrBonus", bonus,
-				"scrPins", pins, "scrShop", shop, "controlsPanel", panel, "swipeBlocker", blocker);
+				"scrPins", pins, "scrShop", shop, "controlsPanel", panel, "swipeBlocker", ArcadeBlocker(arcade));
 
 			Kit.Fill(screenMain,
 				"Type", ScreenManager.ScreenType.Main,
@@ -198,16 +198,37 @@ namespace Player
 			return window;
 		}
 
-		/// <summary>A scrolling page's frame: its scroll area and the two masks.</summary>
-		private static GameObject Page(GameObject parent, string name, out tk2dUIScrollableArea scroll, out tk2dSprite maskTop, out tk2dSprite maskBot)
+		/// <summary>
+		/// A scrolling page (T): its scroll area, which the page hears scroll, and the two masks. Its content
+		/// is seen from the page's origin down by visibleLength (to the screen's bottom edge).
+		/// </summary>
+		private static T Page<T>(GameObject parent, string name, string contentName, float visibleLength, float contentLength, out GameObject content) where T : HorizontalScrollItem
 		{
 			GameObject p = Kit.Go(name, parent);
-			scroll = p.Add<tk2dUIScrollableArea>();
-			maskTop = Sprite(p, name + "MaskTop", "mask_top", 0f, 0.2f);
-			maskBot = Sprite(p, name + "MaskBot", "mask_bottom", 0f, -8.6f);
+			tk2dUIScrollableArea scroll = ScrollArea(p, contentName, visibleLength, contentLength, out content);
+			tk2dSprite maskTop = Sprite(p, name + "MaskTop", "mask_top", 0f, 0.2f);
+			tk2dSprite maskBot = Sprite(p, name + "MaskBot", "mask_bottom", 0f, -8.6f);
 			maskTop.gameObject.SetActive(false);
 			maskBot.gameObject.SetActive(false);
-			return p;
+			T page = p.Add<T>("scroll", scroll, "maskTop", maskTop, "maskBot", maskBot);
+			scroll.OnScroll += area => page.OnScrollValueChanged();
+			return page;
+		}
+
+		/// <summary>
+		/// A scroll area on the object: a vertical drag that starts on its background (the visible area, from
+		/// the object's origin down) moves the content container.
+		/// </summary>
+		private static tk2dUIScrollableArea ScrollArea(GameObject go, string contentName, float visibleLength, float contentLength, out GameObject content)
+		{
+			BoxCollider box = go.Add<BoxCollider>();
+			box.center = new Vector3(0f, -visibleLength / 2f, 0f);
+			box.size = new Vector3(5f, visibleLength, 1f);
+			tk2dUIItem background = go.Add<tk2dUIItem>();
+			content = Kit.Go(contentName, go);
+			return go.Add<tk2dUIScrollableArea>(
+				"contentContainer", content, "backgroundUIItem", background,
+				"visibleAreaLength", visibleLength, "contentLength", contentLength);
 		}
 
 		/// <summary>A level tile: background, lock and number, hidden until the page shows it.</summary>
@@ -253,14 +274,18 @@ namespace Player
 			GameObject sec = Kit.Go("Arcade", subs);
 			SubScreenArcade ss = sec.AddComponent<SubScreenArcade>();
 			GameObject closed, opened, button;
-			ArcadeWindow window = Window<ArcadeWindow>(sec, "Arcade", 250f, 800f, true, out closed, out opened, out button);
+			ArcadeWindow window = Window<ArcadeWindow>(sec, "Arcade", 250f, 600f, true, out closed, out opened, out button);
 
 			LocalizedTextPro3D stage = Loc(closed, "ArcadeStageText", string.Empty, 0f, -0.5f);
 			TextMeshPro progress = Text(closed, "ArcadeProgressText", string.Empty, 0f, -1.3f);
 
 			GameObject wheelGo = Kit.Go("WheelPanel", opened, 0f, -0.6f);
 			WheelPanel wheel = wheelGo.AddComponent<WheelPanel>();
-			Click(wheelGo, wheel, "OnClick");
+			// The wheel follows a drag: a touch going down on it, and its release.
+			Kit.Fill(Click(wheelGo, wheel, string.Empty), "SendMessageOnDownMethodName", "OnClick", "SendMessageOnReleaseMethodName", "OnRelease");
+			BoxCollider wheelBox = wheelGo.GetComponent<BoxCollider>();
+			wheelBox.center = new Vector3(0f, 0.9f, 0f);
+			wheelBox.size = new Vector3(5f, 2.4f, 1f);
 			WheelItem[] items = new WheelItem[7];
 			for (int i = 0; i < items.Length; i++)
 			{
@@ -283,19 +308,33 @@ namespace Player
 			return ss;
 		}
 
-		/// <summary>One episode page: 60 tiles in rows of five.</summary>
+		/// <summary>
+		/// The sections' swipe blocker is the arcade window's blocker, up while that window is open: a drag
+		/// on the episode wheel turns the wheel and leaves the sections where they are.
+		/// </summary>
+		private static GameObject ArcadeBlocker(SubScreen arcade)
+		{
+			foreach (Transform t in Kit.Walk(arcade.transform))
+			{
+				if (t.name == "ArcadeBlocker")
+				{
+					return t.gameObject;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>One episode page: 60 tiles in rows of five (12 rows, 8.7 long).</summary>
 		private static HorizontalLevelItem LevelPage(GameObject parent, string name)
 		{
-			tk2dUIScrollableArea scroll;
-			tk2dSprite maskTop, maskBot;
-			GameObject p = Page(parent, name, out scroll, out maskTop, out maskBot);
-			HorizontalLevelItem page = p.AddComponent<HorizontalLevelItem>();
+			GameObject content;
+			HorizontalLevelItem page = Page<HorizontalLevelItem>(parent, name, name + "Content", 5.2f, 8.7f, out content);
 			LevelButtonItem[] tiles = new LevelButtonItem[60];
 			for (int i = 0; i < tiles.Length; i++)
 			{
-				tiles[i] = LevelTile(p, "Level" + (i + 1), -1.6f + (i % 5) * 0.8f, -0.6f - (i / 5) * 0.7f);
+				tiles[i] = LevelTile(content, "Level" + (i + 1), -1.6f + (i % 5) * 0.8f, -0.6f - (i / 5) * 0.7f);
 			}
-			return Kit.Fill(page, "scroll", scroll, "maskTop", maskTop, "maskBot", maskBot, "levels", tiles);
+			return Kit.Fill(page, "levels", tiles);
 		}
 
 		// ---- Bonus: the flag levels ----
@@ -305,7 +344,7 @@ namespace Player
 			GameObject sec = Kit.Go("Bonus", subs);
 			SubScreenBonus ss = sec.AddComponent<SubScreenBonus>();
 			GameObject closed, opened, button;
-			BonusWindow window = Window<BonusWindow>(sec, "Bonus", 250f, 800f, true, out closed, out opened, out button);
+			BonusWindow window = Window<BonusWindow>(sec, "Bonus", 250f, 600f, true, out closed, out opened, out button);
 
 			LocalizedTextPro3D label = Loc(closed, "BonusFlagName", string.Empty, 0f, -0.5f);
 			TextMeshPro progress = Text(closed, "BonusProgress", string.Empty, 0f, -1.3f);
@@ -317,11 +356,9 @@ namespace Player
 
 			GameObject pagesGo = Kit.Go("BonusPages", opened, 0f, -1.2f);
 			HorizontalBonusLevelItem flags = FlagsPage(pagesGo);
-			tk2dUIScrollableArea scroll;
-			tk2dSprite maskTop, maskBot;
-			GameObject rankingGo = Page(pagesGo, "RankingPage", out scroll, out maskTop, out maskBot);
-			Loc(rankingGo, "RankingText", "Menu.RankingSoon", 0f, -2f);
-			HorizontalRankingItem ranking = rankingGo.Add<HorizontalRankingItem>("scroll", scroll, "maskTop", maskTop, "maskBot", maskBot);
+			GameObject rankingContent;
+			HorizontalRankingItem ranking = Page<HorizontalRankingItem>(pagesGo, "RankingPage", "RankingPageContent", 6f, 0f, out rankingContent);
+			Loc(rankingContent, "RankingText", "Menu.RankingSoon", 0f, -2f);
 			HorizontalScrollController content = Pages(pagesGo, "BonusPages", flags, ranking);
 			Kit.Fill(tabs, "content", content, "tabs", new[] { flagsTab, rankingTab });
 			Kit.Fill(window, "tabs", tabs, "textLabel", label, "textProgress", progress);
@@ -335,22 +372,20 @@ namespace Player
 		/// <summary>The flags page: 70 flag tiles (placed by the page) and one unlock hint per border.</summary>
 		private static HorizontalBonusLevelItem FlagsPage(GameObject parent)
 		{
-			tk2dUIScrollableArea scroll;
-			tk2dSprite maskTop, maskBot;
-			GameObject p = Page(parent, "FlagsPage", out scroll, out maskTop, out maskBot);
-			HorizontalBonusLevelItem page = p.AddComponent<HorizontalBonusLevelItem>();
+			GameObject content;
+			HorizontalBonusLevelItem page = Page<HorizontalBonusLevelItem>(parent, "FlagsPage", "FlagsPageContent", 6f, 0f, out content);
 			LevelButtonItem[] tiles = new LevelButtonItem[70];
 			for (int i = 0; i < tiles.Length; i++)
 			{
-				tiles[i] = LevelTile(p, "Flag" + (i + 1), -1.6f + (i % 5) * 0.8f, -1.4f - (i / 5) * 1.4f);
+				tiles[i] = LevelTile(content, "Flag" + (i + 1), -1.6f + (i % 5) * 0.8f, -1.4f - (i / 5) * 1.4f);
 			}
 			LocalizedTextPro3D[] texts = new LocalizedTextPro3D[HorizontalBonusLevelItem.borders.Length];
 			for (int i = 0; i < texts.Length; i++)
 			{
-				texts[i] = Loc(p, "FlagsUnlockText" + i, string.Empty, 0f, 0f, 3f);
+				texts[i] = Loc(content, "FlagsUnlockText" + i, string.Empty, 0f, 0f, 3f);
 				texts[i].gameObject.SetActive(false);
 			}
-			return Kit.Fill(page, "scroll", scroll, "maskTop", maskTop, "maskBot", maskBot, "levels", tiles, "texts", texts);
+			return Kit.Fill(page, "levels", tiles, "texts", texts);
 		}
 
 		// ---- Endless: locked until level 16; achievements and leaderboard pages ----
@@ -360,7 +395,7 @@ namespace Player
 			GameObject sec = Kit.Go("Endless", subs);
 			SubScreenEndless ss = sec.AddComponent<SubScreenEndless>();
 			GameObject closed, opened, button;
-			EndlessWindow window = Window<EndlessWindow>(sec, "Endless", 250f, 800f, true, out closed, out opened, out button);
+			EndlessWindow window = Window<EndlessWindow>(sec, "Endless", 250f, 600f, true, out closed, out opened, out button);
 			tk2dSprite buttonBg = Sprite(button, "EndlessWindowButtonBg", "play_icon_bg/2");
 
 			TextMeshPro big = Text(closed, "EndlessBigText", string.Empty, 0f, -0.6f, 6f);
@@ -376,17 +411,15 @@ namespace Player
 
 			GameObject pagesGo = Kit.Go("EndlessPages", opened, 0f, -1.6f);
 			HorizontalAchievementsItem achievements = AchievementsPage(pagesGo);
-			tk2dUIScrollableArea scroll;
-			tk2dSprite maskTop, maskBot;
-			GameObject boardGo = Page(pagesGo, "LeaderboardPage", out scroll, out maskTop, out maskBot);
+			GameObject boardGo;
+			HorizontalLeaderboardItem board = Page<HorizontalLeaderboardItem>(pagesGo, "LeaderboardPage", "LeaderboardPageContent", 6f, 0f, out boardGo);
 			GameObject signIn = Kit.Go("SignInButton", boardGo, 0f, -1.5f);
 			Theme.buttonConnect = Sprite(signIn, "SignInBg", "buton_conect");
 			Loc(signIn, "SignInText", "Menu.SignIn");
 			GameObject loggedIn = Kit.Go("LoggedIn", boardGo, 0f, -1.5f);
 			loggedIn.SetActive(false);
 			tk2dSprite loginIcon = Sprite(boardGo, "LoginIcon", "icons/leaderboard", 0f, -0.6f);
-			HorizontalLeaderboardItem board = boardGo.Add<HorizontalLeaderboardItem>(
-				"scroll", scroll, "maskTop", maskTop, "maskBot", maskBot,
+			Kit.Fill(board,
 				"btnSignIn", signIn, "goLoggedIn", loggedIn, "sprLoginIcon", loginIcon, "window", window);
 			Click(signIn, board, "OnSignInClicked");
 
@@ -405,11 +438,9 @@ namespace Player
 		/// <summary>The achievements page: one row per achievement, its star lit when earned.</summary>
 		private static HorizontalAchievementsItem AchievementsPage(GameObject parent)
 		{
-			tk2dUIScrollableArea scroll;
-			tk2dSprite maskTop, maskBot;
-			GameObject p = Page(parent, "AchievementsPage", out scroll, out maskTop, out maskBot);
-			HorizontalAchievementsItem page = p.AddComponent<HorizontalAchievementsItem>();
 			System.Array types = System.Enum.GetValues(typeof(Achievement));
+			GameObject p;
+			HorizontalAchievementsItem page = Page<HorizontalAchievementsItem>(parent, "AchievementsPage", "AchievementsPageContent", 5.6f, 1.3f + (types.Length - 1) * 1.1f, out p);
 			AchievementUIItem[] items = new AchievementUIItem[types.Length];
 			for (int i = 0; i < items.Length; i++)
 			{
@@ -420,7 +451,7 @@ namespace Player
 				LocalizedTextPro3D desc = Loc(row, "Desc", "Achievement." + type + ".Desc", 0.3f, -0.25f, 3f);
 				items[i] = row.Add<AchievementUIItem>("type", type, "icon", star, "textTitle", title, "textDesc", desc);
 			}
-			return Kit.Fill(page, "scroll", scroll, "maskTop", maskTop, "maskBot", maskBot, "items", items);
+			return Kit.Fill(page, "items", items);
 		}
 
 		// ---- Pins: 20 pins for coins, 25 special pins earned by tasks ----
@@ -436,19 +467,17 @@ namespace Player
 			PinsWindow window = Window<PinsWindow>(sec, "Pins", 250f, 950f, false, out closed, out opened, out button);
 			Loc(closed, "PinsTitle", "Menu.Pins", 0f, -0.5f);
 
-			tk2dUIScrollableArea scroll;
-			tk2dSprite maskTop, maskBot;
-			GameObject pageGo = Page(opened, "PinsPage", out scroll, out maskTop, out maskBot);
-			pageGo.transform.localPosition = new Vector3(0f, -0.2f, 0f);
-			HorizontalPinItem page = pageGo.AddComponent<HorizontalPinItem>();
-			GameObject grid = Kit.Go("PinsGrid", pageGo);
+			// Nine rows of pins (8.3 long), seen from the page's top to the screen's bottom edge.
+			GameObject grid;
+			HorizontalPinItem page = Page<HorizontalPinItem>(opened, "PinsPage", "PinsGrid", 7f, 8.3f, out grid);
+			page.transform.localPosition = new Vector3(0f, -0.2f, 0f);
 			PinItems = new PinItem[45];
 			for (int i = 0; i < PinItems.Length; i++)
 			{
 				string name = i < 20 ? "Pin" + i : "SpecialPin" + (i - 20);
 				PinItems[i] = Pin(grid, name, i, -1.6f + (i % 5) * 0.8f, -0.6f - (i / 5) * 0.9f);
 			}
-			Kit.Fill(page, "scroll", scroll, "maskTop", maskTop, "maskBot", maskBot, "pins", PinItems);
+			Kit.Fill(page, "pins", PinItems);
 			Kit.Fill(window, "horizontalPinItem", page, "scrollContent", grid);
 
 			// The panel under the grid: the selected pin, or the price of a locked pin, or a special
@@ -517,7 +546,9 @@ namespace Player
 			ShopWindow window = Window<ShopWindow>(sec, "Shop", 250f, 950f, false, out closed, out opened, out button);
 			Loc(closed, "ShopTitle", "Menu.Shop", 0f, -0.5f);
 
-			GameObject content = Kit.Go("ShopContent", opened, 0f, -0.5f);
+			// The items scroll in their page, seen from its top to the screen's bottom edge.
+			GameObject content;
+			ScrollArea(Kit.Go("ShopPage", opened, 0f, -0.5f), "ShopContent", 6.7f, 7.2f, out content);
 
 			// The special panel: one of free spin, next spin countdown, special offer, no internet.
 			GameObject spins = Button(content, "ShopSpins", ss, "OnLuckySpinClicked", 0f, -0.6f);

@@ -3,10 +3,12 @@
 // Settings: GAME_DATA_DIR (data folder: persistentDataPath and PlayerPrefs; default ~/.circle-dots),
 // GAME_ONLINE ("0" = offline; default online).
 // Commands (after each, "> done <command>" is printed):
-//   tap <button>                        the button's tk2dUIItem sends its method to its target; one frame
-//   tap <object> <method> [<argument>]  SendMessage(method[, the argument object or its component]); one frame
+//   tap <button>                        a touch at the button's point on the screen: pointer down (a frame),
+//                                       its tk2dUIItem's click, pointer up (a frame); refused when the point is
+//                                       off the screen or outside its page, the collider is off or a dialog covers it
 //   key <KeyCode>                       e.g. key UpArrow (throw), key Escape (back); one frame
-//   press <x> <y> | move <x> <y> | release   the pointer in screen pixels (1080x1920); one frame each
+//   press <x> <y> | move <x> <y> | release   the pointer in screen pixels (1080x1920); one frame each; press
+//                                       and release reach the tk2d UI items under the pointer (down/release)
 //   type <text>                         text into the on-screen keyboard a text field opened; one frame
 //   wait <seconds>                      game time in frames of 1/60 s (real pace on a terminal)
 //   show                                visible texts and sprites of the active screen, open dialog, popup; music playing
@@ -17,7 +19,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using TMPro;
 using UnityEngine;
@@ -28,6 +29,9 @@ namespace Player
 	public static class Program
 	{
 		private static Vector3 pointer = Vector3.zero;
+
+		// The UI items a press went down on: they hear the release.
+		private static List<tk2dUIItem> pressedItems = new List<tk2dUIItem>();
 
 		public static int Main(string[] args)
 		{
@@ -108,20 +112,12 @@ namespace Player
 			switch (w[0].ToLowerInvariant())
 			{
 				case "tap":
-					if (w.Length < 2)
+					if (w.Length != 2)
 					{
-						Console.Out.WriteLine("ERROR: usage: tap <object> [<method> [<argument object>]]");
+						Console.Out.WriteLine("ERROR: usage: tap <button>");
 						return false;
 					}
-					if (w.Length == 2)
-					{
-						TapButton(w[1]);
-					}
-					else
-					{
-						Tap(w[1], w[2], w.Length > 3 ? w[3] : null);
-					}
-					Frame();
+					TapButton(w[1]);
 					break;
 				case "type":
 					// Text typed into the on-screen keyboard that a text field opened (then it closes).
@@ -151,13 +147,21 @@ namespace Player
 						Console.Out.WriteLine("ERROR: usage: " + w[0] + " <x> <y> (screen pixels)");
 						return false;
 					}
-					pointer = new Vector3(x, y, 0f);
-					Host.Pointer(pointer, true);
-					Frame();
+					if (w[0].ToLowerInvariant() == "press")
+					{
+						Press(new Vector3(x, y, 0f));
+					}
+					else
+					{
+						pointer = new Vector3(x, y, 0f);
+						Host.Pointer(pointer, true);
+						Frame();
+					}
 					break;
 				case "release":
 					Host.Pointer(pointer, false);
 					Frame();
+					Release();
 					break;
 				case "wait":
 					float seconds;
@@ -211,67 +215,10 @@ namespace Player
 		// ---- tap ----
 
 		/// <summary>
-		/// A tk2d UI button's message: sent to the named object, with the argument object (or the component of
-		/// it that the receiving method takes) when the method takes one.
+		/// A finger's tap on a button: down at its point on the screen (a frame: the game's Input sees the
+		/// press), the item's click, then up (a frame). Nothing happens when the point is off the screen or
+		/// outside its page, the button is collapsed, its collider is off or an open dialog covers it.
 		/// </summary>
-		private static void Tap(string objectName, string method, string argName)
-		{
-			GameObject target = Find(objectName);
-			if (target == null)
-			{
-				Console.Out.WriteLine("ERROR: tap: no active object '" + objectName + "'");
-				return;
-			}
-			if (Covered(target))
-			{
-				return;
-			}
-			GameObject argObject = target;
-			if (argName != null)
-			{
-				argObject = Find(argName);
-				if (argObject == null)
-				{
-					Console.Out.WriteLine("ERROR: tap: no active object '" + argName + "'");
-					return;
-				}
-			}
-			Type param = ParameterOf(target, method);
-			object arg = null;
-			if (param != null)
-			{
-				if (param == typeof(GameObject))
-				{
-					arg = argObject;
-				}
-				else if (param == typeof(string))
-				{
-					arg = argObject.name;
-				}
-				else if (typeof(Component).IsAssignableFrom(param))
-				{
-					arg = Kit.Comp(argObject, param);
-					if (arg == null)
-					{
-						Console.Out.WriteLine("ERROR: tap: " + argObject.name + " has no " + param.Name + " for " + method);
-						return;
-					}
-				}
-			}
-			Guard("tap " + objectName + " " + method, () =>
-			{
-				if (arg != null)
-				{
-					target.SendMessage(method, arg);
-				}
-				else
-				{
-					target.SendMessage(method);
-				}
-			});
-		}
-
-		/// <summary>A tap on a button object: its tk2dUIItem sends the scene's method to the scene's target.</summary>
 		private static void TapButton(string objectName)
 		{
 			GameObject target = Find(objectName);
@@ -283,7 +230,7 @@ namespace Player
 			tk2dUIItem item = target.GetComponent<tk2dUIItem>();
 			if (item == null || item.sendMessageTarget == null)
 			{
-				Console.Out.WriteLine("ERROR: tap: '" + objectName + "' is not a button; use tap <object> <method>");
+				Console.Out.WriteLine("ERROR: tap: '" + objectName + "' is not a button");
 				return;
 			}
 			if (Covered(target))
@@ -297,14 +244,101 @@ namespace Player
 				Console.Out.WriteLine("tap: '" + objectName + "' is disabled");
 				return;
 			}
+			Vector3 point = Camera.main.WorldToScreenPoint(target.transform.position);
+			point.z = 0f;
+			if (point.x < 0f || point.x > UnityEngine.Screen.width || point.y < 0f || point.y > UnityEngine.Screen.height
+				|| !InPage(target.transform) || !ItemsAt(point).Contains(item))
+			{
+				Console.Out.WriteLine("tap: '" + objectName + "' is not on the screen");
+				return;
+			}
+			Press(point);
 			Guard("tap " + objectName, item.Click);
+			Host.Pointer(point, false);
+			Frame();
+			Release();
+		}
+
+		/// <summary>The pointer goes down (a frame), then the UI items under it hear it.</summary>
+		private static void Press(Vector3 point)
+		{
+			pointer = point;
+			Host.Pointer(point, true);
+			Frame();
+			pressedItems = ItemsAt(point);
+			foreach (tk2dUIItem item in pressedItems)
+			{
+				Guard("press " + item.name, item.Down);
+			}
+		}
+
+		/// <summary>The items the pointer went down on hear it come up.</summary>
+		private static void Release()
+		{
+			List<tk2dUIItem> items = pressedItems;
+			pressedItems = new List<tk2dUIItem>();
+			foreach (tk2dUIItem item in items)
+			{
+				if (item != null)
+				{
+					Guard("release " + item.name, item.Release);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The UI items a touch at the screen point reaches: active, their collider on and under the point,
+		/// inside their page, and not covered by an open dialog.
+		/// </summary>
+		private static List<tk2dUIItem> ItemsAt(Vector3 point)
+		{
+			List<tk2dUIItem> items = new List<tk2dUIItem>();
+			Ray ray = Camera.main.ScreenPointToRay(point);
+			foreach (GameObject root in new List<GameObject>(Host.RootObjects))
+			{
+				if (root == null || !root.activeInHierarchy)
+				{
+					continue;
+				}
+				foreach (Transform t in Kit.Walk(root.transform))
+				{
+					tk2dUIItem item = t.GetComponent<tk2dUIItem>();
+					BoxCollider box = t.GetComponent<BoxCollider>();
+					RaycastHit hit;
+					if (item != null && box != null && box.Raycast(ray, out hit, 100f) && InPage(t) && !CoveredQuiet(t.gameObject))
+					{
+						items.Add(item);
+					}
+				}
+			}
+			return items;
+		}
+
+		/// <summary>
+		/// False when the object sits in the content of a scrolling page and has been scrolled out of the
+		/// page's visible area (the page's mask hides it and keeps touches from it).
+		/// </summary>
+		private static bool InPage(Transform t)
+		{
+			for (Transform k = t.parent; k != null; k = k.parent)
+			{
+				tk2dUIScrollableArea area = k.GetComponent<tk2dUIScrollableArea>();
+				if (area != null && area.contentContainer != null && t.IsChildOf(area.contentContainer.transform))
+				{
+					float top = k.position.y;
+					if (t.position.y > top || t.position.y < top - area.VisibleAreaLength)
+					{
+						return false;
+					}
+				}
+			}
+			return true;
 		}
 
 		/// <summary>An open dialog covers the screen: a touch reaches only the dialogs and their background.</summary>
 		private static bool Covered(GameObject target)
 		{
-			DialogController dialogs = ScreenManager.Instance == null ? null : ScreenManager.Instance.dialogController;
-			if (dialogs == null || dialogs.GetCurrentDialog == null || target.transform.IsChildOf(dialogs.transform))
+			if (!CoveredQuiet(target))
 			{
 				return false;
 			}
@@ -312,24 +346,10 @@ namespace Player
 			return true;
 		}
 
-		/// <summary>The parameter type of the object's one-parameter method called so, or null.</summary>
-		private static Type ParameterOf(GameObject go, string method)
+		private static bool CoveredQuiet(GameObject target)
 		{
-			foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-			{
-				for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-				{
-					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (m.Name == method)
-						{
-							ParameterInfo[] ps = m.GetParameters();
-							return ps.Length == 1 ? ps[0].ParameterType : null;
-						}
-					}
-				}
-			}
-			return null;
+			DialogController dialogs = ScreenManager.Instance == null ? null : ScreenManager.Instance.dialogController;
+			return dialogs != null && dialogs.GetCurrentDialog != null && !target.transform.IsChildOf(dialogs.transform);
 		}
 
 		/// <summary>
@@ -444,8 +464,8 @@ namespace Player
 		}
 
 		/// <summary>
-		/// False when the object's position is off the camera's view (a section beside the one shown) or a
-		/// scale on the way up is zero (the object is collapsed).
+		/// False when the object's position is off the camera's view (a section beside the one shown), it is
+		/// scrolled out of its page or a scale on the way up is zero (the object is collapsed).
 		/// </summary>
 		private static bool Visible(Transform t)
 		{
@@ -458,6 +478,10 @@ namespace Player
 				{
 					return false;
 				}
+			}
+			if (!InPage(t))
+			{
+				return false;
 			}
 			for (Transform k = t; k != null; k = k.parent)
 			{

@@ -74,8 +74,11 @@ public class ShopTests
 
 		// The five minutes ran out while the app was away.
 		game.EditPrefs(p => p["Player.TryNightThemeStartTime"] = Ago(6));
-		List<string> over = Shows(game.Play("wait 3", "show", "tap TwoButtonYes", "wait 3", "show"));
+		string overRun = game.Play("wait 3", "show", "tap TwoButtonYes", "wait 3", "show", "tap DarkSwitchButton");
+		List<string> over = Shows(overRun);
 		Assert.Contains("trial is over", over[0]);
+		// The switch has slid off the screen: a touch cannot reach it.
+		Assert.Contains("'DarkSwitchButton' is not on the screen", GameRun.Part(overRun, "tap DarkSwitchButton"));
 		Assert.Contains("MainTopShadowWhite", over[0]);
 		Assert.Contains("ShopSpecialOffer/OfferTimer \"14:5", over[1]);
 		Assert.Equal(0, game.Pref("Player.DarkThemeEnabled"));

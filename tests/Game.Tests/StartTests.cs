@@ -80,8 +80,11 @@ public class StartTests
 		game.SetSaved("endlessTopScore", 42);
 
 		string output = game.Play(
-			"wait 1", "tap ArcadeWindowButton", "wait 1", "show", "key Escape", "wait 1", "show",
-			"tap TabBonus", "wait 0.5", "tap BonusWindowButton", "wait 1", "show", "tap BonusWindowButton", "wait 1",
+			"wait 1", "tap ArcadeWindowButton", "wait 1", "show", "press 700 1440", "move 300 1440", "release", "wait 1", "show",
+			"key Escape", "wait 1", "show",
+			"tap TabBonus", "wait 0.5", "tap BonusWindowButton", "wait 1", "show", "tap Flag16",
+			"press 540 500", "move 540 900", "move 540 1500", "release", "wait 0.5", "show", "tap Flag16", "wait 1", "show",
+			"tap DialogTutorialOkButton", "wait 1", "tap BonusWindowButton", "wait 1",
 			"press 100 1000", "move 500 1000", "move 900 1000", "release", "wait 0.5", "show",
 			// A finger's tap starts with a press, which ends the swipe; the player's tap sends only the click.
 			"press 540 960", "release", "tap EndlessWindowButton", "wait 1", "show", "tap TabShop", "wait 1", "show", "tap TabPins", "wait 1", "show",
@@ -89,9 +92,19 @@ public class StartTests
 			"tap TabPins", "wait 1", "tap TabArcade", "wait 2", "show", "key Escape", "wait 0.1");
 		string arcade = ShowAfter(output, "tap ArcadeWindowButton");
 		Assert.Contains("WheelPanel/WheelItem0/Number \"1\"", arcade);
-		Assert.Contains("LevelPageA/Level17/Bg [level_buttons/2]", arcade);
+		Assert.Contains("LevelPageAContent/Level17/Bg [level_buttons/2]", arcade);
+		// A drag to the left on the episode wheel turns it to stage 2, whose levels are locked.
+		string wheel = ShowAfter(output, "release");
+		Assert.Contains("LevelPageBContent/Level1/Lock [lock]", wheel);
+		Assert.Contains("Arcade/ArcadeWindow/ArcadeOpened", wheel);
 		Assert.Contains("ArcadeClosed/ArcadeProgressText \"17/60\"", ShowAfter(output, "key Escape"));
-		Assert.Contains("FlagsPage/Flag1/Number \"SVK\"", ShowAfter(output, "tap BonusWindowButton"));
+		string flags = ShowAfter(output, "tap BonusWindowButton");
+		Assert.Contains("FlagsPageContent/Flag1/Number \"SVK\"", flags);
+		Assert.DoesNotContain("Flag16/", flags);
+		// Flag 16 is below the page until a drag up scrolls it in; then it answers as a locked flag.
+		Assert.Contains("'Flag16' is not on the screen", GameRun.Part(output, "tap Flag16"));
+		Assert.Contains("FlagsPageContent/Flag16/Lock [lock]", ShowAfter(output, "move 540 1500"));
+		Assert.Contains("DialogTutorialMessage \"Unlocks at level 1-31\"", ShowAfter(output.Substring(output.LastIndexOf("> done tap Flag16")), "tap Flag16"));
 		// A swipe to the right from Bonus reaches Endless; its summary shows the top score.
 		Assert.Contains("EndlessClosed/EndlessBigText \"42\"", ShowAfter(output, "move 900 1000"));
 		Assert.Contains("EndlessOpened/EndlessTopScore \"42\"", ShowAfter(output, "tap EndlessWindowButton"));
