@@ -247,7 +247,7 @@ namespace Player
 			Vector3 point = Camera.main.WorldToScreenPoint(target.transform.position);
 			point.z = 0f;
 			if (point.x < 0f || point.x > UnityEngine.Screen.width || point.y < 0f || point.y > UnityEngine.Screen.height
-				|| !InPage(target.transform) || !ItemsAt(point).Contains(item))
+				|| !Reaches(item, Camera.main.ScreenPointToRay(point)))
 			{
 				Console.Out.WriteLine("tap: '" + objectName + "' is not on the screen");
 				return;
@@ -286,10 +286,7 @@ namespace Player
 			}
 		}
 
-		/// <summary>
-		/// The UI items a touch at the screen point reaches: active, their collider on and under the point,
-		/// inside their page, and not covered by an open dialog.
-		/// </summary>
+		/// <summary>The UI items a touch at the screen point reaches.</summary>
 		private static List<tk2dUIItem> ItemsAt(Vector3 point)
 		{
 			List<tk2dUIItem> items = new List<tk2dUIItem>();
@@ -303,15 +300,24 @@ namespace Player
 				foreach (Transform t in Kit.Walk(root.transform))
 				{
 					tk2dUIItem item = t.GetComponent<tk2dUIItem>();
-					BoxCollider box = t.GetComponent<BoxCollider>();
-					RaycastHit hit;
-					if (item != null && box != null && box.Raycast(ray, out hit, 100f) && InPage(t) && !CoveredQuiet(t.gameObject))
+					if (item != null && Reaches(item, ray))
 					{
 						items.Add(item);
 					}
 				}
 			}
 			return items;
+		}
+
+		/// <summary>
+		/// Whether a touch along the ray reaches the item: its collider is on, active and under the touch, the
+		/// item is inside its page, and no open dialog covers it.
+		/// </summary>
+		private static bool Reaches(tk2dUIItem item, Ray ray)
+		{
+			BoxCollider box = item.GetComponent<BoxCollider>();
+			RaycastHit hit;
+			return box != null && box.Raycast(ray, out hit, 100f) && InPage(item.transform) && !CoveredQuiet(item.gameObject);
 		}
 
 		/// <summary>
