@@ -68,6 +68,7 @@ public class SoundManager : MonoBehaviour
             if (soundCoroutine != null)
             {
                 StopCoroutine(soundCoroutine);
+                audioSource.loop = false;
             }
 
             audioSource.clip = audio;
@@ -82,6 +83,7 @@ public class SoundManager : MonoBehaviour
             if (soundCoroutine != null)
             {
                 StopCoroutine(soundCoroutine);
+                audioSource.loop = false;
             }
 
             // The delayed play is not stored in soundCoroutine, so a later call neither cancels it

@@ -38,7 +38,7 @@ public class SubScreenPins : SubScreen
     float showHideTime = 0.12f;
     /// <summary>
     /// Set while BuyPinAnim is waiting, so that selecting a pin cannot change tempSelectionID
-    /// before the purchase is refreshed.
+    /// and a second buy cannot pay again before the purchase is refreshed.
     /// </summary>
     bool INPUT_LOCK;
 
@@ -308,7 +308,8 @@ public class SubScreenPins : SubScreen
 
     /// <summary>
     /// Matches a pin by its GameObject name. If no name matches, the previous selection is kept.
-    /// Only unlocked pins are saved as the chosen pin; a locked pin is only previewed.
+    /// Only unlocked pins are saved as the chosen pin; a locked pin is only previewed. An earned
+    /// special pin still wears its lock until the refresh below reveals it, and is saved too.
     /// </summary>
     public void SelectedPin(string goName)
     {
@@ -320,7 +321,7 @@ public class SubScreenPins : SubScreen
                 tempSelectionID = i;
             }
         }
-        if (!pinItems[tempSelectionID].itemLockMesh.enabled)
+        if (!pinItems[tempSelectionID].itemLockMesh.enabled || (tempSelectionID >= NORMAL_PINS_COUNT && DataController.shopData.specialPinsUnlockState[tempSelectionID - NORMAL_PINS_COUNT] == 1))
         {
             DataController.shopData.selectedPinID = tempSelectionID;
             Debug.Log("Save selected pin ID: " + tempSelectionID);
@@ -331,6 +332,7 @@ public class SubScreenPins : SubScreen
 
     public void BuyPin()
     {
+        if (INPUT_LOCK) return;
         // The price comes from the displayed text rather than from ShopData, so it is whatever
         // RefreshPins last wrote there.
         int price = int.Parse(textPrice.text);

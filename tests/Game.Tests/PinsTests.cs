@@ -12,18 +12,21 @@ public class PinsTests
 	public void BuyingAPinTakesItsPriceAndTheSelectedPinDressesTheDots()
 	{
 		GameRun game = GameRun.Started();
-		game.EditPrefs(p => p["Player.Coins"] = 300);
+		game.EditPrefs(p => p["Player.Coins"] = 500);
+		// A second tap on buy while the purchase runs buys nothing more; a pin tapped while the coins
+		// sound loops ends the loop.
 		string[] s = GameRun.Steps(game.Play(new[] {
 			"tap TabPins", "wait 2", "tap Pin1", "wait 1", "show",  // 0-4
-			"tap PinBuyButton", "wait 2", "show" }.Concat(PlayLevel).ToArray()));
+			"tap PinBuyButton", "tap PinBuyButton", "tap Pin0", "wait 2", "show" }.Concat(PlayLevel).ToArray()));
 		Assert.Contains("PinBuyPanel/PinPrice \"250\"", s[4]);
 		Assert.Contains("/Pin1/Lock [lock]", s[4]);
-		Assert.Contains("/Pin1/PinSprite [pins/1]", s[7]);
-		Assert.DoesNotContain("/Pin1/Lock", s[7]);
-		Assert.Contains("SelectedPin [pins/1]", s[7]);
-		Assert.Contains("MainCoinsText \"50\"", s[7]);
-		Assert.Contains("ArcadeDot0 [pins/1]", s[14]);
-		Assert.Equal(50, game.Pref("Player.Coins"));
+		Assert.Contains("/Pin1/PinSprite [pins/1]", s[9]);
+		Assert.DoesNotContain("/Pin1/Lock", s[9]);
+		Assert.Contains("SelectedPin [pins/1]", s[9]);
+		Assert.Contains("MainCoinsText \"250\"", s[9]);
+		Assert.DoesNotContain("SoundManager (playing", s[9]);
+		Assert.Contains("ArcadeDot0 [pins/1]", s[16]);
+		Assert.Equal(250, game.Pref("Player.Coins"));
 		Assert.Equal(1, game.Pref("Player.SelectedPinID"));
 		Assert.StartsWith("1|1|0|", (string)game.Prefs["Player.NormalPinsUnlockState"]);
 
