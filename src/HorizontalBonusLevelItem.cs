@@ -87,8 +87,9 @@ public class HorizontalBonusLevelItem : HorizontalScrollItem
 			}
 			if (flag)
 			{
-				// num - 1 points at the border that set flag, as num was moved on after it.
-				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Locked, num3, numberData, "bonus_1/", "Flags.UnlockBorder", LevelHelper.GetFormattedLevel(unlockLvls[num - 1]));
+				// num - 1 points at this group's border, as num was moved on after it; past the last
+				// border num stays on it.
+				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Locked, num3, numberData, "bonus_1/", "Flags.UnlockBorder", LevelHelper.GetFormattedLevel(unlockLvls[i + 1 >= borders[num] ? num : num - 1]));
 			}
 			else if (i + 1 < bonusLevel)
 			{

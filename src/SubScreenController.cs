@@ -51,6 +51,7 @@ public class SubScreenController : MonoBehaviour {
 	public void Init(Item active, ScreenManager manager){
 		IsScrolling = false;
 		activeItem = active;
+		previousTarget = active;
 		// Shifts every section so the active one sits at x 0. Example: with width 10 and Bonus
 		// active, deltaX is 10, so Bonus is at 0 and Arcade at 10.
 		float deltaX = 0;
@@ -190,9 +191,9 @@ public class SubScreenController : MonoBehaviour {
 			}
 		}
 		if(Input.GetMouseButtonUp(0)){
-			// A drag of at least one unit pages one section; a smaller one snaps back through
-			// ChangeScreen.
-			if(Mathf.Abs(diff) >= 1f){
+			// A drag of at least one unit pages one section (on Pins, only one taken as a sideways
+			// swipe); any other snaps back through ChangeScreen.
+			if(Mathf.Abs(diff) >= 1f && (IsScrollingReal || !(activeScreen is SubScreenPins))){
 				if(diff > 0){
 					MoveLeft();
 				} else{

@@ -55,6 +55,8 @@ public abstract class WindowController : MonoBehaviour
 
 	protected State currState;
 
+	private Coroutine stateAnimation;
+
 	public State CurrentState
 	{
 		get
@@ -71,13 +73,18 @@ public abstract class WindowController : MonoBehaviour
 	public void SetState(State s, bool animOut = false)
 	{
 		// State is stored before any animation starts, so CurrentState and the next tap already
-		// see the target state while the tween is still running.
+		// see the target state while the tween is still running. An animation still running stops,
+		// so it does not finish in the state it started for.
 		currState = s;
+		if (stateAnimation != null)
+		{
+			StopCoroutine(stateAnimation);
+		}
 		if (currState == State.Closed)
 		{
 			if (animOut)
 			{
-				StartCoroutine(AnimToClose());
+				stateAnimation = StartCoroutine(AnimToClose());
 				return;
 			}
 			window.dimensions = new Vector2(window.dimensions.x, closedWindowSizeY);
@@ -102,7 +109,7 @@ public abstract class WindowController : MonoBehaviour
 		}
 		else if (animOut)
 		{
-			StartCoroutine(AnimToOpen());
+			stateAnimation = StartCoroutine(AnimToOpen());
 		}
 		else
 		{

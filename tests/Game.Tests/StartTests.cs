@@ -84,11 +84,13 @@ public class StartTests
 			"key Escape", "wait 1", "show",
 			"tap TabBonus", "wait 0.5", "tap BonusWindowButton", "wait 1", "show", "tap Flag16",
 			"press 540 500", "move 540 900", "move 540 1500", "release", "wait 0.5", "show", "tap Flag16", "wait 1", "show",
-			"tap DialogTutorialOkButton", "wait 1", "tap BonusWindowButton", "wait 1",
+			"tap DialogTutorialOkButton", "wait 1", "press 540 500", "move 540 1500", "release", "press 540 500", "move 540 1500", "release",
+			"press 540 500", "move 540 1500", "release", "tap Flag60", "wait 1", "tap DialogTutorialOkButton", "wait 1", "tap BonusWindowButton", "wait 1",
 			"press 100 1000", "move 500 1000", "move 900 1000", "release", "wait 0.5", "show",
 			// A finger's tap starts with a press, which ends the swipe; the player's tap sends only the click.
 			"press 540 960", "release", "tap EndlessWindowButton", "wait 1", "show", "tap TabShop", "wait 1", "show", "tap TabPins", "wait 1", "show",
-			"press 900 1000", "move 100 1000", "release", "wait 0.5", "show",
+			// A drag mostly up with some drift to the right does not page Pins.
+			"press 540 1700", "move 800 1000", "release", "press 900 1000", "move 100 1000", "release", "wait 0.5", "show",
 			"tap TabPins", "wait 1", "tap TabArcade", "wait 2", "show", "key Escape", "wait 0.1");
 		string arcade = ShowAfter(output, "tap ArcadeWindowButton");
 		Assert.Contains("WheelPanel/WheelItem0/Number \"1\"", arcade);
@@ -105,6 +107,8 @@ public class StartTests
 		Assert.Contains("'Flag16' is not on the screen", GameRun.Part(output, "tap Flag16"));
 		Assert.Contains("FlagsPageContent/Flag16/Lock [lock]", ShowAfter(output, "move 540 1500"));
 		Assert.Contains("DialogTutorialMessage \"Unlocks at level 1-31\"", ShowAfter(output.Substring(output.LastIndexOf("> done tap Flag16")), "tap Flag16"));
+		// The last group's flags unlock at level 81, as its hint says.
+		Assert.Contains("Level locked Unlocks at level 2-21", GameRun.Part(output, "tap Flag60"));
 		// A swipe to the right from Bonus reaches Endless; its summary shows the top score.
 		Assert.Contains("EndlessClosed/EndlessBigText \"42\"", ShowAfter(output, "move 900 1000"));
 		Assert.Contains("EndlessOpened/EndlessTopScore \"42\"", ShowAfter(output, "tap EndlessWindowButton"));
