@@ -67,7 +67,8 @@ public abstract class Screen : MonoBehaviour
 
                 return;
             }
-            else if (manager.dialogController.GetDialogOnScreen() != DialogController.DialogType.None && manager.dialogController.GetDialogOnScreen() == DialogController.DialogType.LuckyWheel)
+            // Back on any other dialog closes it.
+            else if (manager.dialogController.GetDialogOnScreen() != DialogController.DialogType.None)
             {
                 manager.dialogController.Hide(BaseDialog.ResultState.Negative);
                 return;

@@ -47,7 +47,8 @@ public class DialogsTests
 		string first = game.Play(GameRun.Join(WinLevelOne,
 			"tap ResultSettingsButton", "wait 1", "show #before",
 			"tap SettingsNotificationsButton", "tap SettingsSoundsButton", "tap SettingsMusicButton", "show #off",
-			"tap AboutButton", "wait 1", "show #about", "tap DialogTutorialOkButton", "wait 1", "show #back"));
+			"tap AboutButton", "wait 1", "show #about", "tap DialogTutorialOkButton", "wait 1", "show #back",
+			"key Escape", "wait 1", "show #closed"));
 		Assert.Contains("(playing music_menu)", GameRun.Part(first, "show #before"));
 		Assert.Contains("Notifications cancelled", GameRun.Part(first, "tap SettingsNotificationsButton"));
 		string off = GameRun.Part(first, "show #off");
@@ -57,6 +58,10 @@ public class DialogsTests
 		Assert.Contains("SettingsNotificationsOff [icons/off]", off);
 		Assert.Contains("DialogTutorialTitle \"About\"", GameRun.Part(first, "show #about"));
 		Assert.Contains("DialogSettingsTitle \"SETTINGS\"", GameRun.Part(first, "show #back"));
+		// Back closes the dialog; the result screen stays.
+		string closed = GameRun.Part(first, "show #closed");
+		Assert.DoesNotContain("DialogSettings", closed);
+		Assert.Contains("ScreenResult/", closed);
 		Assert.Equal(0, game.Pref("Player.NotificationsEnabled"));
 
 		List<string> commands = new List<string> { "wait 2", "show #menu", "tap SettingsButton", "wait 1", "show #settings" };
