@@ -225,15 +225,15 @@ public class ScreenMain
     }
 
     /// <summary>
-    /// Counts the coin label up over about one second of frames, then sets the exact total.
+    /// Counts the coin label up over about one second of frames, then adds what is left.
     /// Example: amount 1500 at 60 fps gives 60 steps of 25. Integer division drops the remainder,
-    /// which the final assignment adds back.
+    /// which the final step adds back.
     /// </summary>
     public IEnumerator AddCoinsAnimation(int amount, float delay = 0.3f)
     {
-        // The target is taken before any frame passes, so coins changed elsewhere during the
-        // animation are overwritten by this value.
-        int result = DataController.shopData.coins + amount;
+        // Only the part not yet counted up is added at the end, so coins changed elsewhere during
+        // the animation are kept.
+        int rest = amount;
 
         // Frames per second estimated from the last frame; at 60 fps this is 60.
         int frames = (int)(1 / Time.deltaTime);
@@ -246,6 +246,7 @@ public class ScreenMain
             for (int i = 0; i < frames; ++i)
             {
                 DataController.shopData.coins += amount / frames;
+                rest -= amount / frames;
                 ReloadCoinsAndLivesIndicator();
                 yield return new WaitForEndOfFrame();
             }
@@ -253,7 +254,7 @@ public class ScreenMain
 
         DataController.ProcessSpecialUnlock(DataController.SpecialUnlockTypes.COINS_COLLECT, amount, false);
 
-        DataController.shopData.coins = result;
+        DataController.shopData.coins += rest;
         ReloadCoinsAndLivesIndicator();
         DataController.SavePlayer();
     }

@@ -236,14 +236,14 @@ public class ScreenResult : Screen
 
 
 	/// <summary>
-	/// The final total is fixed before counting up, so rounding in the per-frame step cannot change
-	/// the end value. Frames approximate one second at the current frame rate, e.g. 60 at 16.7 ms.
-	/// Integer division means small amounts add 0 per frame, e.g. 15 / 60 = 0, and the jump happens
-	/// at the end.
+	/// What the count-up has not added is added at the end, so rounding in the per-frame step cannot
+	/// change the end value. Frames approximate one second at the current frame rate, e.g. 60 at
+	/// 16.7 ms. Integer division means small amounts add 0 per frame, e.g. 15 / 60 = 0, and the jump
+	/// happens at the end.
 	/// </summary>
 	IEnumerator AddCoinsAnimation(int amount)
 	{
-		int result = DataController.shopData.coins + amount;
+		int rest = amount;
 		int frames = (int)(1 / Time.deltaTime);
 
 		StartCoroutine(CoinsPulser(0.27f));
@@ -253,16 +253,16 @@ public class ScreenResult : Screen
 		{
 			for (int i = 0; i < frames; i++)
 			{
-				// If coins change elsewhere during the loop, the assignment to result afterwards
-				// overwrites that change.
+				// Coins changed elsewhere during the loop are kept.
 				DataController.shopData.coins += amount / frames;
+				rest -= amount / frames;
 				ReloadCoinsAndLivesIndicator();
 				yield return new WaitForEndOfFrame();
 			}
 		}
 
 		coinsIndicator.transform.localScale = Vector3.one;
-		DataController.shopData.coins = result;
+		DataController.shopData.coins += rest;
 		DataController.ProcessSpecialUnlock(DataController.SpecialUnlockTypes.COINS_COLLECT, amount);
 		ReloadCoinsAndLivesIndicator();
 		DataController.SavePlayer();
@@ -987,7 +987,7 @@ public class ScreenResult : Screen
 		if (product == IAPurchaser.productIDnightTheme)
 		{
 			DataController.shopData.darkThemePurchased = 1;
-			((ScreenMain)manager.activeScreenObject).OnDarkThemeClicked();
+			manager.GetMainScreen.OnDarkThemeClicked();
 		} 
 
 		DataController.SavePlayer();

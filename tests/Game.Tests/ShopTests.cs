@@ -168,7 +168,9 @@ public class ShopTests
 			Assert.Equal(-1, DataController.SpecialOfferToShowInGame());
 
 			UnityPurchasing.ApprovePurchasesForTests = true;
-			foreach (string item in new[] { "Coins1Item", "Coins2Item", "Coins3Item", "RemoveAdsItem", "NightThemeItem" }) Tap(item, 1.5f);
+			// The second pack is bought while the first one's coins still count up.
+			Tap("Coins1Item", 0.3f);
+			foreach (string item in new[] { "Coins2Item", "Coins3Item", "RemoveAdsItem", "NightThemeItem" }) Tap(item, 1.5f);
 			Assert.Equal(1500 + 8500 + 25000, DataController.shopData.coins);
 			Assert.True(DataController.PlayerData.IsAdsRemoved());
 			Assert.Equal(1, DataController.shopData.darkThemePurchased);
