@@ -8,7 +8,7 @@ public class Analytics : MonoBehaviour
     [HideInInspector] public int sessionBonusStarts;
     [HideInInspector] public int sessionMultiplayerStarts;
 
-    private Analytics instance;
+    private static Analytics instance;
     public GoogleAnalyticsV4 googleAnalytics;
     private bool bFirstLevelSent;
 

@@ -63,6 +63,7 @@ public class ControlsPanelItem : MonoBehaviour
 		if (active)
 		{
 			isNotification = true;
+			sprNotification.DOKill();
 			sprNotification.gameObject.SetActive(value: true);
 			sprNotification.scale = Vector3.zero;
 			// Pops the badge in with overshoot, then from 0.15s pulses between 1 and 1.2 forever

@@ -124,7 +124,7 @@ public static class DataController
         if (File.Exists(dataPath + "/player.gd"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            FileStream file = File.Open(dataPath + "/player.gd", FileMode.Open);
+            using FileStream file = File.Open(dataPath + "/player.gd", FileMode.Open);
             PlayerData = (PlayerData)bf.Deserialize(file);
             file.Close();
 
@@ -288,7 +288,7 @@ public static class DataController
             try
             {
                 BinaryFormatter bf = new BinaryFormatter();
-                FileStream file = File.Open(dataPath + "/a.gd", FileMode.Open);
+                using FileStream file = File.Open(dataPath + "/a.gd", FileMode.Open);
                 AnalyticsData = (AnalyticsData)bf.Deserialize(file);
                 file.Close();
             }
@@ -318,9 +318,9 @@ public static class DataController
 
 	public static void DeletePlayer()
 	{
-	    if (File.Exists(Application.persistentDataPath + "/player.gd"))
+	    if (File.Exists(dataPath + "/player.gd"))
 	    {
-	        File.Delete(Application.persistentDataPath + "/player.gd");
+	        File.Delete(dataPath + "/player.gd");
 	    }
 
 	    PlayerPrefs.DeleteAll();

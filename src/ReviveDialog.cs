@@ -60,6 +60,8 @@ public class ReviveDialog : BaseDialog
 		//appear popup - delay - go out
 
 		PAUSE_TIMER = true;
+		noInternetPopup.DOKill();
+		noInternetPopup.gameObject.SetActive(true);
 
 		// Slide up, widen, hold 1.5 s, narrow, slide back; the timer resumes only once the last
 		// step ends.

@@ -260,7 +260,7 @@ public class ScenesManager : MonoBehaviour
     {
         shouldShowNotificationForOffer = offerID;
 
-        while (ScreenManager.currentScrType != ScreenManager.ScreenType.Main && activeScene != SceneName.Main)
+        while (ScreenManager.currentScrType != ScreenManager.ScreenType.Main || activeScene != SceneName.Main)
         {
             yield return new WaitForSeconds(0.15f);
         }
