@@ -61,7 +61,7 @@ public abstract class Screen : MonoBehaviour
                 return;
             }
             // Back on the pause dialog continues the game.
-            if (manager.dialogController.GetDialogOnScreen() == DialogController.DialogType.Pause && manager.dialogController.GetDialogOnScreen() != DialogController.DialogType.LuckyWheel)
+            if (manager.dialogController.GetDialogOnScreen() == DialogController.DialogType.Pause)
             {
                 manager.dialogController.Hide(BaseDialog.ResultState.Continue);
 
