@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 7: every rewarded video pays what it promises (J5, J10, J12, J14, J15), interstitials, connectivity.</summary>
+/// <summary>Every rewarded video pays what it promises (revive, result, lives, shop, lucky wheel), interstitials, connectivity.</summary>
 public class AdsTests
 {
 	// Win or lose the first level of a first session (4 dots: spaced throws stick, two at once collide).

@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static InProcessGame;
 
-/// <summary>J6 pause, J18 settings, J11 rate prompt, J21 player info; the text dialogs and the dialog queue.</summary>
+/// <summary>Pause, settings, the rate prompt, player info; the text dialogs and the dialog queue.</summary>
 public class DialogsTests
 {
 	private static readonly string[] IntoLevelOne = { "wait 2", "tap DialogTutorialOkButton", "wait 1" };
@@ -15,7 +15,7 @@ public class DialogsTests
 	private static readonly string[] WinLevelOne = GameRun.Join(IntoLevelOne,
 		"key UpArrow", "wait 1", "key UpArrow", "wait 1", "key UpArrow", "wait 1", "key UpArrow", "wait 4");
 
-	/// <summary>J6: the back key and the pause button stop the play; back or Continue resumes it, Menu leaves.</summary>
+	/// <summary>The back key and the pause button stop the play; back or Continue resumes it, Menu leaves.</summary>
 	[Fact]
 	public void PauseStopsThePlayContinueResumesAndMenuLeaves()
 	{
@@ -39,7 +39,7 @@ public class DialogsTests
 		Assert.DoesNotContain("ScreenGameplay/", menu);
 	}
 
-	/// <summary>J18: settings from the result screen and from the menu; the choices outlive a restart.</summary>
+	/// <summary>Settings from the result screen and from the menu; the choices outlive a restart.</summary>
 	[Fact]
 	public void SettingsToggleAndKeepSoundsMusicNotificationsAndLanguage()
 	{
@@ -101,7 +101,7 @@ public class DialogsTests
 		"key UpArrow", "wait 1.5", "key UpArrow", "wait 0.9", "key UpArrow", "wait 4", "show #rate"
 	};
 
-	/// <summary>J11: the rate prompt after a 15th level win: 1-3 stars thank, back does nothing more, 4 stars rate; then never again.</summary>
+	/// <summary>The rate prompt after a 15th level win: 1-3 stars thank, back does nothing more, 4 stars rate; then never again.</summary>
 	[Fact]
 	public void RatePromptThanksIgnoresBackAndOpensTheStoreOnce()
 	{
@@ -160,7 +160,7 @@ public class DialogsTests
 		return GameObject.Find(name).GetComponent<TextMeshPro>().text;
 	}
 
-	/// <summary>J21: the player info dialog waits for the open hint, wraps the avatars, refuses a short name, saves and closes Positive.</summary>
+	/// <summary>The player info dialog waits for the open hint, wraps the avatars, refuses a short name, saves and closes Positive.</summary>
 	[Fact]
 	public void PlayerInfoWaitsItsTurnWrapsAvatarsRefusesAShortNameAndSaves()
 	{

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-/// <summary>J9: endless mode, locked until level 16; a run scores, keeps the top score and pays score/10 coins.</summary>
+/// <summary>Endless mode, locked until level 16; a run scores, keeps the top score and pays score/10 coins.</summary>
 public class EndlessTests
 {
 	/// <summary>Throws every pause seconds, count times.</summary>

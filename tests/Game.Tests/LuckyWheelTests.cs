@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>J15: the daily lucky wheel, from the shop.</summary>
+/// <summary>The daily lucky wheel, from the shop.</summary>
 public class LuckyWheelTests
 {
 	private static int Prize(string step)

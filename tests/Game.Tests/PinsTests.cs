@@ -2,7 +2,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>J13: the pins section; J22: the achievements page.</summary>
+/// <summary>The pins section and the achievements page.</summary>
 public class PinsTests
 {
 	/// <summary>Level 1 from the menu, past its hint.</summary>

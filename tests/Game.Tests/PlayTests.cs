@@ -3,7 +3,7 @@ using System.Globalization;
 using System.Linq;
 using Xunit;
 
-/// <summary>J4 arcade, J7 tutorial, J8 bonus, J10 result from the player; the collision rule.</summary>
+/// <summary>Arcade, tutorial, bonus, the result screen from the player; the collision rule.</summary>
 public class PlayTests
 {
 	/// <summary>Two throws 0.1 s apart land a few degrees apart: the second one is lost.</summary>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Xunit;
 
-/// <summary>J5: the revive offered after a loss past half the dots, from current level 7 on.</summary>
+/// <summary>The revive offered after a loss past half the dots, from current level 7 on.</summary>
 public class ReviveTests
 {
 	/// <summary>A game whose first session has passed, now at this current level with these coins.</summary>

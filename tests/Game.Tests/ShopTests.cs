@@ -8,7 +8,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 using static InProcessGame;
 
-/// <summary>J12 lives, J14 shop, J16 night theme, J17 special offers, J19 notifications, J20 analytics.</summary>
+/// <summary>Lives, shop, night theme, special offers, notifications, analytics.</summary>
 public class ShopTests
 {
 	private const long Day = 24L * 60 * 60 * 1000;

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>J1 start, J2 progress kept between runs, J3 the menu: the built player, as a person plays it.</summary>
+/// <summary>Start, progress kept between runs, the menu: the built player, as a person plays it.</summary>
 public class StartTests
 {
 	private static readonly string[] WinLevelOne =
