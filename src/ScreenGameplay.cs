@@ -211,13 +211,13 @@ public class ScreenGameplay : Screen
         textHighscore.gameObject.SetActive(false);
     }
 
-    public void SetScoreText(int val)
+    public void SetScoreText(int score)
     {
-        textScore.text = val.ToString();
+        textScore.text = score.ToString();
     }
-    public void SetRemainingPins(int val)
+    public void SetRemainingPins(int remainingPins)
     {
-        pinsCountText.text = val.ToString();
+        pinsCountText.text = remainingPins.ToString();
     }
     public void SetWin()
     {
@@ -237,7 +237,7 @@ public class ScreenGameplay : Screen
         
         // Levels above 360 have no next level, so the last-level flag is set and the current level
         // is not increased.
-        if (level+1 <= 360)
+        if (level+1 <= LevelHelper.LAST_LEVEL)
         {
             manager.extras.AddBool(Keys.KEY_LASTLEVEL, false);
             // Only progress and track when replaying the frontier level; replays of earlier levels
@@ -371,9 +371,9 @@ public class ScreenGameplay : Screen
         reviveCount++;
         // reviveCount is incremented first, so it indexes reviveCost from 0; callers allow at most
         // three revives, so reviveCost needs at least three entries.
-        int value = GameConfig.reviveCost[reviveCount-1];
+        int cost = GameConfig.reviveCost[reviveCount-1];
         // -1 tells the revive dialog that the coin option is unaffordable.
-        reviveValue = value <= DataController.shopData.coins ? value : -1;
+        reviveValue = cost <= DataController.shopData.coins ? cost : -1;
         GetDialogController().ShowRevive((BaseDialog.ResultState result) =>
         {
             if(result == BaseDialog.ResultState.Negative)
