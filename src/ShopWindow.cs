@@ -378,15 +378,15 @@ public class ShopWindow : WindowController
 
     public static bool CanShowLuckyWheel()
     {
-        // Despite the name, this is 23:59:59 of the current local day.
-        DateTime morning = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, DateTimeKind.Local);
+        // This is 23:59:59 of the current local day.
+        DateTime endOfDay = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, 23, 59, 59, DateTimeKind.Local);
 
         // 86400000 ms is 24 h. A spin at 10:00 today is about 14 h before the end of the day, so
         // it must wait. A spin at 10:00 yesterday is about 38 h before it, so it need not.
-        bool shouldWait = (DataController.GetMillisFromDateTime(morning) - DataController.shopData.lastLuckyWheelRotationTime) < 86400000;
+        bool shouldWait = (DataController.GetMillisFromDateTime(endOfDay) - DataController.shopData.lastLuckyWheelRotationTime) < GameConfig.LUCKY_WHEEL_DELTA_TIME_MSEC;
         
         Debug.Log("CanShowLuckyWheel :: Should Wait: " + shouldWait + 
-                  " Time: " + DataController.GetMillisFromDateTime(morning) + 
+                  " Time: " + DataController.GetMillisFromDateTime(endOfDay) + 
                   " Rotation time: " + DataController.shopData.lastLuckyWheelRotationTime);
         
         if (!shouldWait) 
@@ -394,7 +394,7 @@ public class ShopWindow : WindowController
         
         // When waiting, this is true only in the last second of the day. After midnight the end of
         // the day moves forward and the check above passes.
-        return (DataController.GetMillisFromDateTime(morning) - DataController.CurrentTimeMillis) < 0;
+        return (DataController.GetMillisFromDateTime(endOfDay) - DataController.CurrentTimeMillis) < 0;
     }
 
 }
