@@ -138,12 +138,12 @@ public class SubScreenPins : SubScreen
     public void RefreshPins()
     {
         Debug.Log("Refresh Pins. Selected: " + tempSelectionID);
-        string s = string.Empty;
+        string unlockText = string.Empty;
         // The results are discarded; the calls run only for whatever GetProgressSpecialUnlock does
         // before the loop below reads specialPinsUnlockState.
         for (int i = NORMAL_PINS_COUNT; i < pinItems.Length; i++)
         {
-            DataController.GetProgressSpecialUnlock(i - NORMAL_PINS_COUNT, out s);
+            DataController.GetProgressSpecialUnlock(i - NORMAL_PINS_COUNT, out unlockText);
         }
         for (int i = 0; i < pinItems.Length; i++)
         {
@@ -297,11 +297,11 @@ public class SubScreenPins : SubScreen
                               .DOScaleY(1f, showHideTime);
                       });
                 }
-                // The result gives progress as pr[0] done out of pr[1] needed, with s set to the
+                // The result gives progress[0] done out of progress[1] needed, and sets the
                 // task description.
-                int[] pr = DataController.GetProgressSpecialUnlock(tempSelectionID - NORMAL_PINS_COUNT, out s);
-                taskText.text = s.ToUpper();
-                progressText.text = pr[0] + "/" + pr[1];
+                int[] progress = DataController.GetProgressSpecialUnlock(tempSelectionID - NORMAL_PINS_COUNT, out unlockText);
+                taskText.text = unlockText.ToUpper();
+                progressText.text = progress[0] + "/" + progress[1];
             }
         }
     }
