@@ -35,9 +35,8 @@ public class SubScreenController : MonoBehaviour {
 	void Awake(){
 		// The world x of the top-right screen corner is half the visible width with the camera
 		// centred on zero, so doubling it gives one full screen width.
-		Vector3 temp = Camera.main.ScreenToWorldPoint(new Vector3(UnityEngine.Screen.width, UnityEngine.Screen.height, 0f));
-		float orthsize = temp.x;
-		subscrOffX = orthsize * 2f;
+		Vector3 topRight = Camera.main.ScreenToWorldPoint(new Vector3(UnityEngine.Screen.width, UnityEngine.Screen.height, 0f));
+		subscrOffX = topRight.x * 2f;
 	}
 	
 	public SubScreenShop GetShopSubScreen(){
@@ -98,29 +97,29 @@ public class SubScreenController : MonoBehaviour {
 		SubScreen lastScreen = activeScreen;
 		// Moving every section by minus the target's current x brings the target to 0 and keeps
 		// the spacing.
-		float target11stX = 0f;
+		float targetX = 0f;
 		if(target == Item.Arcade){
-			target11stX = scrArcade.transform.localPosition.x;
+			targetX = scrArcade.transform.localPosition.x;
 			activeScreen = scrArcade;
 		} else if(target == Item.Endless){
-			target11stX = scrEndless.transform.localPosition.x;
+			targetX = scrEndless.transform.localPosition.x;
 			activeScreen = scrEndless;
 		} else if(target == Item.Bonus){
-			target11stX = scrBonus.transform.localPosition.x;
+			targetX = scrBonus.transform.localPosition.x;
 			activeScreen = scrBonus;
 		} else if(target == Item.Pins){
-			target11stX = scrPins.transform.localPosition.x;
+			targetX = scrPins.transform.localPosition.x;
 			activeScreen = scrPins;
 		} else if(target == Item.Shop){
-			target11stX = scrShop.transform.localPosition.x;
+			targetX = scrShop.transform.localPosition.x;
 			activeScreen = scrShop;
 		}
-		float delta = 0.2f;
-		scrArcade.transform.DOLocalMoveX(scrArcade.transform.localPosition.x - target11stX, delta);
-		scrEndless.transform.DOLocalMoveX(scrEndless.transform.localPosition.x - target11stX, delta);
-		scrBonus.transform.DOLocalMoveX(scrBonus.transform.localPosition.x - target11stX, delta);
-		scrPins.transform.DOLocalMoveX(scrPins.transform.localPosition.x - target11stX, delta);
-		scrShop.transform.DOLocalMoveX(scrShop.transform.localPosition.x - target11stX, delta);
+		float duration = 0.2f;
+		scrArcade.transform.DOLocalMoveX(scrArcade.transform.localPosition.x - targetX, duration);
+		scrEndless.transform.DOLocalMoveX(scrEndless.transform.localPosition.x - targetX, duration);
+		scrBonus.transform.DOLocalMoveX(scrBonus.transform.localPosition.x - targetX, duration);
+		scrPins.transform.DOLocalMoveX(scrPins.transform.localPosition.x - targetX, duration);
+		scrShop.transform.DOLocalMoveX(scrShop.transform.localPosition.x - targetX, duration);
 		GetControlPanel.ChaneAnim(target);
 		// OnSetActive runs only on a real change, so snapping back to the same section does not
 		// clear its badge or replay animations.
