@@ -245,8 +245,8 @@ public class ScreenManager
         }
         else
         {
-            if (DataController.shopData.currentLives + amount > 15)
-                amount = 15 - DataController.shopData.currentLives;
+            if (DataController.shopData.currentLives + amount > GameConfig.MAX_LIVES_COUNT)
+                amount = GameConfig.MAX_LIVES_COUNT - DataController.shopData.currentLives;
             DataController.shopData.currentLives += amount;
             particles_hearths.Play();
         }
