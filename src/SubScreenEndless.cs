@@ -34,7 +34,7 @@ public class SubScreenEndless : SubScreen {
 		}
 		if(!isUnlocked){
 			manager.dialogController.ShowText(null, BaseDialog.ResultState.Negative, SmartLocalization.LanguageManager.Instance.GetTextValue("Dialog.Endless.Title"),
-			                            string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("Dialog.Endless.Message"), 16));
+			                            string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("Dialog.Endless.Message"), GameConfig.ENDLESS_UNLOCK_LEVEL));
 		} else {
 			manager.extras.AddString(Keys.KEY_LEVEL_PATH, string.Empty);
 			// Minus one and an empty path are what the game reads as endless mode instead of a set
