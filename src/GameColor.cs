@@ -87,7 +87,7 @@ public class GameColor : ScriptableObject
             }
         }
         // -1 matches ColorsController.NONE when no name matches.
-        return -1;
+        return ColorsController.NONE;
     }
 
     /// <summary>
