@@ -28,15 +28,13 @@ public class HorizontalMultiplayerLeaderboardItem : HorizontalScrollItem
 		scroll.enabled = false;
 		maskTop.gameObject.SetActive(value: false);
 		maskBot.gameObject.SetActive(value: false);
-		PlayerUIItem[] array = topPlayers;
-		foreach (PlayerUIItem playerUIItem in array)
+		foreach (PlayerUIItem topPlayer in topPlayers)
 		{
-			playerUIItem.gameObject.SetActive(value: false);
+			topPlayer.gameObject.SetActive(value: false);
 		}
-		PlayerUIItem[] array2 = this.players;
-		foreach (PlayerUIItem playerUIItem2 in array2)
+		foreach (PlayerUIItem player in this.players)
 		{
-			playerUIItem2.gameObject.SetActive(value: false);
+			player.gameObject.SetActive(value: false);
 		}
 	}
 
@@ -46,13 +44,13 @@ public class HorizontalMultiplayerLeaderboardItem : HorizontalScrollItem
 	/// </summary>
 	private string milsToTime(long mils)
 	{
-		long num = mils / 1000;
-		long value = num / 60;
-		long num2 = value / 60;
-		long num3 = num2 / 24;
-		long num4 = num2 % 24;
-		long num5 = value % 60;
-		return num3 + "d " + num4 + "h " + num5 + "m";
+		long seconds = mils / 1000;
+		long minutes = seconds / 60;
+		long hours = minutes / 60;
+		long days = hours / 24;
+		long hoursOfDay = hours % 24;
+		long minutesOfHour = minutes % 60;
+		return days + "d " + hoursOfDay + "h " + minutesOfHour + "m";
 	}
 
 	private void Update()
@@ -68,15 +66,13 @@ public class HorizontalMultiplayerLeaderboardItem : HorizontalScrollItem
 	public override void HideAnim()
 	{
 		base.HideAnim();
-		PlayerUIItem[] array = topPlayers;
-		foreach (PlayerUIItem playerUIItem in array)
+		foreach (PlayerUIItem topPlayer in topPlayers)
 		{
-			playerUIItem.gameObject.SetActive(value: false);
+			topPlayer.gameObject.SetActive(value: false);
 		}
-		PlayerUIItem[] array2 = this.players;
-		foreach (PlayerUIItem playerUIItem2 in array2)
+		foreach (PlayerUIItem player in this.players)
 		{
-			playerUIItem2.gameObject.SetActive(value: false);
+			player.gameObject.SetActive(value: false);
 		}
 	}
 }
