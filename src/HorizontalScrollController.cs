@@ -58,9 +58,9 @@ public class HorizontalScrollController : MonoBehaviour
 		items[activeIdx].transform.DOLocalRotate(-rotation, animLength);
 		items[inActiveIdx].transform.DOLocalMove(activePosition, animLength);
 		// Swaps the roles so the next swipe reuses the page that just left.
-		int num = activeIdx;
+		int previousActiveIdx = activeIdx;
 		activeIdx = inActiveIdx;
-		inActiveIdx = num;
+		inActiveIdx = previousActiveIdx;
 	}
 
 	public void SwipeRight(int newNumberData)
@@ -75,9 +75,9 @@ public class HorizontalScrollController : MonoBehaviour
 		items[activeIdx].transform.DOLocalRotate(rotation, animLength);
 		items[inActiveIdx].transform.DOLocalMove(activePosition, animLength);
 		items[inActiveIdx].transform.DOLocalRotate(Vector3.zero, animLength);
-		int num = activeIdx;
+		int previousActiveIdx = activeIdx;
 		activeIdx = inActiveIdx;
-		inActiveIdx = num;
+		inActiveIdx = previousActiveIdx;
 	}
 
 	public void HideAnim()
