@@ -23,15 +23,15 @@ public class HorizontalLevelItem : HorizontalScrollItem
 		if (numberData == levelEpisode)
 		{
 			int numberInEpisode = LevelHelper.GetNumberInEpisode(currentLevel);
-			int num = 0;
+			int levelNumber = 0;
 			for (int i = 0; i < levels.Length; i++)
 			{
-				num = i + 1;
-				if (num < numberInEpisode)
+				levelNumber = i + 1;
+				if (levelNumber < numberInEpisode)
 				{
 					levels[i].Init(i + 1, LevelButtonItem.State.Completed, numberData, string.Empty, string.Empty, string.Empty);
 				}
-				else if (num == numberInEpisode)
+				else if (levelNumber == numberInEpisode)
 				{
 					levels[i].Init(i + 1, LevelButtonItem.State.Current, numberData, string.Empty, string.Empty, string.Empty);
 				}
@@ -63,9 +63,9 @@ public class HorizontalLevelItem : HorizontalScrollItem
 	public override void HideAnim()
 	{
 		base.HideAnim();
-		for (int num = levels.Length - 1; num >= 0; num--)
+		for (int i = levels.Length - 1; i >= 0; i--)
 		{
-			levels[num].Hide(0f);
+			levels[i].Hide(0f);
 		}
 	}
 }
