@@ -36,9 +36,9 @@ public class HorizontalAchievementsItem : HorizontalScrollItem
 	public override void HideAnim()
 	{
 		base.HideAnim();
-		for (int num = items.Length - 1; num >= 0; num--)
+		for (int i = items.Length - 1; i >= 0; i--)
 		{
-			items[num].gameObject.SetActive(value: false);
+			items[i].gameObject.SetActive(value: false);
 		}
 	}
 }
