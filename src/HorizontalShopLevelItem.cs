@@ -23,20 +23,18 @@ public class HorizontalShopLevelItem : HorizontalScrollItem
         checkMask = (DataController.PlayerData.GetLanguage() == "ru");
         scroll.Value = 0f;
         OnScrollValueChanged();
-        int currentLevel = DataController.PlayerData.GetCurrentLevel();
-        int bonusLevel = DataController.PlayerData.GetBonusLevel(0);
-        float num = -1.4f;
+        float buttonY = -1.4f;
         for (int i = 0; i < levels.Length; i++)
         {
             // The first button sits at -1.4; each later one is 1.4 lower.
             if (i != 0)
             {
-                num -= 1.4f;
+                buttonY -= 1.4f;
             }
             levels[i].Show(0.1f + i / 5 * 0.03f);
         }
         // E.g. three buttons put the last at -4.2, giving a length of 5.2.
-        scroll.ContentLength = Mathf.Abs(num - 1f);
+        scroll.ContentLength = Mathf.Abs(buttonY - 1f);
     }
 
     private void Update()
@@ -50,9 +48,9 @@ public class HorizontalShopLevelItem : HorizontalScrollItem
     public override void HideAnim()
     {
         base.HideAnim();
-        for (int num = levels.Length - 1; num >= 0; num--)
+        for (int i = levels.Length - 1; i >= 0; i--)
         {
-            levels[num].Hide(0f);
+            levels[i].Hide(0f);
         }
     }
 }
