@@ -28,19 +28,19 @@ public class HorizontalPinItem : HorizontalScrollItem
 	public override void OnScrollValueChanged()
 	{
 		base.OnScrollValueChanged();
-		float num = scroll.Value * contentMoveArea;
-		int num2 = 0;
-		while (num2 < pins.Length)
+		float contentOffset = scroll.Value * contentMoveArea;
+		int i = 0;
+		while (i < pins.Length)
 		{
-			if (pins[num2].transform.position.y > base.transform.position.y || pins[num2].transform.position.y < base.transform.position.y - 9.47f)
+			if (pins[i].transform.position.y > base.transform.position.y || pins[i].transform.position.y < base.transform.position.y - 9.47f)
 			{
-				pins[num2].Hide(0f);
+				pins[i].Hide(0f);
 			}
 			else
 			{
-				pins[num2].Show(0f);
+				pins[i].Show(0f);
 			}
-			num2++;
+			i++;
 		}
 	}
 
