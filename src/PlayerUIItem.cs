@@ -16,13 +16,13 @@ public class PlayerUIItem : MonoBehaviour
     [SerializeField]
     private tk2dBaseSprite selector;
 
-    private Color dc;
+    private Color defaultColor;
 
     private void Awake()
     {
         // Captures the prefab text colour once so an unselected row can restore it after having
         // been highlighted.
-        dc = position.color;
+        defaultColor = position.color;
     }
 
     public void Init(long position, string name, long score, bool selected)
@@ -43,9 +43,9 @@ public class PlayerUIItem : MonoBehaviour
             }
             else
             {
-                this.position.color = dc;
-                this.name.color = dc;
-                this.score.color = dc;
+                this.position.color = defaultColor;
+                this.name.color = defaultColor;
+                this.score.color = defaultColor;
             }
         }
     }
