@@ -12,12 +12,12 @@ public abstract class ButtonAnim : MonoBehaviour
 
 	private State currState;
 	private Collider coll;
-	private Camera c;
+	private Camera mainCamera;
 	#endregion
 
 	#region Methods
 	private void Awake(){
-		c = Camera.main;
+		mainCamera = Camera.main;
 		coll = GetComponent<Collider>();
 	}
 
@@ -27,10 +27,10 @@ public abstract class ButtonAnim : MonoBehaviour
 	/// </summary>
 	private void Update(){
 		if(Input.GetMouseButtonDown(0)){
-			Ray r = c.ScreenPointToRay(Input.mousePosition);
+			Ray ray = mainCamera.ScreenPointToRay(Input.mousePosition);
 			RaycastHit hit;
 
-			if(coll.Raycast(r, out hit, 100)){
+			if(coll.Raycast(ray, out hit, 100)){
 				ChangeSprite(State.Pressed);
 			}
 		}
