@@ -42,9 +42,9 @@ public class WheelItem : MonoBehaviour
 		textStageNumber.text = stageNumber.ToString();
 	}
 
-	public void SetOffset(float val){
+	public void SetOffset(float offset){
 
-		transform.localRotation = Quaternion.Euler(new Vector3(0, 0, rotation + val));
+		transform.localRotation = Quaternion.Euler(new Vector3(0, 0, rotation + offset));
 	}
 
 	public void SwipeBack(){
