@@ -19,10 +19,10 @@ public class Tutorial : ScriptableObject
     /// </summary>
     public TutorialItem GetTutorialAtLevel(int level)
     {
-        foreach(TutorialItem eti in tutorials)
+        foreach(TutorialItem tutorial in tutorials)
         {
-            if (eti.level == level)
-                return eti;
+            if (tutorial.level == level)
+                return tutorial;
         }
         return null;
     }
