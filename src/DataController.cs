@@ -59,8 +59,7 @@ public static class DataController
 
     public static void LoadColors()
     {
-        GameColor gc = Resources.Load<GameColor>("game_colors");
-        GameColors = new ColorsController(gc.colors);
+        GameColors = new ColorsController(Resources.Load<GameColor>("game_colors").colors);
     }
 
     public static Tutorial LoadTutorials()
@@ -274,9 +273,7 @@ public static class DataController
         BinaryFormatter bf = new BinaryFormatter();
         ms.Write(data, 0, data.Length);
         ms.Seek(0, SeekOrigin.Begin);
-        PlayerData playerData = (PlayerData)bf.Deserialize(ms);
-
-        DataController.PlayerData = playerData;
+        DataController.PlayerData = (PlayerData)bf.Deserialize(ms);
 
         SavePlayer();
     }
