@@ -345,7 +345,7 @@ public static class DataController
         return (DataController.CurrentTimeMillis - startTime) / 1000f / 60f;
     }
 
-    public static long getCurrentMinutes()
+    public static long getCurrentHours()
     {
         return DataController.CurrentTimeMillis / 1000 / 60 / 60;
     }
@@ -362,13 +362,13 @@ public static class DataController
     {
         int[] splittedTime = new int[3];
 
-        int milis = (int)(timeInMillis / 1000) % 60;
-        int seconds = (int)((timeInMillis / (1000 * 60) % 60));
-        int minutes = (int)(timeInMillis / (1000 * 60 * 60));
+        int seconds = (int)(timeInMillis / 1000) % 60;
+        int minutes = (int)((timeInMillis / (1000 * 60) % 60));
+        int hours = (int)(timeInMillis / (1000 * 60 * 60));
 
-        splittedTime[0] = milis;
-        splittedTime[1] = seconds;
-        splittedTime[2] = minutes;
+        splittedTime[0] = seconds;
+        splittedTime[1] = minutes;
+        splittedTime[2] = hours;
 
         return splittedTime;
     }
