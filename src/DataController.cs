@@ -331,8 +331,8 @@ public static class DataController
 
     public static int GetMissingLives()
     {
-        Debug.Log("Missing Lives: " + (15 - shopData.currentLives));
-        return 15 - shopData.currentLives;
+        Debug.Log("Missing Lives: " + (GameConfig.MAX_LIVES_COUNT - shopData.currentLives));
+        return GameConfig.MAX_LIVES_COUNT - shopData.currentLives;
     }
 
     public static float getDaysFrom(long startTime)

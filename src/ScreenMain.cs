@@ -143,9 +143,9 @@ public class ScreenMain
         livesButton.onCompleteExternal = (() =>
         {
             UnityEngine.Debug.Log("Lives countdown ended " + DataController.shopData.currentLives);
-            if (DataController.shopData.currentLives < 15)
+            if (DataController.shopData.currentLives < GameConfig.MAX_LIVES_COUNT)
                 DataController.shopData.currentLives++;
-            if(DataController.shopData.currentLives == 15)
+            if(DataController.shopData.currentLives == GameConfig.MAX_LIVES_COUNT)
             {
                 if (LanguageManager.Instance.CurrentlyLoadedCulture.languageCode == "ru")
                 {

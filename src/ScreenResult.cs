@@ -135,8 +135,8 @@ public class ScreenResult : Screen
 		livesButton.onCompleteExternal = delegate ()
 		{
 			Debug.Log("Lives countdown ended " + DataController.shopData.currentLives);
-			if (DataController.shopData.currentLives < 15) { DataController.shopData.currentLives++; }
-			if (DataController.shopData.currentLives == 15)
+			if (DataController.shopData.currentLives < GameConfig.MAX_LIVES_COUNT) { DataController.shopData.currentLives++; }
+			if (DataController.shopData.currentLives == GameConfig.MAX_LIVES_COUNT)
 			{
 				livesButton.timerText.text = LanguageManager.Instance.GetTextValue("Menu.Max");
 				ScreenManager.Instance.dialogController.GetLivesDialog.timerText.text = LanguageManager.Instance.GetTextValue("Menu.Max");
