@@ -12,7 +12,7 @@ public class ScenesManager : MonoBehaviour
 	public Analytics analytics;
 	private int extraSceneData;
     public IAPurchaser inappController;
-	private long pauseTimeMillis = System.DateTime.MinValue.Ticks;
+	private long pauseTimeTicks = System.DateTime.MinValue.Ticks;
 	public SceneName activeScene;
 	private bool firstInit = true;
 	public GameObject isRootedWarning;
@@ -162,7 +162,7 @@ public class ScenesManager : MonoBehaviour
         if (pauseStatus)
         { 
             SoundManager.Instance.StopMusicInstant();
-            pauseTimeMillis = System.DateTime.Now.Ticks;
+            pauseTimeTicks = System.DateTime.Now.Ticks;
 
             if(DataController.shopData.notificationsEnabled == 1)
             {
@@ -202,9 +202,9 @@ public class ScenesManager : MonoBehaviour
             }
 
             //Session increase
-            if (TimeSpan.FromTicks(System.DateTime.Now.Ticks - pauseTimeMillis).TotalMinutes > 10)
+            if (TimeSpan.FromTicks(System.DateTime.Now.Ticks - pauseTimeTicks).TotalMinutes > 10)
             {
-                if (pauseTimeMillis != System.DateTime.MinValue.Ticks)
+                if (pauseTimeTicks != System.DateTime.MinValue.Ticks)
                 {
                     DataController.AnalyticsData.IncreaseSession();
                 }
