@@ -382,7 +382,7 @@ public class ScenesManager : MonoBehaviour
 
     public static void ScheduleFullLivesNotification()
     {
-        long fullLifeDate = DataController.shopData.currentLivesStartTime + DataController.GetMissingLives() * 15l * 60l * 1000l;
+        long fullLifeDate = DataController.shopData.currentLivesStartTime + DataController.GetMissingLives() * GameConfig.LIVES_REGENERATION_DELTA_TIME_MSEC;
         if (DataController.CurrentTimeMillis < fullLifeDate)
         {
             Area730.Notifications.NotificationBuilder lifeNotifBuilder = new Area730.Notifications.NotificationBuilder((int)NotificationType.LifeRestore, "Color Pin", LanguageManager.Instance.GetTextValue("Notification.Lives"));
@@ -798,11 +798,11 @@ public class ScenesManager : MonoBehaviour
             switch (result)
             {
                 case BaseDialog.ResultState.Lives_Video:
-                    ScreenManager.Instance.AddLife(2);
+                    ScreenManager.Instance.AddLife(GameConfig.LIVES_FOR_VIDEO);
                     break;
                 case BaseDialog.ResultState.Lives_Coins:
                     DataController.shopData.coins -= 700;
-                    ScreenManager.Instance.AddLife(5);
+                    ScreenManager.Instance.AddLife(GameConfig.LIVES_FOR_COINS);
                     break;
                 case BaseDialog.ResultState.Lives_Inapp:
                     ScreenManager.Instance.AddLife(-1);
