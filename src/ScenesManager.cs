@@ -763,7 +763,7 @@ public class ScenesManager : MonoBehaviour
             DataController.SavePlayer();
 
             ScreenManager.Instance.GetMainScreen.ShowNightThemeButton(null);
-            ((ShopWindow)((SubScreenShop)ScreenManager.Instance.GetMainScreen.subScreens.GetScreenShop).GetWindow).ShowSpecialItem((ShopWindow.SpecialItem)(DataController.SpecialOfferToShowInGame() + 3));
+            ScreenManager.Instance.GetMainScreen.subScreens.GetScreenShop.GetWindow.ShowSpecialItem((ShopWindow.SpecialItem)(DataController.SpecialOfferToShowInGame() + 3));
         }
         , BaseDialog.ResultState.Negative, LanguageManager.Instance.GetTextValue("Menu.NightTheme"), LanguageManager.Instance.GetTextValue("Menu.KeepNightTheme"), true
         );
