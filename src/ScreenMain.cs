@@ -155,8 +155,7 @@ public class ScreenMain
                 else if (LanguageManager.Instance.CurrentlyLoadedCulture.languageCode == "zh-CN")
                 {
                     livesButton.timerText.font = FontManager.Instance.fontChina;
-                    Material man = FontManager.Instance.defaultMaterialChina;
-                    livesButton.timerText.fontSharedMaterial = man;
+                    livesButton.timerText.fontSharedMaterial = FontManager.Instance.defaultMaterialChina;
                 }
                 else
                 {
