@@ -219,12 +219,12 @@ public class ScreenResult : Screen
 
 		if (firstWin)
 		{
-			StartCoroutine(AddCoinsAnimation(15));
+			StartCoroutine(AddCoinsAnimation(GameConfig.FIRST_WIN_REWARD));
 			coinRewardGO.transform.GetChild(0).GetComponent<TextMeshPro>().text = "+15";
 		}
 		else
 		{
-			StartCoroutine(AddCoinsAnimation(1));
+			StartCoroutine(AddCoinsAnimation(GameConfig.NEXT_WIN_REWARD));
 			coinRewardGO.transform.GetChild(0).GetComponent<TextMeshPro>().text = "+1";
 		}
 
@@ -499,7 +499,7 @@ public class ScreenResult : Screen
 
 				// Endless unlocks on beating level 15, but only when that win moved current
 				// progress to 16.
-				if (arcLvl + 1 == 16 && DataController.PlayerData.GetCurrentLevel() == arcLvl + 1 && !DataController.PlayerData.IsEndlessUnlocked())
+				if (arcLvl + 1 == GameConfig.ENDLESS_UNLOCK_LEVEL && DataController.PlayerData.GetCurrentLevel() == arcLvl + 1 && !DataController.PlayerData.IsEndlessUnlocked())
 				{
 					DataController.PlayerData.UnlockEndless();
 					PlayerPrefs.SetInt(Keys.KEY_ENDLESSANIM, 1);
@@ -626,11 +626,11 @@ public class ScreenResult : Screen
 		// price is stored only in the label text, and OnSkipForCoinsPressed parses it back.
 		if (localFailCount < 10)
 		{
-			btnSkipLevel.transform.GetChild(0).GetComponent<TextMeshPro>().text = 500 + "";
+			btnSkipLevel.transform.GetChild(0).GetComponent<TextMeshPro>().text = GameConfig.LEVEL_SKIP_PRICE_1 + "";
 		}
 		else
 		{
-			btnSkipLevel.transform.GetChild(0).GetComponent<TextMeshPro>().text = 350 + "";
+			btnSkipLevel.transform.GetChild(0).GetComponent<TextMeshPro>().text = GameConfig.LEVEL_SKIP_PRICE_2 + "";
 		}
 	}
 
@@ -963,12 +963,12 @@ public class ScreenResult : Screen
 		else if (btnAdRewardWin.activeSelf)
 		{
 			manager.analytics.TrackVideo_AddCoinsWin(1, manager.extras.GetInt(Keys.KEY_PLAYING_LEVEL), DataController.AnalyticsData.CurrentBonusPlayCount);
-			StartCoroutine(AddCoinsCoroutine(200));
+			StartCoroutine(AddCoinsCoroutine(GameConfig.VIDEO_AD_REWARD_WIN));
 		}
 		else
 		{
 			manager.analytics.TrackVideo_AddCoinsLost(1, manager.extras.GetInt(Keys.KEY_PLAYING_LEVEL), DataController.AnalyticsData.CurrentBonusPlayCount);
-			StartCoroutine(AddCoinsCoroutine(100));
+			StartCoroutine(AddCoinsCoroutine(GameConfig.VIDEO_AD_REWARD_LOSE));
 		}
 	}
 
