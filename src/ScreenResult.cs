@@ -356,7 +356,7 @@ public class ScreenResult : Screen
 		playCount = DataController.GetBonusPlayCountData(bonusLvl);
 
 
-		Level l = DataController.Load(bonusLvl, manager.extras.GetString(Keys.KEY_LEVEL_PATH));
+		Level level = DataController.Load(bonusLvl, manager.extras.GetString(Keys.KEY_LEVEL_PATH));
 
 		if (manager.extras.GetBool(Keys.KEY_WIN))
 		{
@@ -370,7 +370,7 @@ public class ScreenResult : Screen
 			textBig.LocalizedKey = "Result.Win";
 			textSmall.LocalizedKey = "Flags.Next";
 
-			textLevel.LocalizedKey = l.lvlNameKey;
+			textLevel.LocalizedKey = level.lvlNameKey;
 
 
 			// The next level is queued only while it is within the bonus level count, so the last
@@ -416,7 +416,7 @@ public class ScreenResult : Screen
 			imgButtonBg.SetSprite("play_icon_bg/1");
 			imgButton.SetSprite("icons/12");
 
-			textLevel.LocalizedKey = l.lvlNameKey;
+			textLevel.LocalizedKey = level.lvlNameKey;
 
 			SetLoseBtns(localFailCount);
 
