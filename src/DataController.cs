@@ -59,8 +59,7 @@ public static class DataController
 
     public static void LoadColors()
     {
-        GameColor gc = Resources.Load<GameColor>("game_colors");
-        GameColors = new ColorsController(gc.colors);
+        GameColors = new ColorsController(Resources.Load<GameColor>("game_colors").colors);
     }
 
     public static Tutorial LoadTutorials()
@@ -274,9 +273,7 @@ public static class DataController
         BinaryFormatter bf = new BinaryFormatter();
         ms.Write(data, 0, data.Length);
         ms.Seek(0, SeekOrigin.Begin);
-        PlayerData playerData = (PlayerData)bf.Deserialize(ms);
-
-        DataController.PlayerData = playerData;
+        DataController.PlayerData = (PlayerData)bf.Deserialize(ms);
 
         SavePlayer();
     }
@@ -334,8 +331,8 @@ public static class DataController
 
     public static int GetMissingLives()
     {
-        Debug.Log("Missing Lives: " + (15 - shopData.currentLives));
-        return 15 - shopData.currentLives;
+        Debug.Log("Missing Lives: " + (GameConfig.MAX_LIVES_COUNT - shopData.currentLives));
+        return GameConfig.MAX_LIVES_COUNT - shopData.currentLives;
     }
 
     public static float getDaysFrom(long startTime)
@@ -348,7 +345,7 @@ public static class DataController
         return (DataController.CurrentTimeMillis - startTime) / 1000f / 60f;
     }
 
-    public static long getCurrentMinutes()
+    public static long getCurrentHours()
     {
         return DataController.CurrentTimeMillis / 1000 / 60 / 60;
     }
@@ -365,13 +362,13 @@ public static class DataController
     {
         int[] splittedTime = new int[3];
 
-        int milis = (int)(timeInMillis / 1000) % 60;
-        int seconds = (int)((timeInMillis / (1000 * 60) % 60));
-        int minutes = (int)(timeInMillis / (1000 * 60 * 60));
+        int seconds = (int)(timeInMillis / 1000) % 60;
+        int minutes = (int)((timeInMillis / (1000 * 60) % 60));
+        int hours = (int)(timeInMillis / (1000 * 60 * 60));
 
-        splittedTime[0] = milis;
-        splittedTime[1] = seconds;
-        splittedTime[2] = minutes;
+        splittedTime[0] = seconds;
+        splittedTime[1] = minutes;
+        splittedTime[2] = hours;
 
         return splittedTime;
     }

@@ -12,7 +12,7 @@ public class ScenesManager : MonoBehaviour
 	public Analytics analytics;
 	private int extraSceneData;
     public IAPurchaser inappController;
-	private long pauseTimeMillis = System.DateTime.MinValue.Ticks;
+	private long pauseTimeTicks = System.DateTime.MinValue.Ticks;
 	public SceneName activeScene;
 	private bool firstInit = true;
 	public GameObject isRootedWarning;
@@ -162,7 +162,7 @@ public class ScenesManager : MonoBehaviour
         if (pauseStatus)
         { 
             SoundManager.Instance.StopMusicInstant();
-            pauseTimeMillis = System.DateTime.Now.Ticks;
+            pauseTimeTicks = System.DateTime.Now.Ticks;
 
             if(DataController.shopData.notificationsEnabled == 1)
             {
@@ -202,9 +202,9 @@ public class ScenesManager : MonoBehaviour
             }
 
             //Session increase
-            if (TimeSpan.FromTicks(System.DateTime.Now.Ticks - pauseTimeMillis).TotalMinutes > 10)
+            if (TimeSpan.FromTicks(System.DateTime.Now.Ticks - pauseTimeTicks).TotalMinutes > 10)
             {
-                if (pauseTimeMillis != System.DateTime.MinValue.Ticks)
+                if (pauseTimeTicks != System.DateTime.MinValue.Ticks)
                 {
                     DataController.AnalyticsData.IncreaseSession();
                 }
@@ -382,7 +382,7 @@ public class ScenesManager : MonoBehaviour
 
     public static void ScheduleFullLivesNotification()
     {
-        long fullLifeDate = DataController.shopData.currentLivesStartTime + DataController.GetMissingLives() * 15l * 60l * 1000l;
+        long fullLifeDate = DataController.shopData.currentLivesStartTime + DataController.GetMissingLives() * GameConfig.LIVES_REGENERATION_DELTA_TIME_MSEC;
         if (DataController.CurrentTimeMillis < fullLifeDate)
         {
             Area730.Notifications.NotificationBuilder lifeNotifBuilder = new Area730.Notifications.NotificationBuilder((int)NotificationType.LifeRestore, "Color Pin", LanguageManager.Instance.GetTextValue("Notification.Lives"));
@@ -763,7 +763,7 @@ public class ScenesManager : MonoBehaviour
             DataController.SavePlayer();
 
             ScreenManager.Instance.GetMainScreen.ShowNightThemeButton(null);
-            ((ShopWindow)((SubScreenShop)ScreenManager.Instance.GetMainScreen.subScreens.GetScreenShop).GetWindow).ShowSpecialItem((ShopWindow.SpecialItem)(DataController.SpecialOfferToShowInGame() + 3));
+            ScreenManager.Instance.GetMainScreen.subScreens.GetScreenShop.GetWindow.ShowSpecialItem((ShopWindow.SpecialItem)(DataController.SpecialOfferToShowInGame() + 3));
         }
         , BaseDialog.ResultState.Negative, LanguageManager.Instance.GetTextValue("Menu.NightTheme"), LanguageManager.Instance.GetTextValue("Menu.KeepNightTheme"), true
         );
@@ -798,11 +798,11 @@ public class ScenesManager : MonoBehaviour
             switch (result)
             {
                 case BaseDialog.ResultState.Lives_Video:
-                    ScreenManager.Instance.AddLife(2);
+                    ScreenManager.Instance.AddLife(GameConfig.LIVES_FOR_VIDEO);
                     break;
                 case BaseDialog.ResultState.Lives_Coins:
                     DataController.shopData.coins -= 700;
-                    ScreenManager.Instance.AddLife(5);
+                    ScreenManager.Instance.AddLife(GameConfig.LIVES_FOR_COINS);
                     break;
                 case BaseDialog.ResultState.Lives_Inapp:
                     ScreenManager.Instance.AddLife(-1);

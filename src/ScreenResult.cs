@@ -135,8 +135,8 @@ public class ScreenResult : Screen
 		livesButton.onCompleteExternal = delegate ()
 		{
 			Debug.Log("Lives countdown ended " + DataController.shopData.currentLives);
-			if (DataController.shopData.currentLives < 15) { DataController.shopData.currentLives++; }
-			if (DataController.shopData.currentLives == 15)
+			if (DataController.shopData.currentLives < GameConfig.MAX_LIVES_COUNT) { DataController.shopData.currentLives++; }
+			if (DataController.shopData.currentLives == GameConfig.MAX_LIVES_COUNT)
 			{
 				livesButton.timerText.text = LanguageManager.Instance.GetTextValue("Menu.Max");
 				ScreenManager.Instance.dialogController.GetLivesDialog.timerText.text = LanguageManager.Instance.GetTextValue("Menu.Max");
@@ -219,12 +219,12 @@ public class ScreenResult : Screen
 
 		if (firstWin)
 		{
-			StartCoroutine(AddCoinsAnimation(15));
+			StartCoroutine(AddCoinsAnimation(GameConfig.FIRST_WIN_REWARD));
 			coinRewardGO.transform.GetChild(0).GetComponent<TextMeshPro>().text = "+15";
 		}
 		else
 		{
-			StartCoroutine(AddCoinsAnimation(1));
+			StartCoroutine(AddCoinsAnimation(GameConfig.NEXT_WIN_REWARD));
 			coinRewardGO.transform.GetChild(0).GetComponent<TextMeshPro>().text = "+1";
 		}
 
@@ -356,7 +356,7 @@ public class ScreenResult : Screen
 		playCount = DataController.GetBonusPlayCountData(bonusLvl);
 
 
-		Level l = DataController.Load(bonusLvl, manager.extras.GetString(Keys.KEY_LEVEL_PATH));
+		Level level = DataController.Load(bonusLvl, manager.extras.GetString(Keys.KEY_LEVEL_PATH));
 
 		if (manager.extras.GetBool(Keys.KEY_WIN))
 		{
@@ -370,7 +370,7 @@ public class ScreenResult : Screen
 			textBig.LocalizedKey = "Result.Win";
 			textSmall.LocalizedKey = "Flags.Next";
 
-			textLevel.LocalizedKey = l.lvlNameKey;
+			textLevel.LocalizedKey = level.lvlNameKey;
 
 
 			// The next level is queued only while it is within the bonus level count, so the last
@@ -416,7 +416,7 @@ public class ScreenResult : Screen
 			imgButtonBg.SetSprite("play_icon_bg/1");
 			imgButton.SetSprite("icons/12");
 
-			textLevel.LocalizedKey = l.lvlNameKey;
+			textLevel.LocalizedKey = level.lvlNameKey;
 
 			SetLoseBtns(localFailCount);
 
@@ -499,7 +499,7 @@ public class ScreenResult : Screen
 
 				// Endless unlocks on beating level 15, but only when that win moved current
 				// progress to 16.
-				if (arcLvl + 1 == 16 && DataController.PlayerData.GetCurrentLevel() == arcLvl + 1 && !DataController.PlayerData.IsEndlessUnlocked())
+				if (arcLvl + 1 == GameConfig.ENDLESS_UNLOCK_LEVEL && DataController.PlayerData.GetCurrentLevel() == arcLvl + 1 && !DataController.PlayerData.IsEndlessUnlocked())
 				{
 					DataController.PlayerData.UnlockEndless();
 					PlayerPrefs.SetInt(Keys.KEY_ENDLESSANIM, 1);
@@ -626,11 +626,11 @@ public class ScreenResult : Screen
 		// price is stored only in the label text, and OnSkipForCoinsPressed parses it back.
 		if (localFailCount < 10)
 		{
-			btnSkipLevel.transform.GetChild(0).GetComponent<TextMeshPro>().text = 500 + "";
+			btnSkipLevel.transform.GetChild(0).GetComponent<TextMeshPro>().text = GameConfig.LEVEL_SKIP_PRICE_1 + "";
 		}
 		else
 		{
-			btnSkipLevel.transform.GetChild(0).GetComponent<TextMeshPro>().text = 350 + "";
+			btnSkipLevel.transform.GetChild(0).GetComponent<TextMeshPro>().text = GameConfig.LEVEL_SKIP_PRICE_2 + "";
 		}
 	}
 
@@ -963,12 +963,12 @@ public class ScreenResult : Screen
 		else if (btnAdRewardWin.activeSelf)
 		{
 			manager.analytics.TrackVideo_AddCoinsWin(1, manager.extras.GetInt(Keys.KEY_PLAYING_LEVEL), DataController.AnalyticsData.CurrentBonusPlayCount);
-			StartCoroutine(AddCoinsCoroutine(200));
+			StartCoroutine(AddCoinsCoroutine(GameConfig.VIDEO_AD_REWARD_WIN));
 		}
 		else
 		{
 			manager.analytics.TrackVideo_AddCoinsLost(1, manager.extras.GetInt(Keys.KEY_PLAYING_LEVEL), DataController.AnalyticsData.CurrentBonusPlayCount);
-			StartCoroutine(AddCoinsCoroutine(100));
+			StartCoroutine(AddCoinsCoroutine(GameConfig.VIDEO_AD_REWARD_LOSE));
 		}
 	}
 
