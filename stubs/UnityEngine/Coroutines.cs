@@ -185,7 +185,7 @@ namespace UnityEngine
 			}
 		}
 
-		// Frame step 5: every coroutine whose wait, set in an earlier frame, is over.
+		// Each frame after Update: every coroutine whose wait, set in an earlier frame, is over.
 		internal static void ResumeFrame()
 		{
 			foreach (Coroutine c in all.ToArray())
@@ -196,7 +196,7 @@ namespace UnityEngine
 			all.RemoveAll(c => c.done);
 		}
 
-		// Frame step 7: the coroutines that yielded WaitForEndOfFrame before this point.
+		// Each frame after the tweens: the coroutines that yielded WaitForEndOfFrame before this point.
 		internal static void ResumeEndOfFrame()
 		{
 			foreach (Coroutine c in all.ToArray())

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: the host API the player drives (Host) and the engine core behind it
 // (Engine): the fixed-step frame loop, messages found by name by reflection (Awake, OnEnable, Start,
 // Update, OnDisable, OnDestroy, OnApplicationPause), activation, destruction, and scene loading from
-// the registered builders. Keeps the frame order and scene rules of the helpers' contract.
+// the registered builders. Keeps Unity's frame order and scene rules.
 using System;
 using System.Collections;
 using System.Collections.Generic;
