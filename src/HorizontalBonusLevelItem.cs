@@ -51,70 +51,70 @@ public class HorizontalBonusLevelItem : HorizontalScrollItem
 		OnScrollValueChanged();
 		int currentLevel = DataController.PlayerData.GetCurrentLevel();
 		int bonusLevel = DataController.PlayerData.GetBonusLevel(0);
-		int num = 0;
-		int num2 = 0;
-		// num3 is the y of the current row: 1.4 lower for every five buttons and 0.8 lower for
+		int borderIndex = 0;
+		int hintCount = 0;
+		// rowY is the y of the current row: 1.4 lower for every five buttons and 0.8 lower for
 		// each hint row.
-		float num3 = -1.4f;
-		bool flag = false;
+		float rowY = -1.4f;
+		bool lockedFromBorder = false;
 		for (int i = 0; i < levels.Length; i++)
 		{
 			if (i % 5 == 0 && i != 0)
 			{
-				num3 -= 1.4f;
+				rowY -= 1.4f;
 			}
-			if (i + 1 == borders[num])
+			if (i + 1 == borders[borderIndex])
 			{
-				if (currentLevel < unlockLvls[num])
+				if (currentLevel < unlockLvls[borderIndex])
 				{
-					// Once one border is out of reach, flag stays set so every later level shows
-					// as locked with that hint.
-					flag = true;
-					num3 -= 0.8f;
-					texts[num2].gameObject.SetActive(value: true);
-					texts[num2].transform.localPosition = new Vector3(texts[num2].transform.localPosition.x, num3 + 1.2f, texts[num2].transform.localPosition.z);
-					texts[num2].textObject.text = string.Format(LanguageManager.Instance.GetTextValue("Flags.UnlockBorder"), LevelHelper.GetFormattedLevel(unlockLvls[num]));
-					texts[num2].textObject.color = Util.SetAlphaColor(texts[num2].textObject, 0f);
-					texts[num2].textObject.DOFade(1f, 0.2f).SetDelay(0.1f + i / 5 * 0.03f);
-					num2++;
+					// Once one border is out of reach, lockedFromBorder stays set so every later level
+					// shows as locked with that hint.
+					lockedFromBorder = true;
+					rowY -= 0.8f;
+					texts[hintCount].gameObject.SetActive(value: true);
+					texts[hintCount].transform.localPosition = new Vector3(texts[hintCount].transform.localPosition.x, rowY + 1.2f, texts[hintCount].transform.localPosition.z);
+					texts[hintCount].textObject.text = string.Format(LanguageManager.Instance.GetTextValue("Flags.UnlockBorder"), LevelHelper.GetFormattedLevel(unlockLvls[borderIndex]));
+					texts[hintCount].textObject.color = Util.SetAlphaColor(texts[hintCount].textObject, 0f);
+					texts[hintCount].textObject.DOFade(1f, 0.2f).SetDelay(0.1f + i / 5 * 0.03f);
+					hintCount++;
 				}
-				// num stays on the last border, so borders[num] never goes past the end of the
-				// array.
-				if (num + 1 < borders.Length)
+				// borderIndex stays on the last border, so borders[borderIndex] never goes past the
+				// end of the array.
+				if (borderIndex + 1 < borders.Length)
 				{
-					num++;
+					borderIndex++;
 				}
 			}
-			if (flag)
+			if (lockedFromBorder)
 			{
-				// num - 1 points at this group's border, as num was moved on after it; past the last
-				// border num stays on it.
-				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Locked, num3, numberData, "bonus_1/", "Flags.UnlockBorder", LevelHelper.GetFormattedLevel(unlockLvls[i + 1 >= borders[num] ? num : num - 1]));
+				// borderIndex - 1 points at this group's border, as borderIndex was moved on after it;
+				// past the last border borderIndex stays on it.
+				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Locked, rowY, numberData, "bonus_1/", "Flags.UnlockBorder", LevelHelper.GetFormattedLevel(unlockLvls[i + 1 >= borders[borderIndex] ? borderIndex : borderIndex - 1]));
 			}
 			else if (i + 1 < bonusLevel)
 			{
-				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Completed, num3, numberData, "bonus_1/", string.Empty, string.Empty);
+				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Completed, rowY, numberData, "bonus_1/", string.Empty, string.Empty);
 			}
 			else if (i + 1 == bonusLevel)
 			{
-				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Current, num3, numberData, "bonus_1/", string.Empty, string.Empty);
+				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Current, rowY, numberData, "bonus_1/", string.Empty, string.Empty);
 			}
 			else
 			{
-				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Locked, num3, numberData, "bonus_1/", string.Empty, string.Empty);
+				levels[i].Init(i + 1, LevelHelper.FLAG_LABELS[i], LevelButtonItem.State.Locked, rowY, numberData, "bonus_1/", string.Empty, string.Empty);
 			}
 
             // Reveal delay grows by 0.03s per row of five, e.g. button 12 waits 0.1 + 2 * 0.03 =
             // 0.16s.
             levels[i].Show(0.1f + i / 5 * 0.03f);
         }
-		textLength = num2;
-		for (int j = num2; j < texts.Length; j++)
+		textLength = hintCount;
+		for (int j = hintCount; j < texts.Length; j++)
 		{
 			texts[j].gameObject.SetActive(value: false);
 		}
 		// Content length is the distance from the lowest row back up to y = 1.
-		scroll.ContentLength = Mathf.Abs(num3 - 1f);
+		scroll.ContentLength = Mathf.Abs(rowY - 1f);
 	}
 
 	private void Update()
