@@ -87,35 +87,35 @@ public class EndlessWindow : WindowController
 		textUnlockedAnim.transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.OutBack);
 		// Timing in seconds: each fade lasts 0.4, fade-out starts at 0.5 and fade-in at 1.0, so
 		// the sprite and text swaps in OnComplete happen while everything is invisible at 0.9.
-		float num = 0.4f;
-		float num2 = 0.5f;
-		float num3 = 1f;
-		window.DOFade(0f, num).SetDelay(num2).OnComplete(delegate
+		float fadeDuration = 0.4f;
+		float fadeOutDelay = 0.5f;
+		float fadeInDelay = 1f;
+		window.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(delegate
 		{
 			window.SetSprite("dialog_header/1");
 		});
-		sprButtonBg.DOFade(0f, num).SetDelay(num2).OnComplete(delegate
+		sprButtonBg.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(delegate
 		{
 			sprButtonBg.SetSprite("play_icon_bg/4");
 		});
-		textSmall.textObject.DOFade(0f, num).SetDelay(num2).OnComplete(delegate
+		textSmall.textObject.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(delegate
 		{
 			textSmall.LocalizedKey = "Game.TopScore";
 		});
-		textBig.DOFade(0f, num).SetDelay(num2).OnComplete(delegate
+		textBig.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(delegate
 		{
 			textBig.text = DataController.PlayerData.GetTopScore().ToString();
 		});
-		textUnlockedAnim.DOFade(0f, num).SetDelay(num2).OnComplete(delegate
+		textUnlockedAnim.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(delegate
 		{
 			textUnlockedAnim.gameObject.SetActive(value: false);
 		});
-		window.DOFade(1f, num).SetDelay(num3);
-		sprButtonBg.DOFade(1f, num).SetDelay(num3);
-		textSmall.textObject.DOFade(1f, num).SetDelay(num3);
+		window.DOFade(1f, fadeDuration).SetDelay(fadeInDelay);
+		sprButtonBg.DOFade(1f, fadeDuration).SetDelay(fadeInDelay);
+		textSmall.textObject.DOFade(1f, fadeDuration).SetDelay(fadeInDelay);
 		// The panel stays locked, so clicks still show the message, until the last fade-in ends
 		// about 1.4s after the start.
-		textBig.DOFade(1f, num).SetDelay(num3).OnComplete(delegate
+		textBig.DOFade(1f, fadeDuration).SetDelay(fadeInDelay).OnComplete(delegate
 		{
 			locked = false;
 		});
