@@ -92,28 +92,26 @@ public class MultiplayerWindow : WindowController
         textUnlockedAnim.transform.DORotate(new Vector3(0, 0, 20f), 0.4f).SetEase(Ease.OutBack);
         textUnlockedAnim.transform.DOScale(Vector3.one, 0.4f).SetEase(Ease.OutBack);
 
-        // The names are misleading: delay is the tween length, duration is the fade-out start and
-        // delay2 is the fade-in start.
-        float delay = 0.4f;
-        float duration = 0.5f;
-        float delay2 = 1f;
+        float fadeDuration = 0.4f;
+        float fadeOutDelay = 0.5f;
+        float fadeInDelay = 1f;
 
-        window.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        window.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(() =>
         {
             window.SetSprite("dialog_header/0");
         });
 
-        sprButtonBg.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        sprButtonBg.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(() =>
         {
             sprButtonBg.SetSprite("play_icon_bg/3");
         });
 
-        textSmall.textObject.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        textSmall.textObject.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(() =>
         {
             textSmall.LocalizedKey = "Multiplayer.Trophies";
         });
 
-        textBig.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        textBig.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(() =>
         {
             textBig.gameObject.SetActive(false);
             textScore.gameObject.SetActive(true);
@@ -122,21 +120,21 @@ public class MultiplayerWindow : WindowController
 
         // This fade-out starts at 0.5 s, just after the 0.4 s fade-in finishes, so there is no
         // overlap between the two tweens.
-        textUnlockedAnim.DOFade(0f, delay).SetDelay(duration).OnComplete(() =>
+        textUnlockedAnim.DOFade(0f, fadeDuration).SetDelay(fadeOutDelay).OnComplete(() =>
         {
             textUnlockedAnim.gameObject.SetActive(false);
         });
 
-        window.DOFade(1f, delay).SetDelay(delay2);
-        sprButtonBg.DOFade(1f, delay).SetDelay(delay2);
+        window.DOFade(1f, fadeDuration).SetDelay(fadeInDelay);
+        sprButtonBg.DOFade(1f, fadeDuration).SetDelay(fadeInDelay);
 
-        textSmall.textObject.DOFade(1f, delay).SetDelay(delay2);
+        textSmall.textObject.DOFade(1f, fadeDuration).SetDelay(fadeInDelay);
 
-        spriteTrophies.DOFade(1f, delay).SetDelay(delay2);
+        spriteTrophies.DOFade(1f, fadeDuration).SetDelay(fadeInDelay);
 
         // locked stays true until the last fade-in ends at 1.4 s, so taps during the animation
         // still show the locked dialog.
-        textScore.DOFade(1f, delay).SetDelay(delay2).OnComplete(() => 
+        textScore.DOFade(1f, fadeDuration).SetDelay(fadeInDelay).OnComplete(() => 
         {
             locked = false;
         });
