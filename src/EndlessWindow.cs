@@ -63,8 +63,7 @@ public class EndlessWindow : WindowController
 		{
 			window.SetSprite("dialog_header/5");
 			sprButtonBg.SetSprite("play_icon_bg/2");
-			// The unlock level 16 here must match the 16 in the message shown by OnButtonClicked.
-			textSmall.textObject.text = string.Format(LanguageManager.Instance.GetTextValue("Game.UnlockAt"), LevelHelper.GetFormattedLevel(16));
+			textSmall.textObject.text = string.Format(LanguageManager.Instance.GetTextValue("Game.UnlockAt"), LevelHelper.GetFormattedLevel(GameConfig.ENDLESS_UNLOCK_LEVEL));
 			textBig.text = LanguageManager.Instance.GetTextValue("Dialog.Endless.Title");
 		}
 		else
@@ -128,7 +127,7 @@ public class EndlessWindow : WindowController
 			// Ignores taps that land while the page is being swiped.
 			if (!SubScreenController.IsScrolling)
 			{
-				ScreenManager.Instance.dialogController.ShowText(null, BaseDialog.ResultState.Negative, LanguageManager.Instance.GetTextValue("Dialog.Endless.Title"), string.Format(LanguageManager.Instance.GetTextValue("Dialog.Endless.Message"), 16.ToString()));
+				ScreenManager.Instance.dialogController.ShowText(null, BaseDialog.ResultState.Negative, LanguageManager.Instance.GetTextValue("Dialog.Endless.Title"), string.Format(LanguageManager.Instance.GetTextValue("Dialog.Endless.Message"), GameConfig.ENDLESS_UNLOCK_LEVEL.ToString()));
 			}
 		}
 		else

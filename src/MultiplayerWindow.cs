@@ -58,10 +58,8 @@ public class MultiplayerWindow : WindowController
             window.SetSprite("dialog_header/5");
             sprButtonBg.SetSprite("play_icon_bg/2");
 
-            // 25 is the unlock level here and in the click dialog, so both places need to change
-            // together.
             textSmall.textObject.text = string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("Game.UnlockAt"), 
-                LevelHelper.GetFormattedLevel(25));
+                LevelHelper.GetFormattedLevel(GameConfig.MULTIPLAYER_UNLOCK_LEVEL));
         }
         else
         {
@@ -151,7 +149,7 @@ public class MultiplayerWindow : WindowController
 
             ScreenManager.Instance.dialogController.ShowText(null, BaseDialog.ResultState.Negative,
                 SmartLocalization.LanguageManager.Instance.GetTextValue("Dialog.Endless.Title"),
-                string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("Dialog.Endless.Message"), 25.ToString()));
+                string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("Dialog.Endless.Message"), GameConfig.MULTIPLAYER_UNLOCK_LEVEL.ToString()));
         }
         else
         {
