@@ -77,7 +77,7 @@ public class CountdownAnimation : MonoBehaviour
 
                     // 15 is the maximum number of lives. At the maximum no timer runs and the
                     // completion callback fires at once.
-                    if (DataController.shopData.currentLives == 15)
+                    if (DataController.shopData.currentLives == GameConfig.MAX_LIVES_COUNT)
                     {
                         if (onCompleteExternal != null)
                             onCompleteExternal();
@@ -89,10 +89,10 @@ public class CountdownAnimation : MonoBehaviour
                         // while the app was away, moving the start time forward each time. For
                         // example, 40 minutes away adds 2 lives and leaves 10 minutes counted
                         // toward the next one.
-                        while (DataController.shopData.currentLivesStartTime + 900000L < DataController.CurrentTimeMillis)
+                        while (DataController.shopData.currentLivesStartTime + GameConfig.LIVES_REGENERATION_DELTA_TIME_MSEC < DataController.CurrentTimeMillis)
                         {
-                            DataController.shopData.currentLivesStartTime += 900000L;
-                            if (DataController.shopData.currentLives < 15)
+                            DataController.shopData.currentLivesStartTime += GameConfig.LIVES_REGENERATION_DELTA_TIME_MSEC;
+                            if (DataController.shopData.currentLives < GameConfig.MAX_LIVES_COUNT)
                             {
                                 DataController.shopData.currentLives++;
                             }
@@ -104,14 +104,14 @@ public class CountdownAnimation : MonoBehaviour
                                 break;
                             }
                         }
-                        if (DataController.shopData.currentLives == 15)
+                        if (DataController.shopData.currentLives == GameConfig.MAX_LIVES_COUNT)
                         {
                             if (onCompleteExternal != null)
                                 onCompleteExternal();
                         }
                         else
                         {
-                            countDownCoroutine = StartCoroutine(StartCountdown(DataController.shopData.currentLivesStartTime + 900000L, delegate ()
+                            countDownCoroutine = StartCoroutine(StartCountdown(DataController.shopData.currentLivesStartTime + GameConfig.LIVES_REGENERATION_DELTA_TIME_MSEC, delegate ()
                             {
                                 if (onCompleteExternal != null)
                                     onCompleteExternal();
