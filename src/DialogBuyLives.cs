@@ -76,7 +76,7 @@ public class DialogBuyLives : BaseDialog
         inappBtn.GetChild(3).GetComponent<TMPro.TextMeshPro>().fontSharedMaterial = FontManager.Instance.defaultMaterialChina;
 
         // At 15 lives the refill timer is hidden.
-        if (DataController.shopData.currentLives == 15)
+        if (DataController.shopData.currentLives == GameConfig.MAX_LIVES_COUNT)
         {
             livesTimeCounter.SetActive(false);
         } else
@@ -86,7 +86,7 @@ public class DialogBuyLives : BaseDialog
 
         // The video option needs a loaded rewarded ad and room for 2 more lives, so it is off from
         // 14 lives upward.
-        if (AdsController.Instance.HasRewardedVideo() && ((DataController.shopData.currentLives + 2) <= 15))
+        if (AdsController.Instance.HasRewardedVideo() && ((DataController.shopData.currentLives + GameConfig.LIVES_FOR_VIDEO) <= GameConfig.MAX_LIVES_COUNT))
         {
             videoAdBtn.GetComponent<BoxCollider>().enabled = true;
             videoAdBtn.GetChild(0).GetComponent<tk2dSlicedSprite>().color = Color.white;
