@@ -28,7 +28,7 @@ public class ReviveDialog : BaseDialog
 	/// While true the countdown stays frozen, so the no-internet popup can play out without the
 	/// dialog closing.
 	/// </summary>
-	private bool PAUSE_TIMER = false;
+	private bool timerPaused = false;
 
 	public override void SetMessage(string message)
 	{
@@ -59,7 +59,7 @@ public class ReviveDialog : BaseDialog
 	{
 		//appear popup - delay - go out
 
-		PAUSE_TIMER = true;
+		timerPaused = true;
 		noInternetPopup.DOKill();
 		noInternetPopup.gameObject.SetActive(true);
 
@@ -73,7 +73,7 @@ public class ReviveDialog : BaseDialog
 
 					noInternetPopup.DOLocalMoveY(-2.28f, 0.25f).OnComplete(() => {
 
-						PAUSE_TIMER = false;
+						timerPaused = false;
 						noInternetPopup.gameObject.SetActive(false);
 					});
 
@@ -112,14 +112,14 @@ public class ReviveDialog : BaseDialog
 			countDownText.text = (i + 1) + string.Empty;
 			yield return new WaitForSeconds(0.9f);
 
-			while (PAUSE_TIMER)
+			while (timerPaused)
 			{
 				yield return new WaitForEndOfFrame();
 			}
 		}
 
 		// A popup opened during the last second still blocks the automatic decline.
-		while (PAUSE_TIMER)
+		while (timerPaused)
 		{
 			yield return new WaitForEndOfFrame();
 		}
