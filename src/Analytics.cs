@@ -41,25 +41,25 @@ public class Analytics : MonoBehaviour
         if (sessionEndlessStarts > 0)
         {
             googleAnalytics.LogEvent("Game_starts", "Session_" + DataController.AnalyticsData.SessionCounter,
-                "Endless", (long) sessionEndlessStarts);
+                "Endless", sessionEndlessStarts);
         }
 
         if (sessionArcadeStarts > 0)
         {
             googleAnalytics.LogEvent("Game_starts", "Session_" + DataController.AnalyticsData.SessionCounter, "Arcade",
-                (long) sessionArcadeStarts);
+                sessionArcadeStarts);
         }
 
         if (sessionBonusStarts > 0)
         {
             googleAnalytics.LogEvent("Game_starts", "Session_" + DataController.AnalyticsData.SessionCounter, "Bonus",
-                (long) sessionBonusStarts);
+                sessionBonusStarts);
         }
 
         if (sessionMultiplayerStarts > 0)
         {
             googleAnalytics.LogEvent("Game_starts", "Session_" + DataController.AnalyticsData.SessionCounter,
-                "Multiplayer", (long) sessionMultiplayerStarts);
+                "Multiplayer", sessionMultiplayerStarts);
         }
 
         ResetSessionCounters();
