@@ -29,34 +29,34 @@ public class WheelPanel : MonoBehaviour
 
 		items[0].Init(currStage, 0);
 
-		int tmp = currStage;
-		int t = 1;
+		int stageNumber = currStage;
+		int itemIndex = 1;
 
 		for (int i = 1; i < 4; i++){
-			tmp--;
+			stageNumber--;
 
-			if(tmp == 0){
-				tmp = totalStages;
+			if(stageNumber == 0){
+				stageNumber = totalStages;
 			}
 
-			items[t].Init(tmp, 45 * i);
+			items[itemIndex].Init(stageNumber, 45 * i);
 
-			t++;
+			itemIndex++;
 		}
 
 
-		tmp = currStage;
+		stageNumber = currStage;
 
 		for (int i = 1; i < 4; i++){
-			tmp++;
+			stageNumber++;
 
-			if(tmp > totalStages){
-				tmp = 1;
+			if(stageNumber > totalStages){
+				stageNumber = 1;
 			}
 
-			items[t].Init(tmp, -45 * i);
+			items[itemIndex].Init(stageNumber, -45 * i);
 
-			t++;
+			itemIndex++;
 		}
 	}
 
@@ -100,7 +100,7 @@ public class WheelPanel : MonoBehaviour
 	/// </summary>
 	public void OnRelease(){
 		isClicked = false;
-		float diffRaw = diff * -45 / 5;
+		float swipeAngle = diff * -45 / 5;
 
 		if(diff == 0){
 			if(c.ScreenToWorldPoint(Input.mousePosition).x < 0){
@@ -110,10 +110,10 @@ public class WheelPanel : MonoBehaviour
 				SwipeLeft();
 			}
 		}
-		else if(diffRaw < -10){
+		else if(swipeAngle < -10){
 			SwipeRight();
 		}
-		else if(diffRaw > 10){
+		else if(swipeAngle > 10){
 			SwipeLeft();
 		}
 		else{
