@@ -70,7 +70,7 @@ public abstract class WindowController : MonoBehaviour
 		SetState(state);
 	}
 
-	public void SetState(State s, bool animOut = false)
+	public void SetState(State s, bool animate = false)
 	{
 		// State is stored before any animation starts, so CurrentState and the next tap already
 		// see the target state while the tween is still running. An animation still running stops,
@@ -82,7 +82,7 @@ public abstract class WindowController : MonoBehaviour
 		}
 		if (currState == State.Closed)
 		{
-			if (animOut)
+			if (animate)
 			{
 				stateAnimation = StartCoroutine(AnimToClose());
 				return;
@@ -107,7 +107,7 @@ public abstract class WindowController : MonoBehaviour
 				sprButtonIcon.SetSprite(imgIconClosed);
 			}
 		}
-		else if (animOut)
+		else if (animate)
 		{
 			stateAnimation = StartCoroutine(AnimToOpen());
 		}
