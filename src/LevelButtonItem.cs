@@ -196,7 +196,7 @@ public class LevelButtonItem : MonoBehaviour
                     // appended after a space instead.
                     ScreenManager.Instance.dialogController.ShowText(null, BaseDialog.ResultState.Negative,
                         LanguageManager.Instance.GetTextValue("Dialog.LevelLocked.Title"),
-                        LanguageManager.Instance.GetTextValue(bonusLockedDialogTextKey).Replace(" {0}", string.Empty).ToString() + " " + bonusLockedDialogTextLevelRange);
+                        LanguageManager.Instance.GetTextValue(bonusLockedDialogTextKey).Replace(" {0}", string.Empty) + " " + bonusLockedDialogTextLevelRange);
                 }
             }
             else
