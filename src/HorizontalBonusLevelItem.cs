@@ -123,33 +123,33 @@ public class HorizontalBonusLevelItem : HorizontalScrollItem
 		{
 			return;
 		}
-		int num = 0;
-		while (num < textLength)
+		int i = 0;
+		while (i < textLength)
 		{
 			// Hides hint texts outside the band from y -4.1 to 4 in world space and shows them
 			// again inside it.
-			if (texts[num].transform.position.y >= 4f || texts[num].transform.position.y <= -4.1f)
+			if (texts[i].transform.position.y >= 4f || texts[i].transform.position.y <= -4.1f)
 			{
-				texts[num].gameObject.SetActive(value: false);
+				texts[i].gameObject.SetActive(value: false);
 			}
-			else if (!texts[num].gameObject.activeSelf)
+			else if (!texts[i].gameObject.activeSelf)
 			{
-				texts[num].gameObject.SetActive(value: true);
+				texts[i].gameObject.SetActive(value: true);
 			}
-			num++;
+			i++;
 		}
 	}
 
 	public override void HideAnim()
 	{
 		base.HideAnim();
-		for (int num = levels.Length - 1; num >= 0; num--)
+		for (int i = levels.Length - 1; i >= 0; i--)
 		{
-			levels[num].Hide(0f);
+			levels[i].Hide(0f);
 		}
-		for (int num2 = texts.Length - 1; num2 >= 0; num2--)
+		for (int i = texts.Length - 1; i >= 0; i--)
 		{
-			texts[num2].gameObject.SetActive(value: false);
+			texts[i].gameObject.SetActive(value: false);
 		}
 	}
 }
