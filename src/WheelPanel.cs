@@ -11,7 +11,7 @@ public class WheelPanel : MonoBehaviour
 	private float diff;
 	private int currStage;
 	private int totalStages;
-	private Camera c;
+	private Camera mainCamera;
 	#endregion
 
 	#region Methods
@@ -21,7 +21,7 @@ public class WheelPanel : MonoBehaviour
 	/// 10 stages and currStage 1 the left side reads 10, 9, 8.
 	/// </summary>
 	public void Init(int currStage){
-		c = Camera.main;
+		mainCamera = Camera.main;
 		this.currStage = currStage;
 		totalStages = LevelHelper.GetTotalEpisodes();
 
@@ -64,19 +64,19 @@ public class WheelPanel : MonoBehaviour
 		contentController.HideAnim();
 	}
 
-	private void SetOffsetOnSwipe(float val){
+	private void SetOffsetOnSwipe(float offset){
 		for (int i = 0; i < items.Length; i++){
-			items[i].SetOffset(val);
+			items[i].SetOffset(offset);
 		}
 	}
 
 	private void Update(){
 		if(isClicked){
-			if(c == null){
-				c = Camera.main;
+			if(mainCamera == null){
+				mainCamera = Camera.main;
 			}
 			
-			diff = c.ScreenToWorldPoint(Input.mousePosition).x - startX;
+			diff = mainCamera.ScreenToWorldPoint(Input.mousePosition).x - startX;
 		
 			// Each world unit dragged turns the wheel 9 degrees, opposite to the drag; a drag of
 			// -2 gives +18.
@@ -87,11 +87,11 @@ public class WheelPanel : MonoBehaviour
 	public void OnClick(){
 		isClicked = true;
 
-		if(c == null){
-			c = Camera.main;
+		if(mainCamera == null){
+			mainCamera = Camera.main;
 		}
 		
-		startX = c.ScreenToWorldPoint(Input.mousePosition).x;
+		startX = mainCamera.ScreenToWorldPoint(Input.mousePosition).x;
 	}
 
 	/// <summary>
@@ -103,7 +103,7 @@ public class WheelPanel : MonoBehaviour
 		float swipeAngle = diff * -45 / 5;
 
 		if(diff == 0){
-			if(c.ScreenToWorldPoint(Input.mousePosition).x < 0){
+			if(mainCamera.ScreenToWorldPoint(Input.mousePosition).x < 0){
 				SwipeRight();
 			}
 			else{
@@ -124,8 +124,8 @@ public class WheelPanel : MonoBehaviour
 	private void SwipeLeft(){
 		SoundManager.Instance.PlaySound(SoundManager.Instance.soundWheel);
 
-		int l = 0;
-		int r = 0;
+		int leftNumber = 0;
+		int rightNumber = 0;
 
 		// Items rotate first, so the angle checks below read the new slots, and the item now at 0
 		// becomes the current stage.
@@ -133,7 +133,7 @@ public class WheelPanel : MonoBehaviour
 			items[i].SwipeLeft();
 
 			if(items[i].Rotation == 45){
-				l = items[i].StageNumber;
+				leftNumber = items[i].StageNumber;
 			}
 
 			if(items[i].Rotation == 0){
@@ -141,25 +141,25 @@ public class WheelPanel : MonoBehaviour
 			}
 
 			if(items[i].Rotation == -45){
-				r = items[i].StageNumber;
+				rightNumber = items[i].StageNumber;
 			}
 		}
 
-		InitHidden(l, r);
+		InitHidden(leftNumber, rightNumber);
 		contentController.SwipeLeft(currStage);
 	}
 
 	private void SwipeRight(){
 		SoundManager.Instance.PlaySound(SoundManager.Instance.soundWheel);
 		
-		int l = 0;
-		int r = 0;
+		int leftNumber = 0;
+		int rightNumber = 0;
 
 		for (int i = 0; i < items.Length; i++){
 			items[i].SwipeRight();
 
 			if(items[i].Rotation == 45){
-				l = items[i].StageNumber;
+				leftNumber = items[i].StageNumber;
 			}
 
 			if(items[i].Rotation == 0){
@@ -167,11 +167,11 @@ public class WheelPanel : MonoBehaviour
 			}
 
 			if(items[i].Rotation == -45){
-				r = items[i].StageNumber;
+				rightNumber = items[i].StageNumber;
 			}
 		}
 
-		InitHidden(l, r);
+		InitHidden(leftNumber, rightNumber);
 		contentController.SwipeRight(currStage);
 	}
 
