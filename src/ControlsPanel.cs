@@ -61,7 +61,7 @@ public class ControlsPanel : MonoBehaviour
     /// <summary>
     /// Switches tabs in code the same way a click does; an unknown item is ignored.
     /// </summary>
-    public void ChaneAnim(SubScreenController.Item item)
+    public void ChangeAnim(SubScreenController.Item item)
     {
 	    switch (item)
 	    {

@@ -58,7 +58,7 @@ public class ControlsPanelItem : MonoBehaviour
 		}
 	}
 
-	public void SetNotifiaction(bool active)
+	public void SetNotification(bool active)
 	{
 		if (active)
 		{
@@ -67,7 +67,7 @@ public class ControlsPanelItem : MonoBehaviour
 			sprNotification.gameObject.SetActive(value: true);
 			sprNotification.scale = Vector3.zero;
 			// Pops the badge in with overshoot, then from 0.15s pulses between 1 and 1.2 forever
-			// until SetNotifiaction(false) kills it.
+			// until SetNotification(false) kills it.
 			sprNotification.DOScale(Vector3.one, 0.15f).SetEase(Ease.OutBack);
 			sprNotification.DOScale(Vector3.one * 1.2f, 0.5f).SetDelay(0.15f).SetLoops(-1, LoopType.Yoyo);
 		}

@@ -278,7 +278,7 @@ public static class DataController
         SavePlayer();
     }
 
-    public static void LoadAnalyics()
+    public static void LoadAnalytics()
     {
         if (File.Exists(dataPath + "/a.gd"))
         {

@@ -553,7 +553,7 @@ public class ScenesManager : MonoBehaviour
 		}
 		if (DataController.AnalyticsData == null)
 		{
-			DataController.LoadAnalyics ();
+			DataController.LoadAnalytics ();
 		}
 		if (DataController.Tutorials == null)
 		{

@@ -107,7 +107,7 @@ public class ScreenManager
         ScenesManager.Instance.analytics.TrackNightTheme();
     }
 
-    private void OnSocialLogginCompleted(bool success)
+    private void OnSocialLoginCompleted(bool success)
     {
     }
 

@@ -15,7 +15,7 @@ public abstract class SubScreen : MonoBehaviour {
 		// Opening a section clears its tab badge, so a badge is only seen until the player visits
 		// that section.
 		if(controlItem.IsNotification){
-			controlItem.SetNotifiaction(false);
+			controlItem.SetNotification(false);
 		}
 	}
 	public WindowController GetWindow{ get{ return window;} }
@@ -37,7 +37,7 @@ public abstract class SubScreen : MonoBehaviour {
 	}
 	public virtual void OnRewardedVideoFinished(){
 	}
-	public virtual void OnRewardedVideoUninished(){
+	public virtual void OnRewardedVideoUnfinished(){
 	}
 	public virtual void OnPurchaseSuccess(string product){
 	}

@@ -9,7 +9,7 @@ public class SubScreenArcade : SubScreen {
 		InitNotification();
 	}
 	public override void InitNotification(){
-		controlItem.SetNotifiaction(false);
+		controlItem.SetNotification(false);
 	}
 	public override void OnBackPressed(){
 		if(window.CurrentState == WindowController.State.Opened){

@@ -59,10 +59,10 @@ public class SubScreenBonus : SubScreen {
 	public override void InitNotification(){
 		// The badge shows only once per unlock; the stored flag is cleared right away.
 		if(isPlayable && PlayerPrefs.GetInt(Keys.KEY_NOT_BONUS) == 1){
-			controlItem.SetNotifiaction(true);
+			controlItem.SetNotification(true);
 			PlayerPrefs.SetInt(Keys.KEY_NOT_BONUS, 0);
 		} else {
-			controlItem.SetNotifiaction(false);
+			controlItem.SetNotification(false);
 		}
 	}
 	public override void OnBackPressed(){

@@ -120,7 +120,7 @@ public class SubScreenController : MonoBehaviour {
 		scrBonus.transform.DOLocalMoveX(scrBonus.transform.localPosition.x - targetX, duration);
 		scrPins.transform.DOLocalMoveX(scrPins.transform.localPosition.x - targetX, duration);
 		scrShop.transform.DOLocalMoveX(scrShop.transform.localPosition.x - targetX, duration);
-		GetControlPanel.ChaneAnim(target);
+		GetControlPanel.ChangeAnim(target);
 		// OnSetActive runs only on a real change, so snapping back to the same section does not
 		// clear its badge or replay animations.
 		if(activeScreen != lastScreen){
@@ -260,7 +260,7 @@ public class SubScreenController : MonoBehaviour {
 		activeScreen.OnRewardedVideoFinished();
 	}
 	public void OnRewardedVideoUnFinished(){
-		activeScreen.OnRewardedVideoUninished();
+		activeScreen.OnRewardedVideoUnfinished();
 	}
 	#endregion
 }

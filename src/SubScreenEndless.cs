@@ -57,9 +57,9 @@ public class SubScreenEndless : SubScreen {
 	public override void InitNotification(){
 		// The badge stays while the unlock animation is still pending.
 		if(PlayerPrefs.GetInt(Keys.KEY_ENDLESSANIM, 0) == 1){
-			controlItem.SetNotifiaction(true);
+			controlItem.SetNotification(true);
 		} else {
-			controlItem.SetNotifiaction(false);
+			controlItem.SetNotification(false);
 		}
 	}
 	private void AnimateToUnlock(){

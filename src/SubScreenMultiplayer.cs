@@ -16,9 +16,9 @@ public class SubScreenMultiplayer : SubScreen {
 	}
 	public override void InitNotification(){
 		if(PlayerPrefs.GetInt(Keys.KEY_MULTIPLAYERANIM, 0) == 1){
-			controlItem.SetNotifiaction(true);
+			controlItem.SetNotification(true);
 		} else {
-			controlItem.SetNotifiaction(false);
+			controlItem.SetNotification(false);
 		}
 	}
 	private IEnumerator AnimUnlockCoroutine(){

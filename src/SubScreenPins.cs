@@ -107,11 +107,11 @@ public class SubScreenPins : SubScreen
     {
         if (DataController.ShowPinNotificationIcon())
         {
-            controlItem.SetNotifiaction(true);
+            controlItem.SetNotification(true);
         }
         else
         {
-            controlItem.SetNotifiaction(false);
+            controlItem.SetNotification(false);
         }
     }
 

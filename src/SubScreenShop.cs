@@ -13,7 +13,7 @@ public class SubScreenShop : SubScreen
 
     public override void InitNotification()
     {
-        controlItem.SetNotifiaction(false);
+        controlItem.SetNotification(false);
     }
     
 
@@ -207,7 +207,7 @@ public class SubScreenShop : SubScreen
         ((ScreenMain)ScreenManager.Instance.activeScreenObject).ReloadCoinsAndLivesIndicator();
     }
 
-    public override void OnRewardedVideoUninished()
+    public override void OnRewardedVideoUnfinished()
     {
         // If the video is cut short during the wheel, the wheel dialog closes without a second
         // try.
