@@ -861,7 +861,7 @@ public class ScreenResult : Screen
 			manager.analytics.TrackVideoSkipArcade(lvl, DataController.AnalyticsData.CurrentLevelPlayCount);
 			// Arcade has 360 levels. Skipping level 360 sets the last-level flag instead of
 			// advancing progress.
-			if (lvl + 1 <= 360)
+			if (lvl + 1 <= LevelHelper.LAST_LEVEL)
 			{
 				manager.extras.AddBool(Keys.KEY_LASTLEVEL, false);
 				manager.analytics.TrackArcadeLevelCompleted(lvl, DataController.AnalyticsData.CurrentLevelPlayCount);
