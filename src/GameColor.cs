@@ -86,7 +86,7 @@ public class GameColor : ScriptableObject
                 return c.id;
             }
         }
-        // -1 matches ColorsController.NONE when no name matches.
+        // No name matches.
         return ColorsController.NONE;
     }
 
